@@ -1,0 +1,18 @@
+/// <summary>
+/// One battle setup: which case, how many rounds are rolled, and the case's price and rarity.
+/// </summary>
+public class CaseBattleCase
+{
+    public int caseId;
+    public int count;
+    public float price;
+    public RarityType rarity;
+
+    public CaseBattleCase(int caseId, int count, float price, RarityType rarity)
+    {
+        this.caseId = caseId;
+        this.count = count;
+        this.price = price;
+        this.rarity = rarity;
+    }
+}
