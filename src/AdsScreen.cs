@@ -177,7 +177,7 @@ public class AdsScreen : BaseScreen
                     delegate
                     {
                         Analytics.LogVideoCompleted(Analytics.VIDEO_LOCATION.LuckyWheel);
-                        Singleton<PlayerData>.Instance.Stats.ChangeValue(PlayerStats.Type.VideoAll, 1);
+                        Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.VideoAll, 1);
                         OnSpin(false, false);
                     });
             }
@@ -188,7 +188,7 @@ public class AdsScreen : BaseScreen
     {
         var currState = GetRotationState();
         // This counter is increased for every spin, including free spins.
-        Singleton<PlayerData>.Instance.Stats.ChangeValue(PlayerStats.Type.VideoLucky, 1);
+        Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.VideoLucky, 1);
         IsInprogress = true;
         luckyWheel.GenerateReward(firstSpin);
         // Three full turns plus the reward angle. FastBeyond360 lets the rotation go past 360 so

@@ -139,7 +139,7 @@ public abstract class BaseSceneManager<T> : MonoBehaviour where T : MonoBehaviou
     {
         // Quit also goes through OnAppPause, with quitSatus set to true, so subclasses can save in
         // one place.
-        ScreenManager.onAppPause(pauseStatus);
+        ScreenManager.onAppPause(pauseStatus, false);
         OnAppPause(pauseStatus, false);
     }
 

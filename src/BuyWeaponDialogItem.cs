@@ -74,7 +74,7 @@ public class BuyWeaponDialogItem : MonoBehaviour
 			// Coins are taken before the weapon goes into the inventory, and the dialog then
 			// closes and removes its coin handler.
 			Singleton<PlayerData>.Instance.ChangeCoins(-chipValue, true);
-			Singleton<PlayerData>.Instance.Stats.ChangeValue(StatsType.MoneySpentScrap, chipValue);
+			Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.MoneySpentScrap, chipValue);
 			Singleton<PlayerData>.Instance.Inventory.AddWeapon(w, true);
 			dialog.OnClosePressed();
 		}

@@ -6,9 +6,9 @@ public class CaseBattleCase
     public int caseId;
     public int count;
     public float price;
-    public RarityType rarity;
+    public WeaponRarity rarity;
 
-    public CaseBattleCase(int caseId, int count, float price, RarityType rarity)
+    public CaseBattleCase(int caseId, int count, float price, WeaponRarity rarity)
     {
         this.caseId = caseId;
         this.count = count;

@@ -158,16 +158,16 @@ public class CaseBattleRoll : MonoBehaviour
 
         if (playerUIs[0].CurrValue > playerUIs[1].CurrValue)
         {
-            Singleton<PlayerData>.Instance.Stats.ChangeValue(Stat.Type.BattleCountWin, 1);
-            Singleton<PlayerData>.Instance.Stats.ChangeValue(Stat.Type.ItemEarnedInBattle, (float)price);
+            Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.BattleCountWin, 1);
+            Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.ItemEarnedInBattle, (float)price);
 
             Singleton<PlayerData>.Instance.Inventory.AddWeapons(rewards);
             Singleton<SceneManager>.Instance.GetActiveSceneDialogManager().ShowMultipleItems(rewards);
             parentScreen.SetMenuScreen();
         }
         else {
-            Singleton<PlayerData>.Instance.Stats.ChangeValue(Stat.Type.ItemEarnedInBattle, -(float)price);
-            Singleton<PlayerData>.Instance.Stats.ChangeValue(Stat.Type.BattleCountLost, 1);
+            Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.ItemEarnedInBattle, -(float)price);
+            Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.BattleCountLost, 1);
             parentScreen.SetMenuScreen();
         }
     }

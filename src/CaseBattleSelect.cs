@@ -51,36 +51,36 @@ public class CaseBattleSelect : MonoBehaviour
     private void InitFirstTime()
     {
         battleCases = new List<CaseBattleCase>();
-        battleCases.Add(new CaseBattleCase(38, 3, 10, RarityType.industrial));
-        battleCases.Add(new CaseBattleCase(11, 3, 10, RarityType.industrial));
-        battleCases.Add(new CaseBattleCase(5, 3, 15, RarityType.industrial));
-        battleCases.Add(new CaseBattleCase(48, 5, 18, RarityType.industrial));
-        battleCases.Add(new CaseBattleCase(179, 3, 20, RarityType.industrial));
-        battleCases.Add(new CaseBattleCase(141, 3, 13, RarityType.industrial));
-        battleCases.Add(new CaseBattleCase(10, 3, 18, RarityType.industrial));
-        battleCases.Add(new CaseBattleCase(9009, 5, 45, RarityType.industrial));
+        battleCases.Add(new CaseBattleCase(38, 3, 10, WeaponRarity.Industrial));
+        battleCases.Add(new CaseBattleCase(11, 3, 10, WeaponRarity.Industrial));
+        battleCases.Add(new CaseBattleCase(5, 3, 15, WeaponRarity.Industrial));
+        battleCases.Add(new CaseBattleCase(48, 5, 18, WeaponRarity.Industrial));
+        battleCases.Add(new CaseBattleCase(179, 3, 20, WeaponRarity.Industrial));
+        battleCases.Add(new CaseBattleCase(141, 3, 13, WeaponRarity.Industrial));
+        battleCases.Add(new CaseBattleCase(10, 3, 18, WeaponRarity.Industrial));
+        battleCases.Add(new CaseBattleCase(9009, 5, 45, WeaponRarity.Industrial));
 
-        battleCases.Add(new CaseBattleCase(9013, 3, 24, RarityType.restricted));
-        battleCases.Add(new CaseBattleCase(112, 3, 13, RarityType.restricted));
-        battleCases.Add(new CaseBattleCase(4, 3, 25, RarityType.restricted));
-        battleCases.Add(new CaseBattleCase(9015, 5, 80, RarityType.restricted));
-        battleCases.Add(new CaseBattleCase(80, 4, 15, RarityType.restricted));
-        battleCases.Add(new CaseBattleCase(9005, 4, 110, RarityType.restricted));
-        battleCases.Add(new CaseBattleCase(19, 4, 16, RarityType.restricted));
-        battleCases.Add(new CaseBattleCase(207, 6, 46, RarityType.restricted));
+        battleCases.Add(new CaseBattleCase(9013, 3, 24, WeaponRarity.Restricted));
+        battleCases.Add(new CaseBattleCase(112, 3, 13, WeaponRarity.Restricted));
+        battleCases.Add(new CaseBattleCase(4, 3, 25, WeaponRarity.Restricted));
+        battleCases.Add(new CaseBattleCase(9015, 5, 80, WeaponRarity.Restricted));
+        battleCases.Add(new CaseBattleCase(80, 4, 15, WeaponRarity.Restricted));
+        battleCases.Add(new CaseBattleCase(9005, 4, 110, WeaponRarity.Restricted));
+        battleCases.Add(new CaseBattleCase(19, 4, 16, WeaponRarity.Restricted));
+        battleCases.Add(new CaseBattleCase(207, 6, 46, WeaponRarity.Restricted));
 
-        battleCases.Add(new CaseBattleCase(9012, 4, 135, RarityType.covert));
-        battleCases.Add(new CaseBattleCase(9014, 4, 70, RarityType.covert));
-        battleCases.Add(new CaseBattleCase(9004, 4, 280, RarityType.covert));
-        battleCases.Add(new CaseBattleCase(9003, 6, 200, RarityType.covert));
-        battleCases.Add(new CaseBattleCase(220, 5, 80, RarityType.covert));
-        battleCases.Add(new CaseBattleCase(9001, 5, 275, RarityType.covert));
-        battleCases.Add(new CaseBattleCase(9002, 5, 550, RarityType.covert));
-        battleCases.Add(new CaseBattleCase(9010, 8, 600, RarityType.covert));
+        battleCases.Add(new CaseBattleCase(9012, 4, 135, WeaponRarity.Covert));
+        battleCases.Add(new CaseBattleCase(9014, 4, 70, WeaponRarity.Covert));
+        battleCases.Add(new CaseBattleCase(9004, 4, 280, WeaponRarity.Covert));
+        battleCases.Add(new CaseBattleCase(9003, 6, 200, WeaponRarity.Covert));
+        battleCases.Add(new CaseBattleCase(220, 5, 80, WeaponRarity.Covert));
+        battleCases.Add(new CaseBattleCase(9001, 5, 275, WeaponRarity.Covert));
+        battleCases.Add(new CaseBattleCase(9002, 5, 550, WeaponRarity.Covert));
+        battleCases.Add(new CaseBattleCase(9010, 8, 600, WeaponRarity.Covert));
 
-        battleCases.Add(new CaseBattleCase(9008, 3, 2500, RarityType.extraordinary));
-        battleCases.Add(new CaseBattleCase(9008, 5, 4200, RarityType.extraordinary));
-        battleCases.Add(new CaseBattleCase(9008, 8, 6600, RarityType.extraordinary));
+        battleCases.Add(new CaseBattleCase(9008, 3, 2500, WeaponRarity.Extraordinary));
+        battleCases.Add(new CaseBattleCase(9008, 5, 4200, WeaponRarity.Extraordinary));
+        battleCases.Add(new CaseBattleCase(9008, 8, 6600, WeaponRarity.Extraordinary));
 
         // UI items are created in list order, so casesUI[0] matches battleCases[0].
         casesUI = new List<CaseBattleSelectItem>();

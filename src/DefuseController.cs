@@ -129,9 +129,9 @@ public class DefuseController : MonoBehaviour {
 
         totalPoints += points;
 
-        PlayerData.Instance.Stats.ChangeValue(StatType.DefuseBombs, 1);
-        if (PlayerData.Instance.Stats.GetStat(StatType.DefuseMaxLevel).Value < level) {
-            PlayerData.Instance.Stats.SetValue(StatType.DefuseMaxLevel, level);
+        PlayerData.Instance.Stats.ChangeValue((int)StatsList.DefuseBombs, 1);
+        if (PlayerData.Instance.Stats.GetStat((int)StatsList.DefuseMaxLevel).Value < level) {
+            PlayerData.Instance.Stats.SetValue((int)StatsList.DefuseMaxLevel, level);
         }
 
         PlayerData.Instance.Quests.CheckProgress(QuestTemplate.Type.DefuseBombs, 1);

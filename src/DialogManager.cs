@@ -81,7 +81,7 @@ public class DialogManager : MonoBehaviour {
     /// fade once all entries have run.
     /// </summary>
     public void OnDialogHide() {
-        EventManager.Broadcast(EVENT.DIALOG_CLOSE);
+        EventManager.Broadcast(EVENT.POP_UP_CLOSED);
         if (activeDialogQueueIdx < queue.Count) {
             queue[activeDialogQueueIdx]();
             activeDialogQueueIdx += 1;
@@ -456,7 +456,7 @@ public class DialogManager : MonoBehaviour {
 
     private void TriggerCaseOpenNew(Item[] items) {
         activeDialog = GetDialogByType(Dialog.Type.CaseOpenNew);
-        ((CaseOpenResultNew)activeDialog).Init(items);
+        ((CaseOpenResultDialog)activeDialog).Init(items);
         activeDialog.Show();
     }
     #endregion

@@ -119,7 +119,7 @@ public class FlappyController : MonoBehaviour
                 SetMove(true);
                 player.SetStart(true);
                 Singleton<AudioManager>.Instance.PlaySoundFirstSource(Singleton<AudioManager>.Instance.soundChickenTap);
-                Singleton<PlayerData>.Instance.Stats.ChangeValue(Stat.Type.FlappyGameCount, 1);
+                Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.FlappyGameCount, 1);
                 currState = State.Progress;
 
             }
@@ -188,9 +188,9 @@ public class FlappyController : MonoBehaviour
         yield return new WaitForSeconds(1);
 
         // The best score is only ever raised, never lowered.
-        if (Singleton<PlayerData>.Instance.Stats.GetStat(Stat.Type.FlappyBestScore).Value < score)
+        if (Singleton<PlayerData>.Instance.Stats.GetStat((int)StatsList.FlappyBestScore).Value < score)
         {
-            Singleton<PlayerData>.Instance.Stats.SetValue(Stat.Type.FlappyBestScore, score);
+            Singleton<PlayerData>.Instance.Stats.SetValue((int)StatsList.FlappyBestScore, score);
         }
 
         Singleton<FlappySceneManager>.Instance.DialogManager.ShowFlappyResult(score, moneyEarned);

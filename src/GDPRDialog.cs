@@ -38,11 +38,11 @@ public class GDPRDialog : Dialog {
 
     public void Init() {
         currentState = State.Ask;
+        SetStateData();
     }
 
     /// <summary>
-    /// Must be called after each change to currentState. Init only resets the state and does not
-    /// refresh the text.
+    /// Must be called after each change to currentState.
     /// </summary>
     public void SetStateData() {
         switch (currentState) {

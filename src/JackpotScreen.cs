@@ -249,7 +249,7 @@ public class JackpotScreen : BaseScreen {
         textPenalty.gameObject.SetActive(false);
         Util.SetButtonColor(Util.COLOR_BUTTON_RED, buttonBet, imgButtonBet);
 
-        PlayerData.Instance.Stats.ChangeValue(StatType.JackpotPlayed, 1);
+        PlayerData.Instance.Stats.ChangeValue((int)StatsList.JackpotPlayed, 1);
 
         roll.Init();
         // The winner is decided inside InitData, before the animation runs, so the coin changes
@@ -259,11 +259,11 @@ public class JackpotScreen : BaseScreen {
         // currentBet, which is the figure recorded in the JackpotWon stat.
         PlayerData.Instance.ChangeCoins(-currentBet, true);
         if (roll.WinningPlayer == 0) {
-            PlayerData.Instance.Stats.ChangeValue(StatType.JackpotWon, bank - currentBet);
+            PlayerData.Instance.Stats.ChangeValue((int)StatsList.JackpotWon, bank - currentBet);
             PlayerData.Instance.ChangeCoins(bank, false);
         }
         else {
-            PlayerData.Instance.Stats.ChangeValue(StatType.JackpotLost, currentBet);
+            PlayerData.Instance.Stats.ChangeValue((int)StatsList.JackpotLost, currentBet);
         }
         roll.Roll(Random.Range(3, 6));
     }

@@ -101,7 +101,7 @@ public class MainMenuButton : MonoBehaviour
 
     private void NotAnimation()
     {
-        Util.SetAlpha(rectNotfication, 1f);
+        rectNotfication.color = Util.SetAlpha(rectNotfication, 1f);
         // Fades 1 to 0 over one second and back forever; it only stops when the button is
         // selected.
         rectNotfication.DOFade(0f, 1f).SetLoops(-1, LoopType.Yoyo);

@@ -94,7 +94,7 @@ public class MainMenuController : MonoBehaviour
 
         if(activeButton.Type == ScreenManager.ScreenType.Crash)
         {
-            if(CrashScreen.gameState != Util.State.IDLE)
+            if(CrashScreen.gameState != CrashScreen.GameState.Idle)
             {
                 return;
             }
@@ -102,7 +102,7 @@ public class MainMenuController : MonoBehaviour
 
         if(activeButton.Type == ScreenManager.ScreenType.Gamblimg)
         {
-            if(SkinsJackpotScreen.currentState != SkinsJackpotScreen.GameState.IDLE && SkinsJackpotScreen.currentState != SkinsJackpotScreen.GameState.Result)
+            if(SkinsJackpotScreen.currentState != SkinsJackpotScreen.GameState.Idle && SkinsJackpotScreen.currentState != SkinsJackpotScreen.GameState.Result)
             {
                 return;
             }

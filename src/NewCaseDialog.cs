@@ -36,7 +36,7 @@ public class NewCaseDialog : Dialog
         this.newAdded = newAdded;
         this.totalCount = totalCount;
 
-        caseTemp = Singleton<DatabaseManager>.Instance.GetCase(caseId);
+        caseTemp = Singleton<DatabaseManager>.Instance.GetCase(Mathf.Abs(caseId));
 
         textTitle.text = caseTemp.names[Util.currLangIdx];
         imgIcon.sprite = Singleton<DatabaseManager>.Instance.GetCaseSprite(caseTemp.image);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EasyUI.UICircularScroll;
 using I2.Loc;
 
 /// <summary>

@@ -73,7 +73,7 @@ public class QuestItemUI : MonoBehaviour
             Analytics.LogQuestCompleted(this.quest.Type, slot);
             // Stats, money and the floating text are all applied before the slot is regenerated,
             // because afterwards this.quest refers to the new quest.
-            Singleton<PlayerData>.Instance.Stats.ChangeValue(PlayerStats.Type.ConsecutiveQuests, 1);
+            Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.ConsecutiveQuests, 1);
             Singleton<PlayerData>.Instance.ChangeMoney(this.quest.RewardVal, PlayerData.MoneyTypeEarn.Other);
             Singleton<ClicksTextController>.Instance.ShowTextPointerPos(Util.GetFormattedMoney(this.quest.RewardVal), ClicksTextController.COLOR_MONEY, false, 0);
             Singleton<PlayerData>.Instance.Quests.GenerateQuest(slot - 1);
@@ -93,8 +93,8 @@ public class QuestItemUI : MonoBehaviour
 				delegate
 				{
 					Analytics.LogVideoCompleted(Analytics.VIDEO_LOCATION.SkinQuest);
-                    Singleton<PlayerData>.Instance.Stats.ChangeValue(PlayerStats.Type.VideoAll, 1);
-                    Singleton<PlayerData>.Instance.Stats.ChangeValue(PlayerStats.Type.VideoSkinQuest, 1);
+                    Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.VideoAll, 1);
+                    Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.VideoSkinQuest, 1);
 					Singleton<PlayerData>.Instance.Quests.GenerateQuest(slot-1);
 					Init(Singleton<PlayerData>.Instance.Quests.GetQuest(slot-1));
             });

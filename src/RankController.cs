@@ -158,6 +158,6 @@ public class RankController : MonoBehaviour
     public void OnButtonClicked()
     {
         Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
-        Singleton<SceneManager>.Instance.GetActiveSceneDialogManager().ShowRankDetail();
+        Singleton<SceneManager>.Instance.GetActiveSceneDialogManager().ShowRankDetail(false);
     }
 }

@@ -115,7 +115,7 @@ public class RouletteScreen : BaseScreen {
         // An int range excludes the upper bound, so the result is 0 to 14. The result is chosen
         // before the animation so the payout below matches what the wheel lands on.
         int result = Random.Range(0, 15);
-        PlayerData.Instance.Stats.ChangeValue(StatType.RouletteSpins, 1);
+        PlayerData.Instance.Stats.ChangeValue((int)StatsList.RouletteSpins, 1);
 
         roulette.Roll(result, OnRollFinished);
 
@@ -144,7 +144,7 @@ public class RouletteScreen : BaseScreen {
             // Only the net gain is credited, because the stake was never deducted. For example, a
             // bet of 100 that wins x2 adds 100.
             PlayerData.Instance.ChangeCoins(win - currentBet, false);
-            PlayerData.Instance.Stats.ChangeValue(StatType.RouletteWon, win - currentBet);
+            PlayerData.Instance.Stats.ChangeValue((int)StatsList.RouletteWon, win - currentBet);
         }
         else {
             Analytics.LogCasino("Roulette", false);
@@ -156,7 +156,7 @@ public class RouletteScreen : BaseScreen {
                 currentBet = PlayerData.Instance.CoinsValue;
                 SetText();
             }
-            PlayerData.Instance.Stats.ChangeValue(StatType.RouletteLost, currentBet);
+            PlayerData.Instance.Stats.ChangeValue((int)StatsList.RouletteLost, currentBet);
         }
 
         PlayerData.Instance.Quests.CheckProgress(QuestTemplate.Type.RouletteSpins, 1);

@@ -1,4 +1,3 @@
-using DreamTeam;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -104,7 +104,7 @@ public class ScreenManager : MonoBehaviour
     {
         // The swap waits until the old screen's hide reaches Disable state, so hide animations run
         // to the end.
-        if (bChange && currScreen.CurrState == BaseScreen.State.Disable)
+        if (bChange && currScreen.CurrState == BaseScreen.State.Inactive)
         {
             currScreen.Disable();
             currScreen = newScreen;

@@ -74,7 +74,7 @@ public class SellScreen : BaseScreen, IWeaponContainer {
     }
 
     public void InitItem(int index, WeaponItemUI weapon) {
-        weapon.Init(items[index]);
+        weapon.Init(items[index], null);
 
         double maxPriceChip = 0;
         // Zero prices are skipped for the minimum. If every price is zero, the minimum stays at

@@ -94,38 +94,38 @@ public class ShopItemUI : MonoBehaviour
         {
             if (data.purchaseKey == IAPurchaser.PRODUCT_ID_CASE_RUBY)
             {
-                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5001));
+                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5001), false, false);
             }
             else if (data.purchaseKey == IAPurchaser.PRODUCT_ID_CASE_SAPHIRE)
             {
-                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5002));
+                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5002), false, false);
             }
             else if (data.purchaseKey == IAPurchaser.PRODUCT_ID_CASE_BLACKPEARL)
             {
-                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5003));
+                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5003), false, false);
             }
             else if (data.purchaseKey == IAPurchaser.PRODUCT_ID_CASE_EMERALD)
             {
-                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5004));
+                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5004), false, false);
             }
             else if (data.purchaseKey == IAPurchaser.PRODUCT_ID_PATTERNCASE1 || data.purchaseKey == IAPurchaser.PRODUCT_ID_PATTERNCASE2 || data.purchaseKey == IAPurchaser.PRODUCT_ID_PATTERNCASE3)
             {
-                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5005));
+                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(5005), false, false);
             }
         }
         else if (data.category == ShopItem.Category.MysteryBox)
         {
             if (data.purchaseKey == IAPurchaser.PRODUCT_ID_BOX1 || data.purchaseKey == IAPurchaser.PRODUCT_ID_BOX2)
             {
-                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(7001));
+                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(7001), false, false);
             }
             else if (data.purchaseKey == IAPurchaser.PRODUCT_ID_BOX3)
             {
-                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(7002));
+                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(7002), false, false);
             }
             else if (data.purchaseKey == IAPurchaser.PRODUCT_ID_BOX4)
             {
-                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(7003));
+                SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetail(DatabaseManager.Instance.GetCase(7003), false, false);
             }
         }
     }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using UnityEngine.UI.Extensions;
 using I2.Loc;
 
 /// <summary>
@@ -37,6 +35,6 @@ public class ShopPremiumItemUI : MonoBehaviour
 	public void OnDropInfoPressed()
 	{
         // Shows the drop tables of cases 5005, 5001 and 7003 together in one detail view.
-        SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetailMultiple(new CaseTemplate[] { DatabaseManager.Instance.GetCase(5005), DatabaseManager.Instance.GetCase(5001), DatabaseManager.Instance.GetCase(7003)});
+        SceneManager.Instance.GetActiveSceneDialogManager().ShowCaseDetailMultiple(new CaseTemplate[] { DatabaseManager.Instance.GetCase(5005), DatabaseManager.Instance.GetCase(5001), DatabaseManager.Instance.GetCase(7003)}, false, false);
 	}
 }

@@ -103,9 +103,9 @@ public class StartSceneManager : Singleton<StartSceneManager>
         }
         else if (currState == State.AssetBundleCheck)
         {
-            if (bundleLoader.Result == AssetBundleLoader.ResultState.First)
+            if (bundleLoader.Result == AssetBundleLoader.ResultState.None)
             {
-                // This is called every frame while Result is still First, so the loader has to
+                // This is called every frame while Result is still None, so the loader has to
                 // cope with repeated calls.
                 bundleLoader.InitStreamingAssets(isConnected);
             }

@@ -103,7 +103,7 @@ public class TradeUpContract
             Singleton<PlayerData>.Instance.Quests.CheckProgress(QuestTemplate.Type.PurpleToRedTradeUp, 1);
         }
 
-        Singleton<PlayerData>.Instance.Stats.ChangeValue(StatsTemplate.Type.Tradeups, 1);
+        Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.Tradeups, 1);
     }
 
     private float GetFloatVal(float targetMinWear, float targetMaxWear)

@@ -1,4 +1,6 @@
+using System.Globalization;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class ItemTypeString
 {
@@ -115,5 +117,211 @@ public static class RarityTypeColor
 
 		// Values outside the known rarities fall back to white instead of throwing.
 		return Color.white;
+	}
+}
+
+/// <summary>
+/// Shared helpers: colours, number formats, wear names, language and the weapon labels that several
+/// views draw the same way.
+/// </summary>
+public static class Util
+{
+	public static Color COLOR_BUTTON_GREEN = new Color32(117, 186, 36, 255);
+	public static Color COLOR_BUTTON_RED = new Color32(221, 59, 59, 255);
+	public static Color COLOR_BUTTON_BLUE = new Color32(47, 138, 222, 255);
+	public static Color COLOR_TEXT_GREY = new Color32(150, 150, 150, 255);
+	public static Color COLOR_TEXT_YELLOW = new Color32(255, 210, 0, 255);
+	public static Color COLOR_ORANGE = new Color32(255, 140, 0, 255);
+
+	/// <summary>
+	/// Index into the names[] and skinNames[] arrays of the templates; 0 is English.
+	/// </summary>
+	public static int currLangIdx = 0;
+
+	/// <summary>
+	/// Groups thousands with a space, e.g. 1 589 000.
+	/// </summary>
+	public static NumberFormatInfo NUMBERIC_RU = new NumberFormatInfo { NumberGroupSeparator = " ", NumberDecimalSeparator = "." };
+
+	/// <summary>
+	/// Upper float bound of each wear: Factory New, Minimal Wear, Field-Tested, Well-Worn,
+	/// Battle-Scarred.
+	/// </summary>
+	private static float[] WEAR_BORDERS = { 0.07f, 0.15f, 0.38f, 0.45f, 1f };
+	private static string[] WEAR_SHORT = { "FN", "MW", "FT", "WW", "BS" };
+	private static string[] WEAR_FULL = { "Factory New", "Minimal Wear", "Field-Tested", "Well-Worn", "Battle-Scarred" };
+
+	private const string RATE_URL = "market://details?id=YOUR_APP_ID";
+
+	/// <summary>
+	/// Money with a dollar sign, two decimals unless another number format is given (the clicker
+	/// uses "N4").
+	/// </summary>
+	public static string GetFormattedMoney(double value, string format = "N2")
+	{
+		return "$" + value.ToString(format, NUMBERIC_RU);
+	}
+
+	public static string GetFormattedCoins(int value)
+	{
+		return value.ToString("N0", NUMBERIC_RU);
+	}
+
+	/// <summary>
+	/// Colours the label and gives the button the base sprite of the same colour (green, red or
+	/// blue); any other colour keeps the current sprite.
+	/// </summary>
+	public static void SetButtonColor(Color color, Text text, Image img)
+	{
+		text.color = color;
+		if (color == COLOR_BUTTON_GREEN)
+		{
+			img.sprite = Singleton<ResourcesManager>.Instance.GetBaseButtonGreen();
+		}
+		else if (color == COLOR_BUTTON_RED)
+		{
+			img.sprite = Singleton<ResourcesManager>.Instance.GetBaseButtonRed();
+		}
+		else if (color == COLOR_BUTTON_BLUE)
+		{
+			img.sprite = Singleton<ResourcesManager>.Instance.GetBaseButtonBlue();
+		}
+	}
+
+	public static void SetButtonAlpha(float alpha, Text text, Image img)
+	{
+		text.color = new Color(text.color.r, text.color.g, text.color.b, alpha);
+		img.color = SetAlpha(img, alpha);
+	}
+
+	/// <summary>
+	/// Returns the image's colour with the new alpha; the caller assigns it.
+	/// </summary>
+	public static Color SetAlpha(this Image img, float alpha)
+	{
+		return new Color(img.color.r, img.color.g, img.color.b, alpha);
+	}
+
+	/// <summary>
+	/// The default for PlayerData.Language: the device language's name, e.g. "English".
+	/// </summary>
+	public static string GetSystemLanguage()
+	{
+		return Application.systemLanguage.ToString();
+	}
+
+	/// <summary>
+	/// Logs only in development builds.
+	/// </summary>
+	[System.Diagnostics.Conditional("DEVELOPMENT_BUILD")]
+	public static void LogDev(string message)
+	{
+		Debug.Log(message);
+	}
+
+	/// <summary>
+	/// Opens the game's store page so the player can rate it.
+	/// </summary>
+	public static void OpenRateURL()
+	{
+		Application.OpenURL(RATE_URL);
+	}
+
+	/// <summary>
+	/// Wear index 0..4 of a float value; each band runs up to its border, exclusive.
+	/// </summary>
+	public static int GetWeaponWearIdx(float floatVal)
+	{
+		for (int i = 0; i < WEAR_BORDERS.Length - 1; i++)
+		{
+			if (floatVal < WEAR_BORDERS[i])
+			{
+				return i;
+			}
+		}
+		return WEAR_BORDERS.Length - 1;
+	}
+
+	public static float GetWeaponWearBorders(int idx)
+	{
+		return WEAR_BORDERS[idx];
+	}
+
+	public static string GetWeaponWearShort(float floatVal)
+	{
+		return GetWeaponWearByIdx(GetWeaponWearIdx(floatVal));
+	}
+
+	public static string GetWeaponWearFull(float floatVal)
+	{
+		return GetWeaponWearByIdxFull(GetWeaponWearIdx(floatVal));
+	}
+
+	public static string GetWeaponWearByIdx(int idx)
+	{
+		return WEAR_SHORT[idx];
+	}
+
+	public static string GetWeaponWearByIdxFull(int idx)
+	{
+		return WEAR_FULL[idx];
+	}
+
+	/// <summary>
+	/// The phase image when the weapon has one, otherwise the template's image. The weapon may be
+	/// null (a template shown without an owned item).
+	/// </summary>
+	public static void SetWeaponImage(WeaponItem item, WeaponTemplate wt, Image img)
+	{
+		if (item != null && item.phaseIdx >= 0)
+		{
+			img.sprite = Singleton<DatabaseManager>.Instance.GetWeaponSprite(wt.phases.images[item.phaseIdx]);
+		}
+		else
+		{
+			img.sprite = Singleton<DatabaseManager>.Instance.GetWeaponSprite(wt.image);
+		}
+		img.SetNativeSize();
+	}
+
+	/// <summary>
+	/// Writes the label as RollItemUI does: "StatTrak | " or "Souvenir | ", the weapon kind, then
+	/// the skin name and the phase on the second line. The optional icon shows the StatTrak mark.
+	/// </summary>
+	public static void SetWeaponNameAndIcon(WeaponItem item, WeaponTemplate wt, Text text, Image icon = null)
+	{
+		string prefix = string.Empty;
+		string phase = string.Empty;
+		bool statrak = false;
+		if (item != null)
+		{
+			statrak = item.statrak;
+			if (item.statrak)
+			{
+				prefix = "StatTrak | ";
+			}
+			else if (item.souvenier)
+			{
+				prefix = "Souvenir | ";
+			}
+			if (item.phaseIdx >= 0)
+			{
+				phase = " | " + wt.phases.phaseNames[item.phaseIdx];
+			}
+		}
+		text.text = prefix + ItemTypeString.ToString((ItemType)wt.weaponType) + "\n" + wt.skinNames[currLangIdx] + phase;
+		if (icon != null)
+		{
+			icon.enabled = statrak;
+		}
+	}
+
+	/// <summary>
+	/// Sets the content height of a scroll list and moves the list back to its top.
+	/// </summary>
+	public static void SetUIContentInScroll(ScrollRect scroll, RectTransform content, float height)
+	{
+		content.sizeDelta = new Vector2(content.sizeDelta.x, height);
+		scroll.verticalNormalizedPosition = 1f;
 	}
 }

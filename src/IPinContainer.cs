@@ -1,0 +1,7 @@
+/// <summary>
+/// Owner of the PinItemUI cells in a scroll; InitItem fills the cell for index.
+/// </summary>
+public interface IPinContainer
+{
+    void InitItem(int index, PinItemUI item);
+}

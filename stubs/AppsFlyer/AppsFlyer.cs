@@ -1,0 +1,67 @@
+// Stand-in for the AppsFlyer SDK (global AppsFlyer class): no network; every call is recorded in Calls
+// (a fresh list for each persistentDataPath, i.e. each device/world the host sets up).
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+/// <summary>Attribution and event tracking, recorded.</summary>
+public static class AppsFlyer
+{
+    private static string world;
+    private static readonly List<string> calls = new List<string>();
+
+    /// <summary>Stand-in only: the calls made so far, e.g. "trackRichEvent af_purchase {af_revenue=1}".</summary>
+    public static List<string> Calls
+    {
+        get
+        {
+            if (world != Application.persistentDataPath)
+            {
+                world = Application.persistentDataPath;
+                calls.Clear();
+            }
+            return calls;
+        }
+    }
+
+    public static void setAppsFlyerKey(string key)
+    {
+        Calls.Add("setAppsFlyerKey " + key);
+    }
+
+    public static void setIsDebug(bool shouldEnable)
+    {
+        Calls.Add("setIsDebug " + shouldEnable);
+    }
+
+    public static void setAppID(string appleAppId)
+    {
+        Calls.Add("setAppID " + appleAppId);
+    }
+
+    public static void init(string key)
+    {
+        Calls.Add("init " + key);
+    }
+
+    public static void trackAppLaunch()
+    {
+        Calls.Add("trackAppLaunch");
+    }
+
+    public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues)
+    {
+        StringBuilder sb = new StringBuilder("trackRichEvent ").Append(eventName).Append(" {");
+        if (eventValues != null)
+        {
+            bool first = true;
+            foreach (KeyValuePair<string, string> kv in eventValues)
+            {
+                if (!first) sb.Append(", ");
+                first = false;
+                sb.Append(kv.Key).Append('=').Append(kv.Value);
+            }
+        }
+        Calls.Add(sb.Append('}').ToString());
+    }
+}

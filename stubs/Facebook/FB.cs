@@ -1,0 +1,153 @@
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity: FB, delegates): a sign-in stand-in with no network.
+// Init succeeds; logging in answers (on the next frame, through UnityEngine.Host.Post) a result carrying the
+// access token of this device's account (an id made once and kept in <persistentDataPath>/facebook_account.txt,
+// so logging out and in again gives the same account); with no internet reachability it answers an error.
+// App events and purchases are recorded in LoggedEvents. State belongs to the current persistentDataPath
+// (each device/world the host sets up starts uninitialised and logged out).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+    public delegate void HideUnityDelegate(bool isUnityShown);
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
+    /// <summary>The SDK's entry points.</summary>
+    public static class FB
+    {
+        private static string world;
+        private static bool isInitialized;
+        private static readonly List<string> loggedEvents = new List<string>();
+
+        /// <summary>Starts over when the host has set up another device/world.</summary>
+        private static void Fresh()
+        {
+            if (world == Application.persistentDataPath) return;
+            world = Application.persistentDataPath;
+            isInitialized = false;
+            AccessToken.CurrentAccessToken = null;
+            loggedEvents.Clear();
+        }
+
+        public static bool IsInitialized
+        {
+            get
+            {
+                Fresh();
+                return isInitialized;
+            }
+        }
+
+        public static bool IsLoggedIn
+        {
+            get
+            {
+                Fresh();
+                return AccessToken.CurrentAccessToken != null;
+            }
+        }
+
+        /// <summary>Stand-in only: app events and purchases logged so far, as "name value {key=value, ...}".</summary>
+        public static List<string> LoggedEvents
+        {
+            get
+            {
+                Fresh();
+                return loggedEvents;
+            }
+        }
+
+        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
+        {
+            Fresh();
+            Host.Post(() =>
+            {
+                isInitialized = true;
+                if (onInitComplete != null) onInitComplete();
+            });
+        }
+
+        public static void ActivateApp()
+        {
+            LoggedEvents.Add("fb_mobile_activate_app");
+        }
+
+        /// <summary>Logs this device's account in and answers the result next frame.</summary>
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            Fresh();
+            string requestWorld = world;
+            Host.Post(() =>
+            {
+                if (requestWorld != Application.persistentDataPath) return;
+                LoginResult result;
+                if (!isInitialized)
+                {
+                    result = new LoginResult(null, "FB.Init() has not been called.");
+                }
+                else if (Application.internetReachability == NetworkReachability.NotReachable)
+                {
+                    result = new LoginResult(null, "The Internet connection appears to be offline.");
+                }
+                else
+                {
+                    string account = DeviceAccount();
+                    AccessToken.CurrentAccessToken = new AccessToken("token_" + account);
+                    result = new LoginResult(AccessToken.CurrentAccessToken, null);
+                }
+                if (callback != null) callback(result);
+            });
+        }
+
+        public static void LogOut()
+        {
+            Fresh();
+            AccessToken.CurrentAccessToken = null;
+        }
+
+        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        {
+            LoggedEvents.Add(Describe(logEvent, valueToSum.HasValue ? valueToSum.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "-", parameters));
+        }
+
+        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
+        {
+            LoggedEvents.Add(Describe("fb_mobile_purchase", logPurchase.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + currency, parameters));
+        }
+
+        private static string Describe(string name, string value, Dictionary<string, object> parameters)
+        {
+            StringBuilder sb = new StringBuilder(name).Append(' ').Append(value).Append(" {");
+            if (parameters != null)
+            {
+                bool first = true;
+                foreach (KeyValuePair<string, object> kv in parameters)
+                {
+                    if (!first) sb.Append(", ");
+                    first = false;
+                    sb.Append(kv.Key).Append('=').Append(kv.Value);
+                }
+            }
+            return sb.Append('}').ToString();
+        }
+
+        /// <summary>This device's Facebook account id, made on first use and kept under persistentDataPath.</summary>
+        private static string DeviceAccount()
+        {
+            string file = Path.Combine(Application.persistentDataPath, "facebook_account.txt");
+            if (File.Exists(file))
+            {
+                string id = File.ReadAllText(file).Trim();
+                if (id.Length > 0) return id;
+            }
+            string made = Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(file, made);
+            return made;
+        }
+    }
+}

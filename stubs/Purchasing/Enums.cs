@@ -1,0 +1,16 @@
+// Stand-in for Unity IAP's enums (UnityEngine.Purchasing): ProductType, InitializationFailureReason,
+// PurchaseFailureReason, PurchaseProcessingResult.
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+
+    public enum PurchaseFailureReason
+    {
+        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled,
+        PaymentDeclined, DuplicateTransaction, Unknown
+    }
+
+    public enum PurchaseProcessingResult { Complete, Pending }
+}

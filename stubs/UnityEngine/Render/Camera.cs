@@ -1,0 +1,54 @@
+// Stand-in for Unity's Camera (UnityEngine): an orthographic camera looking down -z at its
+// position, filling the Screen. Camera.main is the first active camera tagged "MainCamera" (else any
+// active camera); when the scene has none, one is made, as a scene would have one. Nothing is drawn.
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        /// <summary>Half the view height in world units.</summary>
+        public float orthographicSize = 5f;
+
+        private float m_Aspect = -1f;
+
+        public static Camera main
+        {
+            get
+            {
+                Camera any = null;
+                foreach (Camera cam in FindObjectsOfType<Camera>())
+                {
+                    if (!cam.enabled)
+                        continue;
+                    if (cam.gameObject.tag == "MainCamera")
+                        return cam;
+                    if (any == null)
+                        any = cam;
+                }
+                if (any != null)
+                    return any;
+                GameObject go = new GameObject("Main Camera");
+                go.tag = "MainCamera";
+                return go.AddComponent<Camera>();
+            }
+        }
+
+        /// <summary>Width over height; the screen's unless set.</summary>
+        public float aspect
+        {
+            get { return m_Aspect > 0f ? m_Aspect : (float)Screen.width / Screen.height; }
+            set { m_Aspect = value; }
+        }
+
+        /// <summary>Screen pixels from the bottom-left corner; z is the distance in front of the camera.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 d = position - transform.position;
+            float viewHeight = 2f * orthographicSize;
+            float viewWidth = viewHeight * aspect;
+            return new Vector3(
+                (d.x / viewWidth + 0.5f) * Screen.width,
+                (d.y / viewHeight + 0.5f) * Screen.height,
+                d.z);
+        }
+    }
+}
