@@ -130,11 +130,25 @@ public static class Commands
         StringBuilder sb = new StringBuilder();
         foreach (Text t in texts)
         {
-            if (!t.gameObject.activeInHierarchy || !t.enabled || string.IsNullOrEmpty(t.text))
+            if (!t.gameObject.activeInHierarchy || !t.enabled || string.IsNullOrEmpty(t.text) || Hidden(t.transform))
                 continue;
             sb.Append(Path(t.transform)).Append(": ").Append(t.text.Replace("\n", " | ")).Append('\n');
         }
         return sb.ToString().TrimEnd('\n');
+    }
+
+    /// <summary>
+    /// Hidden screens turn their Canvas off and hidden dialogs sit at scale zero: neither is on screen.
+    /// </summary>
+    private static bool Hidden(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            Canvas canvas = t.GetComponent<Canvas>();
+            if (t.localScale == Vector3.zero || (canvas != null && !canvas.enabled))
+                return true;
+        }
+        return false;
     }
 
     private static string Path(Transform t)

@@ -57,14 +57,15 @@ public abstract class Dialog : MonoBehaviour
     }
 
     /// <summary>
-    /// Called once by the owning DialogManager's OnAwake. The manager is looked up here, while the
-    /// dialog is still active, and the dialog is then hidden until its first Show.
+    /// Called once by the owning DialogManager's OnAwake. The dialog is then hidden at scale zero
+    /// until its first Show; it stays active, because a subclass's Init runs before Show and builds
+    /// child objects that must wake at once.
     /// </summary>
     public virtual void OnAwake()
     {
         dialogManager = GetComponentInParent<DialogManager>();
         stateActive = false;
-        gameObject.SetActive(false);
+        transform.localScale = Vector3.zero;
     }
 
     /// <summary>
@@ -73,7 +74,6 @@ public abstract class Dialog : MonoBehaviour
     public void Show()
     {
         DOTween.Kill(transform);
-        gameObject.SetActive(true);
         stateActive = false;
         transform.localScale = Vector3.one * HIDDEN_SCALE;
         transform.DOScale(1f, ANIM_DURATION).SetEase(Ease.OutBack).OnComplete(() =>
@@ -94,7 +94,7 @@ public abstract class Dialog : MonoBehaviour
         DOTween.Kill(transform);
         transform.DOScale(HIDDEN_SCALE, ANIM_DURATION).SetEase(Ease.InBack).OnComplete(() =>
         {
-            gameObject.SetActive(false);
+            transform.localScale = Vector3.zero;
             dialogManager.OnDialogHide();
         });
     }

@@ -95,7 +95,7 @@ namespace UnityEngine
                 else
                 {
                     foreach (object e in (IEnumerable)v)
-                        items.Add(e is Type ? Fresh((Type)e, ((Type)e).Name, owner, false) : Convert(e, et, owner, name));
+                        items.Add(e is Type ? Convert(Fresh((Type)e, ((Type)e).Name, owner, false), et, owner, name) : Convert(e, et, owner, name));
                 }
                 IList result = ft.IsArray ? (IList)Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < items.Count; i++) { if (ft.IsArray) result[i] = items[i]; else result.Add(items[i]); }
@@ -103,6 +103,7 @@ namespace UnityEngine
             }
             if (ft.IsInstanceOfType(v)) return v;
             if (ft == typeof(GameObject) && v is Component) return ((Component)v).gameObject;
+            if (typeof(Transform).IsAssignableFrom(ft) && v is Component) return ((Component)v).transform;
             if (typeof(Component).IsAssignableFrom(ft) && v is GameObject) return ((GameObject)v).GetComponent(ft);
             if (ft.IsEnum) return v is string ? Enum.Parse(ft, (string)v) : Enum.ToObject(ft, System.Convert.ToInt64(v, CultureInfo.InvariantCulture));
             return System.Convert.ChangeType(v, ft, CultureInfo.InvariantCulture);
