@@ -109,8 +109,8 @@ public class CaseBattleRoll : MonoBehaviour
         }
 
         // Back only works once the result is known. During the rounds or a pending tie-breaker it
-        // does nothing.
-        if (rollsDone == data.count && !deciderRoll)
+        // does nothing. After a tie-breaker rollsDone is past count, hence >=.
+        if (rollsDone >= data.count && !deciderRoll)
         {
             EndGame();
         }
@@ -123,7 +123,7 @@ public class CaseBattleRoll : MonoBehaviour
             return;
         }
 
-        if (rollsDone == data.count && !deciderRoll)
+        if (rollsDone >= data.count && !deciderRoll)
         {
             EndGame();
         }
