@@ -150,13 +150,13 @@ public class RouletteScreen : BaseScreen {
             Analytics.LogCasino("Roulette", false);
 
             PlayerData.Instance.ChangeCoins(-currentBet, false);
+            PlayerData.Instance.Stats.ChangeValue((int)StatsList.RouletteLost, currentBet);
             // After a loss the remaining balance may be below the bet, so the bet is clamped to it
             // before the next spin.
             if (currentBet > PlayerData.Instance.CoinsValue) {
                 currentBet = PlayerData.Instance.CoinsValue;
                 SetText();
             }
-            PlayerData.Instance.Stats.ChangeValue((int)StatsList.RouletteLost, currentBet);
         }
 
         PlayerData.Instance.Quests.CheckProgress(QuestTemplate.Type.RouletteSpins, 1);
