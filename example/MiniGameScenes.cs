@@ -1,3 +1,4 @@
+using I2.Loc;
 using UnityEngine;
 using static SceneTable;
 
@@ -13,9 +14,15 @@ public static class MiniGameScenes
         // Ten digit keys; the timer bar empties light by light.
         Host.Field(typeof(Bomb), "buttons", 10);
         Host.Field(typeof(TimerBar), "imgs", 10);
-        DialogManager dialogs = GameDialogs(DialogOf<GameResultDialog>(Dialog.Type.GameResult));
+        Transform video = ButtonOf<GameResultDialog>("goVideo", "textVideo");
+        GameResultDialog result = DialogOf<GameResultDialog>(Dialog.Type.GameResult);
+        Under(result, video);
+        DialogManager dialogs = GameDialogs(result);
+        LocalizationParamsManager level = Label("textLevel", "Defuse.Level");
+        Host.Field(typeof(DefuseController), "textLevelParam", level);
         DefuseSceneManager manager = Make<DefuseSceneManager>("DialogManager", dialogs);
         Under(manager, dialogs);
+        Under(manager.GetComponentInChildren<DefuseController>(true), level);
         Activate(common);
         Activate(manager);
     }
@@ -28,7 +35,10 @@ public static class MiniGameScenes
     public static void BuildFlappy()
     {
         Component[] common = Common();
-        DialogManager dialogs = GameDialogs(DialogOf<FlappyResultDialog>(Dialog.Type.FlappyResult));
+        Transform video = ButtonOf<FlappyResultDialog>("goMoney", "textButtonVideoParam", Label("textButtonVideo", "Flappy.VideoReward"));
+        FlappyResultDialog result = DialogOf<FlappyResultDialog>(Dialog.Type.FlappyResult);
+        Under(result, video);
+        DialogManager dialogs = GameDialogs(result);
 
         GameObject playerObject = Piece("FlappyPlayer", 0f, 0.6f, 0.6f, null);
         playerObject.AddComponent<Rigidbody2D>();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using I2.Loc;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -85,6 +86,37 @@ public static class SceneTable
     /// <summary>
     /// A dialog manager on its canvas with these dialogs under it (each dialog finds its manager among its parents).
     /// </summary>
+    /// <summary>
+    /// A label whose term the scene sets (Localize.mTerm), with the parameters the code fills in.
+    /// </summary>
+    internal static LocalizationParamsManager Label(string name, string term)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.AddComponent<Text>();
+        go.AddComponent<Localize>().mTerm = term;
+        return go.AddComponent<LocalizationParamsManager>();
+    }
+
+    /// <summary>
+    /// A button of the next T made with its label inside it (hiding the button hides both); it goes under T once
+    /// T is made.
+    /// </summary>
+    internal static Transform ButtonOf<T>(string button, string labelField, Component label = null)
+    {
+        GameObject go = new GameObject(button);
+        go.SetActive(false);
+        if (label == null)
+        {
+            label = new GameObject(labelField).AddComponent<Text>();
+            label.gameObject.SetActive(false);
+        }
+        Under(go.transform, label);
+        Host.Field(typeof(T), button, go);
+        Host.Field(typeof(T), labelField, label);
+        return go.transform;
+    }
+
     internal static DialogManager Dialogs(params Dialog[] dialogs)
     {
         Host.Field(typeof(DialogManager), "dialogs", dialogs);
@@ -233,11 +265,21 @@ public static class SceneTable
             DialogOf<MoveItemsDialog>(Dialog.Type.MoveItems),
             DialogOf<MultipleNewItemsDialog>(Dialog.Type.MultipleNewItem),
             DialogOf<NewCaseDialog>(Dialog.Type.NewCase),
-            DialogOf<OfflineIncomeDialog>(Dialog.Type.OfflineIncome),
+            OfflineIncome(),
             DialogOf<PinDetailDialog>(Dialog.Type.PinDetail),
             DialogOf<ProfileDialog>(Dialog.Type.Profile),
             DialogOf<RankDialog>(Dialog.Type.Rank),
             DialogOf<RateDialog>(Dialog.Type.Rate));
+    }
+
+    private static OfflineIncomeDialog OfflineIncome()
+    {
+        LocalizationParamsManager desc = Label("textDesc", "OfflineIncome.Desc");
+        Host.Field(typeof(OfflineIncomeDialog), "textDescParams", desc);
+        Transform video = ButtonOf<OfflineIncomeDialog>("goVideo", "textVideoBtn");
+        OfflineIncomeDialog dialog = DialogOf<OfflineIncomeDialog>(Dialog.Type.OfflineIncome);
+        Under(dialog, desc, video);
+        return dialog;
     }
 
     /// <summary>
