@@ -38,11 +38,11 @@ public class UpgradeItemUI : MonoBehaviour
         // For example "0.05 > 0.07" before the max level and "0.1" at it.
         if (maxed)
         {
-            textValue.text = upgrade.GetCurrentValue().ToString("0.##");
+            textValue.text = upgrade.GetCurrentValue().ToString("0.####");
         }
         else
         {
-            textValue.text = upgrade.GetCurrentValue().ToString("0.##") + " > " + upgrade.GetValueAtLevel(upgrade.currLevel + 1).ToString("0.##");
+            textValue.text = upgrade.GetCurrentValue().ToString("0.####") + " > " + upgrade.GetValueAtLevel(upgrade.currLevel + 1).ToString("0.####");
         }
 
         textPrice.enabled = unlocked;

@@ -1,0 +1,222 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Scr = ScreenManager.ScreenType;
+
+public class EarnTests
+{
+    [Fact]
+    public void FlappyCoinsPayAndABoxEndsTheRunWithItsResult()
+    {
+        Play.Start(rank: 1);
+        World.Do("tap GamesItem#1.OnButtonClicked");
+        World.Do("wait 5");
+        Assert.Equal("flappy", World.Scene);
+        World.Do("touch");
+        FlappyPlayer player = World.Get<FlappyPlayer>();
+        Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+        // Steer for the next coin still to take until three are taken, then fall.
+        for (int frame = 0; frame < 900 && Play.Money < 10.03f - 1e-4f; frame++)
+        {
+            Box box = Host.All<Box>().Where(b => b.transform.position.x + 0.9f > player.transform.position.x).OrderBy(b => b.transform.position.x).First();
+            Transform coin = box.GetComponentsInChildren<BoxCollider2D>(true).First(c => c.isTrigger).transform;
+            World.Do(player.transform.position.y < coin.position.y - 0.3f && body.velocity.y <= 0 ? "touch" : "wait 0.03");
+        }
+        World.Do("wait 6");
+        string shown = World.Do("show FlappyResultDialog");
+        Assert.Contains("textCoins: x3", shown);
+        Assert.Contains("textMoney: $0.03", shown);
+        Assert.Contains("textButtonVideo: Watch a video for $0.03", shown);
+        Assert.Equal(1f, PlayerData.Instance.Stats.GetStat((int)StatsList.FlappyGameCount).Value);
+
+        // The video pays the run's money once more; retry starts a new run, and back before its first tap leaves.
+        World.Do("tap FlappyResultDialog.OnRewardClicked");
+        World.Do("wait 1");
+        Assert.Equal(10.06f, Play.Money, 3);
+        Assert.DoesNotContain("textButtonVideo", World.Do("show FlappyResultDialog"));
+        World.Do("tap FlappyResultDialog.OnResetClicked");
+        World.Do("wait 1");
+        Assert.Equal("", World.Do("show DialogManager"));
+        World.Do("key escape");
+        World.Do("wait 5");
+        Assert.Equal("game", World.Scene);
+    }
+
+    private static string Code()
+    {
+        string paper = World.Do("show Paper");
+        return paper.Substring(paper.LastIndexOf(' ') + 1);
+    }
+
+    private static float Claim(string label)
+    {
+        return float.Parse(label.Substring(label.IndexOf('$') + 1).Split(' ', '\n')[0], System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    [Fact]
+    public void DefuseTakesTheCodeAndPaysTheClaimedPoints()
+    {
+        Play.Start(rank: 3);
+        World.Do("tap GamesItem#2.OnButtonClicked");
+        World.Do("wait 9");
+        Assert.Equal("defuse", World.Scene);
+        Assert.Contains("textLevel: Level 1", World.Do("show DefuseController"));
+        foreach (char digit in Code())
+            World.Do("tap Bomb.OnKeyClicked " + digit);
+        World.Do("wait 1");
+        string shown = World.Do("show GameResultDialog");
+        Assert.Contains("textTitle: Level completed", shown);
+        float money = Claim(shown.Split('\n').First(l => l.Contains("textBtnMenu")));
+        Assert.True(money > 0, shown);
+        World.Do("tap GameResultDialog.OnMenuClicked");
+        Assert.Equal(10f + money, Play.Money, 0.006f);
+        Assert.Contains("textBtnMenu: Menu", World.Do("show GameResultDialog"));
+
+        // Next after a claim starts at level 1 again; level 1 solved, level 2 failed by a wrong key.
+        World.Do("tap GameResultDialog.OnNextClicked");
+        World.Do("wait 5");
+        foreach (char digit in Code())
+            World.Do("tap Bomb.OnKeyClicked " + digit);
+        World.Do("wait 1");
+        World.Do("tap GameResultDialog.OnNextClicked");
+        World.Do("wait 5");
+        Assert.Contains("textLevel: Level 2", World.Do("show DefuseController"));
+        World.Do("tap Bomb.OnKeyClicked " + (char)('0' + (Code()[0] - '0' + 1) % 10));
+        World.Do("wait 1");
+        shown = World.Do("show GameResultDialog");
+        Assert.Contains("textTitle: Level failed", shown);
+        Assert.Contains("textBtnNext: Try again", shown);
+        float total = Claim(shown.Split('\n').First(l => l.Contains("textVideo")));
+        World.Do("tap GameResultDialog.OnVideoClicked");
+        World.Do("wait 1");
+        Assert.Equal(10f + money + total, Play.Money, 0.011f);
+        Assert.Equal(3f, PlayerData.Instance.Stats.GetStat((int)StatsList.DefuseBombs).Value);
+        Assert.Equal(2f, PlayerData.Instance.Stats.GetStat((int)StatsList.DefuseMaxLevel).Value);
+        World.Do("tap GameResultDialog.OnMenuClicked");
+        World.Do("wait 5");
+        Assert.Equal("game", World.Scene);
+    }
+
+    /// <summary>
+    /// Seeds the engine's random numbers so that the next clicker tap is (or is not) a critical one.
+    /// </summary>
+    private static void Roll(bool critical, float chance = 0.01f)
+    {
+        for (int seed = 0; ; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            if ((UnityEngine.Random.Range(0f, 1f) <= chance) == critical)
+            {
+                UnityEngine.Random.InitState(seed);
+                return;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The money one tap on the clicker's money pays.
+    /// </summary>
+    private static float Tap(bool critical = false)
+    {
+        float before = Play.Money;
+        Roll(critical);
+        World.Do("tap ClickerScreen.OnClickMoney");
+        return Play.Money - before;
+    }
+
+    [Fact]
+    public void ClickerPaysTapsAndFillsTheCaseBarUpToACase()
+    {
+        Play.Start();
+        PlayerPrefs.SetFloat("clccasepr", 0.997f);
+        World.Do("tap GamesItem#0.OnButtonClicked");
+        World.Do("wait 1");
+        Assert.Equal(BaseScreen.State.Active, World.Get<ClickerScreen>().CurrState);
+        Assert.Equal(0.001f, Tap(), 5);
+        Roll(false);
+        World.Do("tap ClickerScreen.OnClickCase");
+        Assert.Contains("textCaseProg: 99.80 %", World.Do("show ClickerScreen"));
+        World.Do("tap ClickerScreen.OnClickCase");
+        Assert.Contains("textCaseProg: 100.00 %", World.Do("show ClickerScreen"));
+
+        World.Do("tap ClickerScreen.OnCaseBtnClicked");
+        World.Do("wait 1");
+        Assert.Equal(1, PlayerData.Instance.Inventory.Cases.Values.Sum());
+        Assert.Contains("textCaseProg: 0.00 %", World.Do("show ClickerScreen"));
+        Assert.NotEqual("", World.Do("show NewCaseDialog"));
+        Assert.Equal(1f, PlayerData.Instance.Stats.GetStat(103).Value);
+        World.Do("key escape");
+        World.Do("wait 1");
+        World.Do("key escape");
+        World.Do("wait 1");
+        Assert.Equal(BaseScreen.State.Active, World.Get<GamesScreen>().CurrState);
+    }
+
+    [Fact]
+    public void ChainedTapsRaiseTheComboToItsCapAndCriticalsAndBoostsMultiply()
+    {
+        Play.Start();
+        World.Do("tap GamesItem#0.OnButtonClicked");
+        World.Do("wait 1");
+        // Taps with no frame between them are chained: every 10th adds 0.1 to the combo, up to 1.5.
+        for (int i = 1; i < 10; i++)
+            Assert.Equal(0.001f, Tap(), 5);
+        Assert.Equal(0.0011f, Tap(), 5);
+        for (int i = 11; i < 60; i++)
+            Tap();
+        Assert.Equal(0.0015f, Tap(), 5);
+        Assert.Contains("1.50x (1.50)", World.Do("show ClickerScreen"));
+        Assert.Equal(0.0075f, Tap(critical: true), 5);
+        // A second without a tap drops the combo.
+        World.Do("wait 1.1");
+        Assert.Equal(0.001f, Tap(), 5);
+
+        // Each boost charge doubles one tap, critical or not, and is used up by it.
+        PlayerData.Instance.Boosts.ChangeClicker(2);
+        Assert.Equal(0.002f, Tap(), 5);
+        Assert.Equal(0.01f, Tap(critical: true), 5);
+        Assert.False(PlayerData.Instance.Boosts.IsAvailableClicker());
+        Assert.Equal(0.001f, Tap(), 5);
+    }
+
+    [Fact]
+    public void BotsPayTheActiveCycleAndTheTimeAway()
+    {
+        Play.Start(rank: 6);
+        World.Do("tap GamesItem#0.OnButtonClicked");
+        World.Do("wait 300");
+        Assert.Contains("textProg: Claim reward", World.Do("show BotActive"));
+        World.Do("tap BotActive.OnClaimClicked");
+        Assert.Equal(10.3f, Play.Money, 4);
+        Assert.Contains("textProg: 05:00", World.Do("show BotActive"));
+
+        World.Do("quit");
+        Play.Away(TimeSpan.FromSeconds(300.5));
+        World.Restart();
+        Assert.Contains("While you were away (05:00/10:00) your bot earned $3.00.", World.Do("show OfflineIncomeDialog"));
+        World.Do("tap OfflineIncomeDialog.OnClaimPressed");
+        World.Do("wait 1");
+        Assert.Equal(13.3f, Play.Money, 4);
+        // Claimed once a session: the clicker's offline bot has nothing more to claim.
+        World.Do("tap GamesItem#0.OnButtonClicked");
+        World.Do("wait 1");
+        Assert.DoesNotContain("Claim", World.Do("show BotInactive"));
+    }
+
+    [Fact]
+    public void OfflineIncomeCountsTimeAwayUpToTheUpgradesMinutes()
+    {
+        Play.Start(rank: 6);
+        World.Do("quit");
+        Play.Away(TimeSpan.FromHours(2));
+        World.Restart();
+        string shown = World.Do("show OfflineIncomeDialog");
+        Assert.Contains("(10:00/10:00) your bot earned $6.00", shown);
+        Assert.Contains("textVideoBtn: Claim $12.00", shown);
+        World.Do("tap OfflineIncomeDialog.OnClaimVideoPressed");
+        World.Do("wait 1");
+        Assert.Equal(22f, Play.Money, 4);
+        Assert.Equal("", World.Do("show DialogManager"));
+    }
+}
