@@ -219,4 +219,112 @@ public class EarnTests
         Assert.Equal(22f, Play.Money, 4);
         Assert.Equal("", World.Do("show DialogManager"));
     }
+
+    /// <summary>
+    /// What one spin of the wheel gave: the first of money, case, game boost, XP boost and skin that changed.
+    /// </summary>
+    private static LuckyWheel.Type Spin()
+    {
+        PlayerData data = PlayerData.Instance;
+        float money = Play.Money;
+        int cases = data.Inventory.Cases.Values.Sum(), skins = data.Inventory.Weapons.Count, xp = data.Boosts.GetXPCount();
+        string boosts = data.Boosts.Save().ToString();
+        World.Do("tap AdsScreen.OnSpinPressed");
+        World.Do("wait 7");
+        if (Play.Money != money) return LuckyWheel.Type.Money;
+        if (data.Inventory.Cases.Values.Sum() == cases + 1) return LuckyWheel.Type.Case;
+        if (data.Boosts.GetXPCount() == xp + 5) return LuckyWheel.Type.XPBoost;
+        if (data.Boosts.Save().ToString() != boosts) return LuckyWheel.Type.GameBoost;
+        return data.Inventory.Weapons.Count == skins + 1 ? LuckyWheel.Type.Skin : LuckyWheel.Type.None;
+    }
+
+    [Fact]
+    public void TheWheelSpinsFreeThenForAVideoAndGivesEveryKindOfReward()
+    {
+        Play.Start();
+        Play.Menu(Scr.Ads);
+        Assert.Contains("textSpin: Free spin", World.Do("show AdsScreen"));
+        // The round blocks the menu until the reward is given.
+        World.Do("tap AdsScreen.OnSpinPressed");
+        Play.Menu(Scr.Games);
+        Assert.Equal(BaseScreen.State.Active, World.Get<AdsScreen>().CurrState);
+        World.Do("wait 7");
+        Item skin = PlayerData.Instance.Inventory.Weapons.Single();
+        Assert.InRange(skin.price, 30f, 60f);
+
+        PlayerData.Instance.FreeSpins.Add(1);
+        Play.Menu(Scr.Games);
+        Play.Menu(Scr.Ads);
+        Assert.Contains("textSpin: Free spin (1)", World.Do("show AdsScreen"));
+        Assert.NotEqual(LuckyWheel.Type.None, Spin());
+        Assert.Equal(0, PlayerData.Instance.FreeSpins.Value);
+        Assert.Contains("textSpin: Spin", World.Do("show AdsScreen"));
+
+        var seen = new System.Collections.Generic.HashSet<LuckyWheel.Type>();
+        int videos = 0;
+        for (; videos < 40 && seen.Count < 5; videos++)
+            seen.Add(Spin());
+        Assert.Equal(new[] { LuckyWheel.Type.Money, LuckyWheel.Type.Case, LuckyWheel.Type.GameBoost, LuckyWheel.Type.XPBoost,
+            LuckyWheel.Type.Skin }, seen.OrderBy(t => t));
+        Assert.Equal(videos, PlayerData.Instance.Stats.GetStat((int)StatsList.VideoAll).Value);
+        Assert.Equal(videos + 2, PlayerData.Instance.Stats.GetStat((int)StatsList.VideoLucky).Value);
+        Assert.Contains("textDescXP: Double XP", World.Do("show ActiveBoostsPanel"));
+    }
+
+    [Fact]
+    public void TheWheelsOddsFollowItsTable()
+    {
+        LuckyWheel wheel = new LuckyWheel();
+        wheel.GenerateReward(true);
+        Assert.Equal(LuckyWheel.Type.Skin, wheel.GetReward());
+        UnityEngine.Random.InitState(7);
+        int[] counts = new int[6];
+        for (int i = 0; i < 20000; i++)
+        {
+            wheel.GenerateReward(false);
+            counts[(int)wheel.GetReward()]++;
+        }
+        int[] perMille = { 0, 229, 230, 230, 230, 81 };
+        for (int t = 0; t < counts.Length; t++)
+            Assert.InRange(counts[t] / 20f, perMille[t] - 10, perMille[t] + 10);
+    }
+
+    private static float DailyFill()
+    {
+        var field = typeof(BaseSceneManager<GameSceneManager>).GetField("imgDailyIndicator", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        return ((UnityEngine.UI.Image)field.GetValue(World.Get<GameSceneManager>())).fillAmount;
+    }
+
+    [Fact]
+    public void TheDailyRewardPaysOnceADay()
+    {
+        Play.Start();
+        Assert.Equal(1f, DailyFill());
+        World.Do("tap GameSceneManager.OnDailyClicked");
+        World.Do("wait 1");
+        Assert.Contains("textReward: $1.00", World.Do("show DailyRewardDialog"));
+        World.Do("tap DailyRewardDialog.OnClaimPressed");
+        World.Do("wait 1");
+        Assert.Equal(11f, Play.Money);
+        Assert.Equal(0f, DailyFill(), 2);
+
+        // Before the day is over the button only tells the wait and closes.
+        World.Do("tap GameSceneManager.OnDailyClicked");
+        World.Do("wait 1");
+        Assert.Contains("textButton: Next reward in 23:59", World.Do("show DailyRewardDialog"));
+        World.Do("tap DailyRewardDialog.OnClaimPressed");
+        World.Do("wait 1");
+        Assert.Equal(11f, Play.Money);
+        Assert.Equal("", World.Do("show DialogManager"));
+
+        World.Do("quit");
+        Play.Away(TimeSpan.FromHours(24));
+        World.Restart();
+        Assert.Equal(1f, DailyFill());
+        World.Do("tap GameSceneManager.OnDailyClicked");
+        World.Do("wait 1");
+        Assert.Contains("textDay: Day 2", World.Do("show DailyRewardDialog"));
+        World.Do("tap DailyRewardDialog.OnClaimPressed");
+        Assert.Equal(13f, Play.Money);
+    }
 }

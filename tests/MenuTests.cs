@@ -69,4 +69,148 @@ public static class Play
 
 public class MenuTests
 {
+    [Fact]
+    public void TheFirstStartAsksForTheProfileThenTheAdsConsentAndNeitherAgain()
+    {
+        World.Start();
+        Assert.Contains("textTitle: Create your profile", World.Do("show DialogManager"));
+        World.Do("key escape");
+        World.Do("wait 1");
+        string shown = World.Do("show DialogManager");
+        Assert.Contains("GDPRDialog/textContent: We use your data", shown);
+        Assert.DoesNotContain("ProfileDialog", shown);
+        // Back is ignored until the question is answered.
+        World.Do("key escape");
+        World.Do("wait 1");
+        Assert.Contains("GDPRDialog", World.Do("show DialogManager"));
+        World.Do("tap GDPRDialog.OnNoPressed");
+        Assert.Contains("You will see ads that are not personalised", World.Do("show DialogManager"));
+        World.Do("key escape");
+        World.Do("wait 1");
+        Assert.Equal("", World.Do("show DialogManager"));
+
+        Play.Restart();
+        Assert.Equal("", World.Do("show DialogManager"));
+        Assert.False(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool(AdsManager.KEY_CONSENT, true));
+    }
+
+    [Fact]
+    public void TheMenuChangesScreensAndBackClosesADialogThenTheScreenThenTheGame()
+    {
+        Play.Start();
+        Play.Menu(Scr.Upgrades);
+        Assert.Equal(BaseScreen.State.Active, World.Get<UpgradesScreen>().CurrState);
+        World.Do("tap GameSceneManager.OnRankClicked");
+        World.Do("wait 1");
+        World.Do("key escape");
+        World.Do("wait 1");
+        Assert.Equal("", World.Do("show DialogManager"));
+        Assert.Equal(BaseScreen.State.Active, World.Get<UpgradesScreen>().CurrState);
+
+        Play.Menu(Scr.Games);
+        World.Do("tap GamesItem#0.OnButtonClicked");
+        World.Do("wait 1");
+        World.Do("key escape");
+        World.Do("wait 1");
+        Assert.Equal(BaseScreen.State.Active, World.Get<GamesScreen>().CurrState);
+        Assert.False(Host.Quit);
+        World.Do("key escape");
+        Assert.True(Host.Quit);
+    }
+
+    [Fact]
+    public void LosingFocusSavesWhatTheNextStartRestores()
+    {
+        Play.Start(rank: 2);
+        PlayerData data = PlayerData.Instance;
+        data.ChangeMoney(5f);
+        data.ChangeCoins(30);
+        data.Xp.Add(100);
+        data.Inventory.ChangeCaseCount(DatabaseManager.Instance.GetRandomCase(0, 5).id, 2, false);
+        data.Quests.CheckProgress(data.Quests.GetQuest(0).Type, 0.5f);
+        data.Boosts.ChangeFlappy(3);
+        data.DailyReward.Claim();
+        data.PlayerAvatar.playerName = "ACE";
+        data.Stats.ChangeValue((int)StatsList.FlappyGameCount, 4);
+        string quests = data.Quests.Save().ToString(), avatar = data.PlayerAvatar.Save().ToString();
+
+        Host.Focus(false);
+        World.Restart();
+        data = PlayerData.Instance;
+        Assert.Equal(16f, data.MoneyValue);
+        Assert.Equal(30, data.CoinsValue);
+        Assert.Equal(3100, data.Xp.Value);
+        Assert.Equal(2, data.Rank.Value);
+        Assert.Equal(2, data.Inventory.Cases.Values.Sum());
+        Assert.Equal(quests, data.Quests.Save().ToString());
+        Assert.True(data.Boosts.IsAvailableFlappy());
+        Assert.Equal(1, data.DailyReward.Day);
+        Assert.True(data.DailyReward.FloatToClaim() < 1f);
+        Assert.Equal(avatar, data.PlayerAvatar.Save().ToString());
+        Assert.Equal(4f, data.Stats.GetStat((int)StatsList.FlappyGameCount).Value);
+        Assert.Contains("textPlayerName: ACE", World.Do("show GameSceneManager"));
+    }
+
+    [Fact]
+    public void XpRaisesTheRankWithItsDialogAndPromptsAndTheRankDialogBrowses()
+    {
+        Play.Start();
+        PlayerData.Instance.Xp.Add(3000);
+        World.Do("wait 1");
+        string shown = World.Do("show RankDialog");
+        Assert.Contains("textTitle: New rank! | Silver III", shown);
+        Assert.Contains("textDesc: Second quest slot", shown);
+        Assert.Contains("textDesc: Roulette", shown);
+        World.Do("tap RankDialog.OnOkPressed");
+        World.Do("wait 1");
+        Assert.Contains("textTitle: Enjoying the game?", World.Do("show RateDialog"));
+        World.Do("tap RateDialog.OnBtnLeftPressed");
+        World.Do("wait 1");
+
+        World.Do("tap GameSceneManager.OnRankClicked");
+        World.Do("wait 1");
+        shown = World.Do("show RankDialog");
+        Assert.Contains("textTitle: Silver III", shown);
+        Assert.Contains("textDesc: Active bot", shown);
+        World.Do("tap RankDialog.OnArrowPressed -1");
+        World.Do("tap RankDialog.OnArrowPressed -1");
+        Assert.Contains(World.Do("show RankDialog").Split('\n'), line => line.EndsWith("textTitle: Silver I"));
+        World.Do("tap RankDialog.OnOkPressed");
+        World.Do("wait 1");
+
+        // Rated at the next prompt: none at rank 6; the community prompt comes at rank 12.
+        PlayerData.Instance.Xp.Set((int)RankController.XP_VALUES[3]);
+        World.Do("wait 1");
+        World.Do("tap RankDialog.OnOkPressed");
+        World.Do("wait 1");
+        World.Do("tap RateDialog.OnBtnRightPressed");
+        World.Do("wait 1");
+        Assert.Equal(1, PlayerPrefs.GetInt(DialogManager.KEY_RATE));
+        PlayerData.Instance.Xp.Set((int)RankController.XP_VALUES[5]);
+        World.Do("wait 1");
+        World.Do("tap RankDialog.OnOkPressed");
+        World.Do("wait 1");
+        Assert.Equal("", World.Do("show DialogManager"));
+        PlayerData.Instance.Xp.Set((int)RankController.XP_VALUES[11]);
+        World.Do("wait 1");
+        World.Do("tap RankDialog.OnOkPressed");
+        World.Do("wait 1");
+        Assert.Contains("textTitle: Join the community", World.Do("show RateDialog"));
+    }
+
+    [Fact]
+    public void TheStatsScreenShowsWhatWasEarned()
+    {
+        Play.Start();
+        World.Do("tap GameSceneManager.OnDailyClicked");
+        World.Do("wait 1");
+        World.Do("tap DailyRewardDialog.OnClaimPressed");
+        World.Do("wait 1");
+        Play.Menu(Scr.Stats);
+        string[] rows = World.Do("show StatsScreen").Split('\n');
+        int total = System.Array.FindIndex(rows, r => r.EndsWith("textDesc: Total money earned"));
+        Assert.EndsWith("textValue: $1.00", rows[total + 1]);
+        int most = System.Array.FindIndex(rows, r => r.EndsWith("textDesc: Most money ever held"));
+        Assert.EndsWith("textValue: $11.00", rows[most + 1]);
+    }
 }
