@@ -102,10 +102,13 @@ public static class GameScene
         Host.Field(typeof(GameSceneManager), "DialogManager", dialogs);
         Host.Field(typeof(GameSceneManager), "ScreenManager", screens);
         Host.Field(typeof(GameSceneManager), "mainMenu", menu);
+        // The ads manager starts first: it asks for consent before the scene's own prompts (jobs.md 4) and has
+        // the ads ready for the offline income dialog's video.
+        AdsManager ads = Make<AdsManager>();
         GameSceneManager manager = Make<GameSceneManager>();
         Under(manager, screens, menu, dialogs);
 
         Activate(common);
-        Activate(manager, Make<AdsManager>());
+        Activate(ads, manager);
     }
 }

@@ -18,10 +18,10 @@ public static class Play
     public static void Start(int rank = 0, bool offline = false)
     {
         World.Start(offline);
-        World.Do("tap ProfileDialog.OnClosePressed");
+        World.Do("tap GDPRDialog.OnOkPressed");
+        World.Do("tap GDPRDialog.OnOkPressed");
         World.Do("wait 1");
-        World.Do("tap GDPRDialog.OnOkPressed");
-        World.Do("tap GDPRDialog.OnOkPressed");
+        World.Do("tap ProfileDialog.OnClosePressed");
         World.Do("wait 1");
         if (rank > 0)
         {
@@ -70,12 +70,9 @@ public static class Play
 public class MenuTests
 {
     [Fact]
-    public void TheFirstStartAsksForTheProfileThenTheAdsConsentAndNeitherAgain()
+    public void TheFirstStartAsksForTheAdsConsentThenTheProfileAndNeitherAgain()
     {
         World.Start();
-        Assert.Contains("textTitle: Create your profile", World.Do("show DialogManager"));
-        World.Do("key escape");
-        World.Do("wait 1");
         string shown = World.Do("show DialogManager");
         Assert.Contains("GDPRDialog/textContent: We use your data", shown);
         Assert.DoesNotContain("ProfileDialog", shown);
@@ -85,6 +82,9 @@ public class MenuTests
         Assert.Contains("GDPRDialog", World.Do("show DialogManager"));
         World.Do("tap GDPRDialog.OnNoPressed");
         Assert.Contains("You will see ads that are not personalised", World.Do("show DialogManager"));
+        World.Do("key escape");
+        World.Do("wait 1");
+        Assert.Contains("textTitle: Create your profile", World.Do("show DialogManager"));
         World.Do("key escape");
         World.Do("wait 1");
         Assert.Equal("", World.Do("show DialogManager"));
