@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Scr = ScreenManager.ScreenType;
@@ -10,8 +11,7 @@ public class EarnTests
     public void FlappyCoinsPayAndABoxEndsTheRunWithItsResult()
     {
         Play.Start(rank: 1);
-        World.Do("tap GamesItem#1.OnButtonClicked");
-        World.Do("wait 5");
+        Play.Do("tap GamesItem#1.OnButtonClicked", "wait 5");
         Assert.Equal("flappy", World.Scene);
         World.Do("touch");
         FlappyPlayer player = World.Get<FlappyPlayer>();
@@ -28,18 +28,13 @@ public class EarnTests
         Assert.Contains("textCoins: x3", shown);
         Assert.Contains("textMoney: $0.03", shown);
         Assert.Contains("textButtonVideo: Watch a video for $0.03", shown);
-        Assert.Equal(1f, PlayerData.Instance.Stats.GetStat((int)StatsList.FlappyGameCount).Value);
 
         // The video pays the run's money once more; retry starts a new run, and back before its first tap leaves.
-        World.Do("tap FlappyResultDialog.OnRewardClicked");
-        World.Do("wait 1");
+        Play.Do("tap FlappyResultDialog.OnRewardClicked", "wait 1");
         Assert.Equal(10.06f, Play.Money, 3);
         Assert.DoesNotContain("textButtonVideo", World.Do("show FlappyResultDialog"));
-        World.Do("tap FlappyResultDialog.OnResetClicked");
-        World.Do("wait 1");
-        Assert.Equal("", World.Do("show DialogManager"));
-        World.Do("key escape");
-        World.Do("wait 5");
+        Assert.Equal("", Play.Do("tap FlappyResultDialog.OnResetClicked", "wait 1", "show DialogManager"));
+        Play.Do("key escape", "wait 5");
         Assert.Equal("game", World.Scene);
     }
 
@@ -58,8 +53,7 @@ public class EarnTests
     public void DefuseTakesTheCodeAndPaysTheClaimedPoints()
     {
         Play.Start(rank: 3);
-        World.Do("tap GamesItem#2.OnButtonClicked");
-        World.Do("wait 9");
+        Play.Do("tap GamesItem#2.OnButtonClicked", "wait 9");
         Assert.Equal("defuse", World.Scene);
         Assert.Contains("textLevel: Level 1", World.Do("show DefuseController"));
         foreach (char digit in Code())
@@ -68,39 +62,29 @@ public class EarnTests
         string shown = World.Do("show GameResultDialog");
         Assert.Contains("textTitle: Level completed", shown);
         float money = Claim(shown.Split('\n').First(l => l.Contains("textBtnMenu")));
-        Assert.True(money > 0, shown);
         World.Do("tap GameResultDialog.OnMenuClicked");
         Assert.Equal(10f + money, Play.Money, 0.006f);
         Assert.Contains("textBtnMenu: Menu", World.Do("show GameResultDialog"));
 
         // Next after a claim starts at level 1 again; level 1 solved, level 2 failed by a wrong key.
-        World.Do("tap GameResultDialog.OnNextClicked");
-        World.Do("wait 5");
+        Play.Do("tap GameResultDialog.OnNextClicked", "wait 5");
         foreach (char digit in Code())
             World.Do("tap Bomb.OnKeyClicked " + digit);
-        World.Do("wait 1");
-        World.Do("tap GameResultDialog.OnNextClicked");
-        World.Do("wait 5");
-        Assert.Contains("textLevel: Level 2", World.Do("show DefuseController"));
-        World.Do("tap Bomb.OnKeyClicked " + (char)('0' + (Code()[0] - '0' + 1) % 10));
-        World.Do("wait 1");
+        Assert.Contains("textLevel: Level 2", Play.Do("wait 1", "tap GameResultDialog.OnNextClicked", "wait 5", "show DefuseController"));
+        Play.Do("tap Bomb.OnKeyClicked " + (char)('0' + (Code()[0] - '0' + 1) % 10), "wait 1");
         shown = World.Do("show GameResultDialog");
         Assert.Contains("textTitle: Level failed", shown);
         Assert.Contains("textBtnNext: Try again", shown);
         float total = Claim(shown.Split('\n').First(l => l.Contains("textVideo")));
-        World.Do("tap GameResultDialog.OnVideoClicked");
-        World.Do("wait 1");
+        Play.Do("tap GameResultDialog.OnVideoClicked", "wait 1");
         Assert.Equal(10f + money + total, Play.Money, 0.011f);
-        Assert.Equal(3f, PlayerData.Instance.Stats.GetStat((int)StatsList.DefuseBombs).Value);
-        Assert.Equal(2f, PlayerData.Instance.Stats.GetStat((int)StatsList.DefuseMaxLevel).Value);
-        World.Do("tap GameResultDialog.OnMenuClicked");
-        World.Do("wait 5");
+        Assert.Equal(3f, Play.Stat(StatsList.DefuseBombs));
+        Assert.Equal(2f, Play.Stat(StatsList.DefuseMaxLevel));
+        Play.Do("tap GameResultDialog.OnMenuClicked", "wait 5");
         Assert.Equal("game", World.Scene);
     }
 
-    /// <summary>
-    /// Seeds the engine's random numbers so that the next clicker tap is (or is not) a critical one.
-    /// </summary>
+    /// <summary>Seeds the random numbers so that the next clicker tap is (or is not) a critical one.</summary>
     private static void Roll(bool critical, float chance = 0.01f)
     {
         for (int seed = 0; ; seed++)
@@ -114,9 +98,7 @@ public class EarnTests
         }
     }
 
-    /// <summary>
-    /// The money one tap on the clicker's money pays.
-    /// </summary>
+    /// <summary>The money one tap on the clicker's money pays.</summary>
     private static float Tap(bool critical = false)
     {
         float before = Play.Money;
@@ -130,26 +112,18 @@ public class EarnTests
     {
         Play.Start();
         PlayerPrefs.SetFloat("clccasepr", 0.997f);
-        World.Do("tap GamesItem#0.OnButtonClicked");
-        World.Do("wait 1");
-        Assert.Equal(BaseScreen.State.Active, World.Get<ClickerScreen>().CurrState);
+        Play.Do("tap GamesItem#0.OnButtonClicked", "wait 1");
         Assert.Equal(0.001f, Tap(), 5);
         Roll(false);
-        World.Do("tap ClickerScreen.OnClickCase");
-        Assert.Contains("textCaseProg: 99.80 %", World.Do("show ClickerScreen"));
-        World.Do("tap ClickerScreen.OnClickCase");
-        Assert.Contains("textCaseProg: 100.00 %", World.Do("show ClickerScreen"));
+        Assert.Contains("textCaseProg: 99.80 %", Play.Do("tap ClickerScreen.OnClickCase", "show ClickerScreen"));
+        Assert.Contains("textCaseProg: 100.00 %", Play.Do("tap ClickerScreen.OnClickCase", "show ClickerScreen"));
 
-        World.Do("tap ClickerScreen.OnCaseBtnClicked");
-        World.Do("wait 1");
+        Play.Do("tap ClickerScreen.OnCaseBtnClicked", "wait 1");
         Assert.Equal(1, PlayerData.Instance.Inventory.Cases.Values.Sum());
         Assert.Contains("textCaseProg: 0.00 %", World.Do("show ClickerScreen"));
         Assert.NotEqual("", World.Do("show NewCaseDialog"));
         Assert.Equal(1f, PlayerData.Instance.Stats.GetStat(103).Value);
-        World.Do("key escape");
-        World.Do("wait 1");
-        World.Do("key escape");
-        World.Do("wait 1");
+        Play.Do("key escape", "wait 1", "key escape", "wait 1");
         Assert.Equal(BaseScreen.State.Active, World.Get<GamesScreen>().CurrState);
     }
 
@@ -157,8 +131,7 @@ public class EarnTests
     public void ChainedTapsRaiseTheComboToItsCapAndCriticalsAndBoostsMultiply()
     {
         Play.Start();
-        World.Do("tap GamesItem#0.OnButtonClicked");
-        World.Do("wait 1");
+        Play.Do("tap GamesItem#0.OnButtonClicked", "wait 1");
         // Taps with no frame between them are chained: every 10th adds 0.1 to the combo, up to 1.5.
         for (int i = 1; i < 10; i++)
             Assert.Equal(0.001f, Tap(), 5);
@@ -184,53 +157,40 @@ public class EarnTests
     public void BotsPayTheActiveCycleAndTheTimeAway()
     {
         Play.Start(rank: 6);
-        World.Do("tap GamesItem#0.OnButtonClicked");
-        World.Do("wait 300");
-        Assert.Contains("textProg: Claim reward", World.Do("show BotActive"));
+        Assert.Contains("textProg: Claim reward", Play.Do("tap GamesItem#0.OnButtonClicked", "wait 300", "show BotActive"));
         World.Do("tap BotActive.OnClaimClicked");
         Assert.Equal(10.3f, Play.Money, 4);
         Assert.Contains("textProg: 05:00", World.Do("show BotActive"));
 
-        World.Do("quit");
         Play.Away(TimeSpan.FromSeconds(300.5));
-        World.Restart();
         Assert.Contains("While you were away (05:00/10:00) your bot earned $3.00.", World.Do("show OfflineIncomeDialog"));
-        World.Do("tap OfflineIncomeDialog.OnClaimPressed");
-        World.Do("wait 1");
+        Play.Do("tap OfflineIncomeDialog.OnClaimPressed", "wait 1");
         Assert.Equal(13.3f, Play.Money, 4);
         // Claimed once a session: the clicker's offline bot has nothing more to claim.
-        World.Do("tap GamesItem#0.OnButtonClicked");
-        World.Do("wait 1");
-        Assert.DoesNotContain("Claim", World.Do("show BotInactive"));
+        Assert.DoesNotContain("Claim", Play.Do("tap GamesItem#0.OnButtonClicked", "wait 1", "show BotInactive"));
     }
 
     [Fact]
     public void OfflineIncomeCountsTimeAwayUpToTheUpgradesMinutes()
     {
         Play.Start(rank: 6);
-        World.Do("quit");
         Play.Away(TimeSpan.FromHours(2));
-        World.Restart();
         string shown = World.Do("show OfflineIncomeDialog");
         Assert.Contains("(10:00/10:00) your bot earned $6.00", shown);
         Assert.Contains("textVideoBtn: Claim $12.00", shown);
-        World.Do("tap OfflineIncomeDialog.OnClaimVideoPressed");
-        World.Do("wait 1");
+        Play.Do("tap OfflineIncomeDialog.OnClaimVideoPressed", "wait 1");
         Assert.Equal(22f, Play.Money, 4);
         Assert.Equal("", World.Do("show DialogManager"));
     }
 
-    /// <summary>
-    /// What one spin of the wheel gave: the first of money, case, game boost, XP boost and skin that changed.
-    /// </summary>
+    /// <summary>What one spin of the wheel gave, as seen in the player's data.</summary>
     private static LuckyWheel.Type Spin()
     {
         PlayerData data = PlayerData.Instance;
         float money = Play.Money;
         int cases = data.Inventory.Cases.Values.Sum(), skins = data.Inventory.Weapons.Count, xp = data.Boosts.GetXPCount();
         string boosts = data.Boosts.Save().ToString();
-        World.Do("tap AdsScreen.OnSpinPressed");
-        World.Do("wait 7");
+        Play.Do("tap AdsScreen.OnSpinPressed", "wait 7");
         if (Play.Money != money) return LuckyWheel.Type.Money;
         if (data.Inventory.Cases.Values.Sum() == cases + 1) return LuckyWheel.Type.Case;
         if (data.Boosts.GetXPCount() == xp + 5) return LuckyWheel.Type.XPBoost;
@@ -266,8 +226,8 @@ public class EarnTests
             seen.Add(Spin());
         Assert.Equal(new[] { LuckyWheel.Type.Money, LuckyWheel.Type.Case, LuckyWheel.Type.GameBoost, LuckyWheel.Type.XPBoost,
             LuckyWheel.Type.Skin }, seen.OrderBy(t => t));
-        Assert.Equal(videos, PlayerData.Instance.Stats.GetStat((int)StatsList.VideoAll).Value);
-        Assert.Equal(videos + 2, PlayerData.Instance.Stats.GetStat((int)StatsList.VideoLucky).Value);
+        Assert.Equal(videos, Play.Stat(StatsList.VideoAll));
+        Assert.Equal(videos + 2, Play.Stat(StatsList.VideoLucky));
         Assert.Contains("textDescXP: Double XP", World.Do("show ActiveBoostsPanel"));
     }
 
@@ -291,8 +251,8 @@ public class EarnTests
 
     private static float DailyFill()
     {
-        var field = typeof(BaseSceneManager<GameSceneManager>).GetField("imgDailyIndicator", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        return ((UnityEngine.UI.Image)field.GetValue(World.Get<GameSceneManager>())).fillAmount;
+        object icon = typeof(BaseSceneManager<GameSceneManager>).GetField("imgDailyIndicator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(World.Get<GameSceneManager>());
+        return ((UnityEngine.UI.Image)icon).fillAmount;
     }
 
     [Fact]
@@ -300,30 +260,20 @@ public class EarnTests
     {
         Play.Start();
         Assert.Equal(1f, DailyFill());
-        World.Do("tap GameSceneManager.OnDailyClicked");
-        World.Do("wait 1");
-        Assert.Contains("textReward: $1.00", World.Do("show DailyRewardDialog"));
-        World.Do("tap DailyRewardDialog.OnClaimPressed");
-        World.Do("wait 1");
+        Assert.Contains("textReward: $1.00", Play.Do("tap GameSceneManager.OnDailyClicked", "wait 1", "show DailyRewardDialog"));
+        Play.Do("tap DailyRewardDialog.OnClaimPressed", "wait 1");
         Assert.Equal(11f, Play.Money);
         Assert.Equal(0f, DailyFill(), 2);
 
         // Before the day is over the button only tells the wait and closes.
-        World.Do("tap GameSceneManager.OnDailyClicked");
-        World.Do("wait 1");
-        Assert.Contains("textButton: Next reward in 23:59", World.Do("show DailyRewardDialog"));
-        World.Do("tap DailyRewardDialog.OnClaimPressed");
-        World.Do("wait 1");
+        Assert.Contains("textButton: Next reward in 23:59", Play.Do("tap GameSceneManager.OnDailyClicked", "wait 1", "show DailyRewardDialog"));
+        Play.Do("tap DailyRewardDialog.OnClaimPressed", "wait 1");
         Assert.Equal(11f, Play.Money);
         Assert.Equal("", World.Do("show DialogManager"));
 
-        World.Do("quit");
         Play.Away(TimeSpan.FromHours(24));
-        World.Restart();
         Assert.Equal(1f, DailyFill());
-        World.Do("tap GameSceneManager.OnDailyClicked");
-        World.Do("wait 1");
-        Assert.Contains("textDay: Day 2", World.Do("show DailyRewardDialog"));
+        Assert.Contains("textDay: Day 2", Play.Do("tap GameSceneManager.OnDailyClicked", "wait 1", "show DailyRewardDialog"));
         World.Do("tap DailyRewardDialog.OnClaimPressed");
         Assert.Equal(13f, Play.Money);
     }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using SimpleJSON;
 using UnityEngine;
 using Xunit;
@@ -12,34 +13,37 @@ using Scr = ScreenManager.ScreenType;
 public static class Play
 {
     /// <summary>
-    /// A first start with both prompts answered and closed, at that rank (set, then a second start so that no
+    /// A first start with both prompts answered and closed, at that rank (then a second start, so that no
     /// rank-up dialog is left over), on the Games screen.
     /// </summary>
-    public static void Start(int rank = 0, bool offline = false)
+    public static void Start(int rank = 0)
     {
-        World.Start(offline);
-        World.Do("tap GDPRDialog.OnOkPressed");
-        World.Do("tap GDPRDialog.OnOkPressed");
-        World.Do("wait 1");
-        World.Do("tap ProfileDialog.OnClosePressed");
-        World.Do("wait 1");
+        World.Start();
+        Do("tap GDPRDialog.OnOkPressed", "tap GDPRDialog.OnOkPressed", "wait 1", "tap ProfileDialog.OnClosePressed", "wait 1");
         if (rank > 0)
         {
             PlayerData.Instance.Xp.Set((int)RankController.XP_VALUES[rank - 1]);
             World.Do("wait 1");
-            Restart(offline);
+            Restart();
         }
     }
 
-    public static void Restart(bool offline = false)
+    /// <summary>Runs the commands in turn; the last one's output.</summary>
+    public static string Do(params string[] commands)
     {
-        World.Do("quit");
-        World.Restart(offline);
+        string output = "";
+        foreach (string command in commands)
+            output = World.Do(command);
+        return output;
     }
 
-    /// <summary>
-    /// A tap on the bottom menu's button of that screen.
-    /// </summary>
+    public static void Restart()
+    {
+        World.Do("quit");
+        World.Restart();
+    }
+
+    /// <summary>A tap on the bottom menu's button of that screen.</summary>
     public static void Menu(Scr type)
     {
         World.Get<MainMenuController>().OnButtonPressed(Host.All<MainMenuButton>().First(b => b.Type == type));
@@ -48,15 +52,16 @@ public static class Play
 
     public static float Money { get { return PlayerData.Instance.MoneyValue; } }
 
+    public static float Stat(StatsList stat) { return PlayerData.Instance.Stats.GetStat((int)stat).Value; }
+
     /// <summary>
-    /// The player was away that long since the last session ended: in the saved data file (read and written
-    /// with the game's own cipher and salt) the session's end moves to that long before now, and the last daily
-    /// claim moves with it.
+    /// The player quits and comes back after that long: in the saved data file (read and written with the game's
+    /// own cipher and salt) the session's end moves to that long before now, and the last daily claim with it.
     /// </summary>
     public static void Away(TimeSpan time)
     {
-        string salt = (string)typeof(PlayerData).GetField("SAVE_SALT", System.Reflection.BindingFlags.NonPublic |
-            System.Reflection.BindingFlags.Static).GetValue(null);
+        World.Do("quit");
+        string salt = (string)typeof(PlayerData).GetField("SAVE_SALT", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         string path = Path.Combine(World.DataFolder, "data.gd");
         JSONNode data = JSON.Parse(StringDecryptor.DecryptString(File.ReadAllText(path), salt));
         long shift = long.Parse(data["session"]["end"]) - (DateTime.UtcNow - time).Ticks;
@@ -64,6 +69,7 @@ public static class Play
         if (data["daily"]["last"] != null)
             data["daily"]["last"] = (long.Parse(data["daily"]["last"]) - shift).ToString();
         File.WriteAllText(path, StringDecryptor.EncryptString(data.ToString(), salt));
+        World.Restart();
     }
 }
 
@@ -77,17 +83,10 @@ public class MenuTests
         Assert.Contains("GDPRDialog/textContent: We use your data", shown);
         Assert.DoesNotContain("ProfileDialog", shown);
         // Back is ignored until the question is answered.
-        World.Do("key escape");
-        World.Do("wait 1");
-        Assert.Contains("GDPRDialog", World.Do("show DialogManager"));
-        World.Do("tap GDPRDialog.OnNoPressed");
-        Assert.Contains("You will see ads that are not personalised", World.Do("show DialogManager"));
-        World.Do("key escape");
-        World.Do("wait 1");
-        Assert.Contains("textTitle: Create your profile", World.Do("show DialogManager"));
-        World.Do("key escape");
-        World.Do("wait 1");
-        Assert.Equal("", World.Do("show DialogManager"));
+        Assert.Contains("GDPRDialog", Play.Do("key escape", "wait 1", "show DialogManager"));
+        Assert.Contains("You will see ads that are not personalised", Play.Do("tap GDPRDialog.OnNoPressed", "show DialogManager"));
+        Assert.Contains("textTitle: Create your profile", Play.Do("key escape", "wait 1", "show DialogManager"));
+        Assert.Equal("", Play.Do("key escape", "wait 1", "show DialogManager"));
 
         Play.Restart();
         Assert.Equal("", World.Do("show DialogManager"));
@@ -100,18 +99,11 @@ public class MenuTests
         Play.Start();
         Play.Menu(Scr.Upgrades);
         Assert.Equal(BaseScreen.State.Active, World.Get<UpgradesScreen>().CurrState);
-        World.Do("tap GameSceneManager.OnRankClicked");
-        World.Do("wait 1");
-        World.Do("key escape");
-        World.Do("wait 1");
-        Assert.Equal("", World.Do("show DialogManager"));
+        Assert.Equal("", Play.Do("tap GameSceneManager.OnRankClicked", "wait 1", "key escape", "wait 1", "show DialogManager"));
         Assert.Equal(BaseScreen.State.Active, World.Get<UpgradesScreen>().CurrState);
 
         Play.Menu(Scr.Games);
-        World.Do("tap GamesItem#0.OnButtonClicked");
-        World.Do("wait 1");
-        World.Do("key escape");
-        World.Do("wait 1");
+        Play.Do("tap GamesItem#0.OnButtonClicked", "wait 1", "key escape", "wait 1");
         Assert.Equal(BaseScreen.State.Active, World.Get<GamesScreen>().CurrState);
         Assert.False(Host.Quit);
         World.Do("key escape");
@@ -161,51 +153,32 @@ public class MenuTests
         Assert.Contains("textTitle: New rank! | Silver III", shown);
         Assert.Contains("textDesc: Second quest slot", shown);
         Assert.Contains("textDesc: Roulette", shown);
-        World.Do("tap RankDialog.OnOkPressed");
-        World.Do("wait 1");
-        Assert.Contains("textTitle: Enjoying the game?", World.Do("show RateDialog"));
-        World.Do("tap RateDialog.OnBtnLeftPressed");
-        World.Do("wait 1");
+        Assert.Contains("textTitle: Enjoying the game?", Play.Do("tap RankDialog.OnOkPressed", "wait 1", "show RateDialog"));
+        Play.Do("tap RateDialog.OnBtnLeftPressed", "wait 1");
 
-        World.Do("tap GameSceneManager.OnRankClicked");
-        World.Do("wait 1");
+        Play.Do("tap GameSceneManager.OnRankClicked", "wait 1");
         shown = World.Do("show RankDialog");
         Assert.Contains("textTitle: Silver III", shown);
         Assert.Contains("textDesc: Active bot", shown);
-        World.Do("tap RankDialog.OnArrowPressed -1");
-        World.Do("tap RankDialog.OnArrowPressed -1");
+        Play.Do("tap RankDialog.OnArrowPressed -1", "tap RankDialog.OnArrowPressed -1");
         Assert.Contains(World.Do("show RankDialog").Split('\n'), line => line.EndsWith("textTitle: Silver I"));
-        World.Do("tap RankDialog.OnOkPressed");
-        World.Do("wait 1");
+        Play.Do("tap RankDialog.OnOkPressed", "wait 1");
 
         // Rated at the next prompt: none at rank 6; the community prompt comes at rank 12.
         PlayerData.Instance.Xp.Set((int)RankController.XP_VALUES[3]);
-        World.Do("wait 1");
-        World.Do("tap RankDialog.OnOkPressed");
-        World.Do("wait 1");
-        World.Do("tap RateDialog.OnBtnRightPressed");
-        World.Do("wait 1");
+        Play.Do("wait 1", "tap RankDialog.OnOkPressed", "wait 1", "tap RateDialog.OnBtnRightPressed", "wait 1");
         Assert.Equal(1, PlayerPrefs.GetInt(DialogManager.KEY_RATE));
         PlayerData.Instance.Xp.Set((int)RankController.XP_VALUES[5]);
-        World.Do("wait 1");
-        World.Do("tap RankDialog.OnOkPressed");
-        World.Do("wait 1");
-        Assert.Equal("", World.Do("show DialogManager"));
+        Assert.Equal("", Play.Do("wait 1", "tap RankDialog.OnOkPressed", "wait 1", "show DialogManager"));
         PlayerData.Instance.Xp.Set((int)RankController.XP_VALUES[11]);
-        World.Do("wait 1");
-        World.Do("tap RankDialog.OnOkPressed");
-        World.Do("wait 1");
-        Assert.Contains("textTitle: Join the community", World.Do("show RateDialog"));
+        Assert.Contains("textTitle: Join the community", Play.Do("wait 1", "tap RankDialog.OnOkPressed", "wait 1", "show RateDialog"));
     }
 
     [Fact]
     public void TheStatsScreenShowsWhatWasEarned()
     {
         Play.Start();
-        World.Do("tap GameSceneManager.OnDailyClicked");
-        World.Do("wait 1");
-        World.Do("tap DailyRewardDialog.OnClaimPressed");
-        World.Do("wait 1");
+        Play.Do("tap GameSceneManager.OnDailyClicked", "wait 1", "tap DailyRewardDialog.OnClaimPressed", "wait 1");
         Play.Menu(Scr.Stats);
         string[] rows = World.Do("show StatsScreen").Split('\n');
         int total = System.Array.FindIndex(rows, r => r.EndsWith("textDesc: Total money earned"));

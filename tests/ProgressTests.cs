@@ -13,12 +13,7 @@ public class ProgressTests
         while (quests.GetQuest(0).Type != QuestTemplate.Type.ClickerCases || quests.GetQuest(0).Value != 1)
             quests.GenerateQuest(0);
         PlayerPrefs.SetFloat("clccasepr", 0.999f);
-        World.Do("tap GamesItem#0.OnButtonClicked");
-        World.Do("wait 1");
-        World.Do("tap ClickerScreen.OnCaseBtnClicked");
-        World.Do("wait 1");
-        World.Do("key escape");
-        World.Do("wait 1");
+        Play.Do("tap GamesItem#0.OnButtonClicked", "wait 1", "tap ClickerScreen.OnCaseBtnClicked", "wait 1", "key escape", "wait 1");
 
         Play.Menu(Scr.Quests);
         string shown = World.Do("show QuestItemUI#0");
@@ -27,7 +22,7 @@ public class ProgressTests
         float reward = quests.GetQuest(0).RewardVal;
         World.Do("tap QuestItemUI#0.OnButtonClicked");
         Assert.Equal(10f + reward, Play.Money);
-        Assert.Equal(1f, PlayerData.Instance.Stats.GetStat((int)StatsList.ConsecutiveQuests).Value);
+        Assert.Equal(1f, Play.Stat(StatsList.ConsecutiveQuests));
         Assert.Contains("textButton: Skip", World.Do("show QuestItemUI#0"));
         Assert.Contains("textDesc: Unlocks at Silver III", World.Do("show QuestItemUI#1"));
         Assert.Contains("textDesc: Unlocks at Silver Elite Master", World.Do("show QuestItemUI#2"));
@@ -35,18 +30,14 @@ public class ProgressTests
         // Skipping needs the connection: offline it only tells so.
         Quest open = quests.GetQuest(0);
         Application.internetReachability = NetworkReachability.NotReachable;
-        World.Do("wait 0.1");
-        World.Do("tap QuestItemUI#0.OnButtonClicked");
-        World.Do("wait 1");
+        Play.Do("wait 0.1", "tap QuestItemUI#0.OnButtonClicked", "wait 1");
         Assert.Same(open, quests.GetQuest(0));
         Assert.Contains("InfoDialog", World.Do("show DialogManager"));
         World.Do("tap InfoDialog.OnOkPressed");
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        World.Do("wait 1");
-        World.Do("tap QuestItemUI#0.OnButtonClicked");
-        World.Do("wait 1");
+        Play.Do("wait 1", "tap QuestItemUI#0.OnButtonClicked", "wait 1");
         Assert.NotSame(open, quests.GetQuest(0));
-        Assert.Equal(1f, PlayerData.Instance.Stats.GetStat((int)StatsList.VideoSkinQuest).Value);
+        Assert.Equal(1f, Play.Stat(StatsList.VideoSkinQuest));
     }
 
     [Fact]
@@ -85,8 +76,7 @@ public class ProgressTests
         Assert.Contains("textPrice: $3.00", shown);
 
         // The new value feeds the clicker.
-        World.Do("tap GamesItem#0.OnButtonClicked");
-        World.Do("wait 1");
+        Play.Do("tap GamesItem#0.OnButtonClicked", "wait 1");
         float before = Play.Money;
         UnityEngine.Random.InitState(3);
         World.Do("tap ClickerScreen.OnClickMoney");
