@@ -204,10 +204,11 @@ public class EarnTests
         Play.Start();
         Play.Menu(Scr.Ads);
         Assert.Contains("textSpin: Free spin", World.Do("show AdsScreen"));
-        // The round blocks the menu until the reward is given.
+        // The round blocks the menu and the top bar until the reward is given.
         World.Do("tap AdsScreen.OnSpinPressed");
         Play.Menu(Scr.Games);
         Assert.Equal(BaseScreen.State.Active, World.Get<AdsScreen>().CurrState);
+        Assert.Equal("", Play.Do("tap GameSceneManager.OnDailyClicked", "wait 1", "show DialogManager"));
         World.Do("wait 7");
         Item skin = PlayerData.Instance.Inventory.Weapons.Single();
         Assert.InRange(skin.price, 30f, 60f);

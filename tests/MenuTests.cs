@@ -121,6 +121,7 @@ public class MenuTests
         data.Inventory.ChangeCaseCount(DatabaseManager.Instance.GetRandomCase(0, 5).id, 2, false);
         data.Quests.CheckProgress(data.Quests.GetQuest(0).Type, 0.5f);
         data.Boosts.ChangeFlappy(3);
+        data.Pins.AddItemToPin(1, 7);
         data.DailyReward.Claim();
         data.PlayerAvatar.playerName = "ACE";
         data.Stats.ChangeValue((int)StatsList.FlappyGameCount, 4);
@@ -136,6 +137,7 @@ public class MenuTests
         Assert.Equal(2, data.Inventory.Cases.Values.Sum());
         Assert.Equal(quests, data.Quests.Save().ToString());
         Assert.True(data.Boosts.IsAvailableFlappy());
+        Assert.True(data.Pins.HasPinItem(1, 7));
         Assert.Equal(1, data.DailyReward.Day);
         Assert.True(data.DailyReward.FloatToClaim() < 1f);
         Assert.Equal(avatar, data.PlayerAvatar.Save().ToString());
