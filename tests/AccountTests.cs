@@ -22,20 +22,6 @@ public class AccountTests : IDisposable
     }
 
     /// <summary>
-    /// A first start with the two first-start dialogs answered: the profile closed, ad consent given.
-    /// </summary>
-    internal static void StartPastFirstDialogs()
-    {
-        World.Start();
-        World.Do("tap ProfileDialog.OnClosePressed");
-        World.Do("wait 1");
-        World.Do("tap GDPRDialog.OnOkPressed");
-        World.Do("wait 1");
-        World.Do("tap GDPRDialog.OnOkPressed");
-        World.Do("wait 1");
-    }
-
-    /// <summary>
     /// Opens the settings screen from the bottom menu on the given side tab.
     /// </summary>
     private static void OpenSettings(int tab)
@@ -77,6 +63,7 @@ public class AccountTests : IDisposable
     public void ProfileEditsTheAvatarRenamesFreeOnceThenBehindAVideo()
     {
         World.Start();
+        Play.Do("tap GDPRDialog.OnOkPressed", "tap GDPRDialog.OnOkPressed", "wait 1");
         AvatarData avatar = PlayerData.Instance.PlayerAvatar;
         UnityEngine.UI.InputField name = World.Get<ProfileDialog>().GetComponentInChildren<UnityEngine.UI.InputField>();
         Assert.Contains("textTitle: Create your profile", World.Do("show ProfileDialog"));
@@ -93,12 +80,7 @@ public class AccountTests : IDisposable
         World.Do("tap ProfileDialog.OnRenameClicked");
         Assert.Contains("textPlayerName: JOHN", World.Do("show GameSceneManager"));
         Assert.DoesNotContain("show 128", Appodeal.Calls);
-        World.Do("tap ProfileDialog.OnClosePressed");
-        World.Do("wait 1");
-        World.Do("tap GDPRDialog.OnOkPressed");
-        World.Do("wait 1");
-        World.Do("tap GDPRDialog.OnOkPressed");
-        World.Do("wait 1");
+        Play.Do("tap ProfileDialog.OnClosePressed", "wait 1");
 
         // Later visits: the name changes only once the rewarded video has finished.
         World.Do("tap GameSceneManager.OnProfileClicked");
@@ -125,7 +107,7 @@ public class AccountTests : IDisposable
     [Fact]
     public void SettingsToggleSoundPowerSaverNotificationsAdsConsentAndOpenRateAndLinks()
     {
-        StartPastFirstDialogs();
+        Play.Start();
         OpenSettings(0);
         PlayerData data = PlayerData.Instance;
         Assert.Contains("textAppodealBtn: Turn personalised ads off", World.Do("show SettingsScreen"));
@@ -168,7 +150,7 @@ public class AccountTests : IDisposable
     [Fact]
     public void CloudSaveLogsInSavesAndLoadsOnASecondDeviceOfTheSameAccount()
     {
-        StartPastFirstDialogs();
+        Play.Start();
         OpenSettings(2);
         Assert.Contains("textDesc: Log in to use the cloud save.", World.Do("show CloudSaveUI"));
         World.Do("tap CloudSaveUI.OnFacebookLoginPressed");
@@ -183,7 +165,7 @@ public class AccountTests : IDisposable
         Assert.Contains("uid_token_" + account, File.ReadAllText(server));
 
         // A second phone, logged in to the same account, against the same server.
-        StartPastFirstDialogs();
+        Play.Start();
         File.WriteAllText(Path.Combine(World.DataFolder, "facebook_account.txt"), account);
         Environment.SetEnvironmentVariable("GAME_DB_SEED", server);
         OpenSettings(2);
@@ -199,7 +181,7 @@ public class AccountTests : IDisposable
     [Fact]
     public void CloudSaveIsRefusedLoggedOutAndThenWaitsThreeHoursToSaveAndSixToLoad()
     {
-        StartPastFirstDialogs();
+        Play.Start();
         OpenSettings(2);
         Assert.False(Active(World.Get<CloudSaveUI>(), "goSave"));
         World.Do("tap CloudSaveUI.OnSavePressed");
@@ -231,7 +213,7 @@ public class AccountTests : IDisposable
     [Fact]
     public void ACloudLoadSwitchesPremiumAndNoAdsOnButNeverOff()
     {
-        StartPastFirstDialogs();
+        Play.Start();
         File.WriteAllText(Path.Combine(World.DataFolder, "facebook_account.txt"), "acct1");
         Seed(@"""users"": { ""uid_token_acct1"": { ""money"": 99, ""premium"": true, ""noads"": false } }");
         PlayerData.Instance.NoAds.Set(true);
@@ -253,7 +235,7 @@ public class AccountTests : IDisposable
     [Fact]
     public void PromoCodesGiveMoneyAndAWeaponFromTheCloudDatabase()
     {
-        StartPastFirstDialogs();
+        Play.Start();
         Seed(Codes);
         OpenSettings(4);
         EnterCode("CASH50");
@@ -274,7 +256,7 @@ public class AccountTests : IDisposable
     [Fact]
     public void PromoCodesRefuseEmptyUnknownExpiredUsedAndOffline()
     {
-        StartPastFirstDialogs();
+        Play.Start();
         Seed(Codes);
         OpenSettings(4);
         EnterCode("");

@@ -17,7 +17,7 @@ public class ShopTests : IDisposable
 
     private static void OpenShop()
     {
-        AccountTests.StartPastFirstDialogs();
+        Play.Start();
         World.Do("tap GameSceneManager.OnShopClicked");
         World.Do("wait 1");
     }
