@@ -31,8 +31,12 @@ public class InventoryButtonGroup : MonoBehaviour
         Util.SetButtonColor(color, textButtons[idx], imgButtons[idx]);
     }
 
+    /// <summary>
+    /// A label set here shows its button again, as after a move, whose Init hid the select button.
+    /// </summary>
     public void SetText(string text, int idx)
     {
+        imgButtons[idx].gameObject.SetActive(text != string.Empty);
         textButtons[idx].text = text;
     }
 

@@ -63,7 +63,7 @@ public class PinDetailDialog : Dialog
         imgTitle.SetNativeSize();
 
         // Rows are only ever added and are reused across templates. Only the first pins.Length
-        // rows are re-initialised.
+        // rows are re-initialised; the rest, left from a larger set, are hidden.
         if(weapons.Count < pinTemplate.pins.Length)
         {
             for (int i = weapons.Count; i < pinTemplate.pins.Length; i++)
@@ -76,6 +76,8 @@ public class PinDetailDialog : Dialog
         {
             weapons[i].Init(pinTemplate.id, pinTemplate.pins[i]);
         }
+        for (int i = 0; i < weapons.Count; i++)
+            weapons[i].gameObject.SetActive(i < pinTemplate.pins.Length);
 
         if(!Singleton<PlayerData>.Instance.Pins.IsCollected(pinTemplate.id))
         {

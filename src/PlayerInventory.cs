@@ -201,10 +201,14 @@ public class PlayerInventory
         }
     }
 
+    /// <summary>
+    /// Removals broadcast INV_SKINS so a shown list drops items sold or used up in a dialog.
+    /// </summary>
     public void RemoveWeapon(Item item)
     {
         addedItems.Remove(item);
         weapons.Remove(item);
+        EventManager.Broadcast(EVENT.INV_SKINS);
     }
 
     public void RemoveWeapons(IEnumerable<Item> items)
@@ -214,6 +218,7 @@ public class PlayerInventory
             addedItems.Remove(item);
             weapons.Remove(item);
         }
+        EventManager.Broadcast(EVENT.INV_SKINS);
     }
 
     /// <summary>

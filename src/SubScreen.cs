@@ -29,4 +29,14 @@ public abstract class SubScreen : MonoBehaviour
     {
         gameObject.SetActive(false);
     }
+
+    /// <summary>
+    /// A sub-screen destroyed while shown (its scene unloads) drops its event handlers as hiding
+    /// does, so they are not called on a destroyed object.
+    /// </summary>
+    private void OnDestroy()
+    {
+        if (gameObject.activeSelf)
+            OnHide();
+    }
 }
