@@ -9,13 +9,9 @@ public static class Casino
 {
     public static void Start(int rank, float money = 0)
     {
-        World.Start();
-        CloseDialogs();
-        if (rank > 0)
-            PlayerDataHelper.ChangeXP((int)RankController.XP_VALUES[rank - 1]);
+        Play.Start(rank);
         PlayerData.Instance.ChangeMoney(money);
         World.Do("wait 1");
-        CloseDialogs();
     }
 
     public static void CloseDialogs()

@@ -14,13 +14,7 @@ internal static class Cases
 
     public static void Start(int rank = 0)
     {
-        World.Start();
-        Run("tap ProfileDialog.OnClosePressed; wait 1; tap GDPRDialog.OnOkPressed; wait 1; tap GDPRDialog.OnOkPressed; wait 1");
-        if (rank > 0)
-        {
-            PlayerData.Instance.Xp.Add((int)RankController.XP_VALUES[rank - 1]);
-            CloseDialogs();
-        }
+        Play.Start(rank);
         Assert.Equal(rank, PlayerData.Instance.Rank.Value);
     }
 
