@@ -1,8 +1,8 @@
 // Stand-in for the Appodeal ads SDK (AppodealAds.Unity.Api.Appodeal): no network and no ads shown. After
 // initialize, the initialised ad types count as loaded while the internet is reachable; showing a rewarded
 // video sends the listener shown, finished and closed(true) on the next frame (UnityEngine.Host.Post), then
-// loaded again; interstitials are only recorded. Every call is recorded in Calls. State belongs to the
-// current persistentDataPath (each device/world the host sets up starts uninitialised).
+// loaded again; interstitials are only recorded. Every call is recorded in Calls. Each world the host
+// sets up starts uninitialised.
 using System.Collections.Generic;
 using AppodealAds.Unity.Common;
 using UnityEngine;
@@ -16,28 +16,21 @@ namespace AppodealAds.Unity.Api
         public const int INTERSTITIAL = 3;
         public const int REWARDED_VIDEO = 128;
 
-        private static string world;
         private static int initializedTypes;
         private static IRewardedVideoAdListener rewardedListener;
-        private static readonly List<string> calls = new List<string>();
-
-        private static void Fresh()
-        {
-            if (world == Application.persistentDataPath) return;
-            world = Application.persistentDataPath;
-            initializedTypes = NONE;
-            rewardedListener = null;
-            calls.Clear();
-        }
 
         /// <summary>Stand-in only: the calls made so far, e.g. "initialize 131 consent=True", "show 3".</summary>
-        public static List<string> Calls
+        public static readonly List<string> Calls = new List<string>();
+
+        /// <summary>Each world the host sets up starts uninitialised.</summary>
+        static Appodeal()
         {
-            get
+            Host.WorldReset += () =>
             {
-                Fresh();
-                return calls;
-            }
+                initializedTypes = NONE;
+                rewardedListener = null;
+                Calls.Clear();
+            };
         }
 
         public static void disableLocationPermissionCheck()
@@ -82,7 +75,6 @@ namespace AppodealAds.Unity.Api
         /// <summary>True when the type was initialised and the internet is reachable.</summary>
         public static bool isLoaded(int adTypes)
         {
-            Fresh();
             return (initializedTypes & adTypes) == adTypes && adTypes != NONE &&
                    Application.internetReachability != NetworkReachability.NotReachable;
         }

@@ -1,5 +1,5 @@
 // Stand-in for the AppsFlyer SDK (global AppsFlyer class): no network; every call is recorded in Calls
-// (a fresh list for each persistentDataPath, i.e. each device/world the host sets up).
+// (a fresh list for each world the host sets up).
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -7,22 +7,10 @@ using UnityEngine;
 /// <summary>Attribution and event tracking, recorded.</summary>
 public static class AppsFlyer
 {
-    private static string world;
-    private static readonly List<string> calls = new List<string>();
-
     /// <summary>Stand-in only: the calls made so far, e.g. "trackRichEvent af_purchase {af_revenue=1}".</summary>
-    public static List<string> Calls
-    {
-        get
-        {
-            if (world != Application.persistentDataPath)
-            {
-                world = Application.persistentDataPath;
-                calls.Clear();
-            }
-            return calls;
-        }
-    }
+    public static readonly List<string> Calls = new List<string>();
+
+    static AppsFlyer() { Host.WorldReset += Calls.Clear; }
 
     public static void setAppsFlyerKey(string key)
     {

@@ -2,8 +2,8 @@
 // Init succeeds; logging in answers (on the next frame, through UnityEngine.Host.Post) a result carrying the
 // access token of this device's account (an id made once and kept in <persistentDataPath>/facebook_account.txt,
 // so logging out and in again gives the same account); with no internet reachability it answers an error.
-// App events and purchases are recorded in LoggedEvents. State belongs to the current persistentDataPath
-// (each device/world the host sets up starts uninitialised and logged out).
+// App events and purchases are recorded in LoggedEvents. Each world the host sets up starts
+// uninitialised and logged out.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,51 +19,34 @@ namespace Facebook.Unity
     /// <summary>The SDK's entry points.</summary>
     public static class FB
     {
-        private static string world;
         private static bool isInitialized;
-        private static readonly List<string> loggedEvents = new List<string>();
 
-        /// <summary>Starts over when the host has set up another device/world.</summary>
-        private static void Fresh()
+        /// <summary>Stand-in only: app events and purchases logged so far, as "name value {key=value, ...}".</summary>
+        public static readonly List<string> LoggedEvents = new List<string>();
+
+        /// <summary>Each world the host sets up starts uninitialised and logged out.</summary>
+        static FB()
         {
-            if (world == Application.persistentDataPath) return;
-            world = Application.persistentDataPath;
-            isInitialized = false;
-            AccessToken.CurrentAccessToken = null;
-            loggedEvents.Clear();
+            Host.WorldReset += () =>
+            {
+                isInitialized = false;
+                AccessToken.CurrentAccessToken = null;
+                LoggedEvents.Clear();
+            };
         }
 
         public static bool IsInitialized
         {
-            get
-            {
-                Fresh();
-                return isInitialized;
-            }
+            get { return isInitialized; }
         }
 
         public static bool IsLoggedIn
         {
-            get
-            {
-                Fresh();
-                return AccessToken.CurrentAccessToken != null;
-            }
-        }
-
-        /// <summary>Stand-in only: app events and purchases logged so far, as "name value {key=value, ...}".</summary>
-        public static List<string> LoggedEvents
-        {
-            get
-            {
-                Fresh();
-                return loggedEvents;
-            }
+            get { return AccessToken.CurrentAccessToken != null; }
         }
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {
-            Fresh();
             Host.Post(() =>
             {
                 isInitialized = true;
@@ -79,11 +62,8 @@ namespace Facebook.Unity
         /// <summary>Logs this device's account in and answers the result next frame.</summary>
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            Fresh();
-            string requestWorld = world;
             Host.Post(() =>
             {
-                if (requestWorld != Application.persistentDataPath) return;
                 LoginResult result;
                 if (!isInitialized)
                 {
@@ -105,7 +85,6 @@ namespace Facebook.Unity
 
         public static void LogOut()
         {
-            Fresh();
             AccessToken.CurrentAccessToken = null;
         }
 

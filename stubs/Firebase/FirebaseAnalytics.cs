@@ -1,5 +1,5 @@
 // Stand-in for Firebase Analytics (Firebase.Analytics): nothing is sent; each call is recorded in Calls
-// (a fresh list for each persistentDataPath, i.e. each device/world the host sets up).
+// (a fresh list for each world the host sets up).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,21 +9,9 @@ namespace Firebase.Analytics
     public static class FirebaseAnalytics
     {
         /// <summary>Stand-in only: the calls made so far, e.g. "SetAnalyticsCollectionEnabled False".</summary>
-        public static List<string> Calls
-        {
-            get
-            {
-                if (world != Application.persistentDataPath)
-                {
-                    world = Application.persistentDataPath;
-                    calls.Clear();
-                }
-                return calls;
-            }
-        }
+        public static readonly List<string> Calls = new List<string>();
 
-        private static readonly List<string> calls = new List<string>();
-        private static string world;
+        static FirebaseAnalytics() { Host.WorldReset += Calls.Clear; }
 
         public static void SetAnalyticsCollectionEnabled(bool enabled)
         {

@@ -8,21 +8,12 @@ namespace UnityEngine.Purchasing
     /// <summary>Stand-in only: the switch that decides how the store answers purchases.</summary>
     public static class StandInStore
     {
-        private static bool answerPaid;
-        private static string answerPaidWorld;
-
         /// <summary>
         /// False by default: every purchase is declined. Only a test's own call may set it true, and then it holds
-        /// only in the world (persistentDataPath) where it was set, so a later world answers unpaid again.
+        /// only in the world where it was set: a later world answers unpaid again.
         /// </summary>
-        public static bool AnswerPaid
-        {
-            get { return answerPaid && answerPaidWorld == Application.persistentDataPath; }
-            set
-            {
-                answerPaid = value;
-                answerPaidWorld = Application.persistentDataPath;
-            }
-        }
+        public static bool AnswerPaid;
+
+        static StandInStore() { Host.WorldReset += () => AnswerPaid = false; }
     }
 }

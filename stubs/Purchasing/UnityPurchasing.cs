@@ -56,8 +56,10 @@ namespace UnityEngine.Purchasing
     /// <summary>The stand-in store's controller and extensions.</summary>
     internal class StandInStoreController : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        private static string world;
-        private static readonly HashSet<string> owned = new HashSet<string>();
+        /// <summary>Non-consumables paid for on this device (this world).</summary>
+        private static readonly HashSet<string> Owned = new HashSet<string>();
+
+        static StandInStoreController() { Host.WorldReset += Owned.Clear; }
 
         private readonly IStoreListener listener;
         private readonly List<Product> products = new List<Product>();
@@ -80,20 +82,6 @@ namespace UnityEngine.Purchasing
                 if (p.definition.id == id) return p;
             }
             return null;
-        }
-
-        /// <summary>Non-consumables paid for on this device (persistentDataPath).</summary>
-        private static HashSet<string> Owned
-        {
-            get
-            {
-                if (world != Application.persistentDataPath)
-                {
-                    world = Application.persistentDataPath;
-                    owned.Clear();
-                }
-                return owned;
-            }
         }
 
         /// <summary>Declined unless StandInStore.AnswerPaid; a paid purchase goes to ProcessPurchase.</summary>

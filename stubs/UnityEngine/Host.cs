@@ -43,7 +43,12 @@ namespace UnityEngine
             Directory.CreateDirectory(Application.persistentDataPath);
             PlayerPrefs.Load();
             Quit = false;
+            if (WorldReset != null) WorldReset();
         }
+
+        /// <summary>Raised at the end of Reset: the other stand-ins drop their per-device state (recorded calls,
+        /// sign-in, ads, purchases) on it, so each world starts afresh.</summary>
+        internal static event Action WorldReset;
 
         public static void AddScene(string name, Action build) { scenes[name] = build; }
         internal static bool HasScene(string name) { return scenes.ContainsKey(name); }
