@@ -43,10 +43,6 @@ public class CrashScreen : BaseScreen {
     #endregion Fields
 
     #region Methods
-    protected override string SetTitle() {
-        return "Crash";
-    }
-
     protected override void Init() {
         gameState = GameState.Idle;
         currentBet = 0;

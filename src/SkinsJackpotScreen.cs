@@ -50,10 +50,6 @@ public class SkinsJackpotScreen : BaseScreen {
     #endregion Fields
 
     #region Methods
-    protected override string SetTitle() {
-        return "Skins Jackpot";
-    }
-
     public override void OnAwake() {
         base.OnAwake();
 

@@ -12,11 +12,6 @@ public class StatsScreen : BaseScreen
 
     private List<StatItem> items = new List<StatItem>();
 
-    protected override string SetTitle()
-    {
-        return "Stats";
-    }
-
     /// <summary>
     /// Values change while other screens are open, so the rows are refreshed on every show.
     /// </summary>

@@ -19,11 +19,6 @@ public class UpgradesScreen : BaseScreen
     /// </summary>
     private const int MAX_RANK = 17;
 
-    protected override string SetTitle()
-    {
-        return "Upgrades";
-    }
-
     protected override void Init()
     {
         sideMenu.Init(currIdx, -20f, 0);
