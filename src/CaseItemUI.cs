@@ -1,4 +1,3 @@
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,18 +19,10 @@ public class CaseItemUI : MonoBehaviour
         this.caseId = caseId;
         this.parentObj = parentObj;
 
-        CaseTemplate caseTemp = Singleton<DatabaseManager>.Instance.GetCase(Mathf.Abs(caseId));
-        // Souvenir cases use the "_s" image and the souvenir prefix, as CaseOpen does.
-        if (caseId < 0)
-        {
-            textTitle.text = LocalizationManager.GetTranslation("CaseType.Souvenir") + " | " + caseTemp.names[Util.currLangIdx];
-            imgIcon.sprite = Singleton<DatabaseManager>.Instance.GetCaseSprite(caseTemp.image + "_s");
-        }
-        else
-        {
-            textTitle.text = caseTemp.names[Util.currLangIdx];
-            imgIcon.sprite = Singleton<DatabaseManager>.Instance.GetCaseSprite(caseTemp.image);
-        }
+        // Souvenir cases use the "_s" image and the souvenir prefix, which CaseOpen gives.
+        CaseOpen caseOpen = new CaseOpen(Singleton<DatabaseManager>.Instance.GetCase(Mathf.Abs(caseId)), caseId < 0);
+        textTitle.text = caseOpen.GetCaseName();
+        imgIcon.sprite = caseOpen.GetCaseSprite();
         imgIcon.SetNativeSize();
         textCount.text = count + "x";
     }
