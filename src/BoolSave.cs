@@ -12,10 +12,12 @@ public class BoolSave
     private bool isDirty;
 
     private string key;
+    private EVENT eventType;
 
-    public BoolSave(string key, bool defaultValue)
+    public BoolSave(string key, bool defaultValue, EVENT e = EVENT.NONE)
     {
         this.key = key;
+        eventType = e;
         value = ObscuredPrefs.GetBool(key, defaultValue);
         isDirty = false;
     }
@@ -38,6 +40,10 @@ public class BoolSave
     {
         value = val;
         isDirty = true;
+        if (eventType != EVENT.NONE)
+        {
+            EventManager.Broadcast(eventType);
+        }
     }
 
     /// <summary>
