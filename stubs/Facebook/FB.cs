@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity: FB, delegates): a sign-in stand-in with no network.
-// Init succeeds; logging in answers (on the next frame, through UnityEngine.Host.Post) a result carrying the
-// access token of this device's account (an id made once and kept in <persistentDataPath>/facebook_account.txt,
-// so logging out and in again gives the same account); with no internet reachability it answers an error.
+// Init succeeds; logging in (on the next frame, through UnityEngine.Host.Post) sets AccessToken.CurrentAccessToken
+// to the token of this device's account (an id made once and kept in <persistentDataPath>/facebook_account.txt,
+// so logging out and in again gives the same account) and answers an empty result; uninitialised or with no
+// internet reachability it logs nothing in.
 // App events and purchases are recorded in LoggedEvents. Each world the host sets up starts
 // uninitialised and logged out.
 using System;
@@ -64,22 +65,12 @@ namespace Facebook.Unity
         {
             Host.Post(() =>
             {
-                LoginResult result;
-                if (!isInitialized)
-                {
-                    result = new LoginResult(null, "FB.Init() has not been called.");
-                }
-                else if (Application.internetReachability == NetworkReachability.NotReachable)
-                {
-                    result = new LoginResult(null, "The Internet connection appears to be offline.");
-                }
-                else
+                if (isInitialized && Application.internetReachability != NetworkReachability.NotReachable)
                 {
                     string account = DeviceAccount();
                     AccessToken.CurrentAccessToken = new AccessToken("token_" + account);
-                    result = new LoginResult(AccessToken.CurrentAccessToken, null);
                 }
-                if (callback != null) callback(result);
+                if (callback != null) callback(new LoginResult());
             });
         }
 

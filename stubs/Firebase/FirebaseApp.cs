@@ -6,8 +6,7 @@ namespace Firebase
     /// <summary>Result of the Google Play services dependency check.</summary>
     public enum DependencyStatus
     {
-        Available, UnavailableDisabled, UnavailableInvalid, UnavailableMissing, UnavailablePermission,
-        UnavailableUpdaterequired, UnavailableUpdating, UnavailableOther
+        Available, UnavailableOther
     }
 
     /// <summary>Settings of a Firebase app.</summary>

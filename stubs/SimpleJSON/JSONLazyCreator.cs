@@ -34,12 +34,6 @@ namespace SimpleJSON
             return aVal;
         }
 
-        public override JSONNode this[int aIndex]
-        {
-            get { return new JSONLazyCreator(this); }
-            set { Set(new JSONArray()).Add(value); }
-        }
-
         public override JSONNode this[string aKey]
         {
             get { return new JSONLazyCreator(this, aKey); }

@@ -1,5 +1,5 @@
 // Stand-in for SimpleJSON's JSONNode (SimpleJSON): the base of the JSON tree, with indexers, typed reads
-// (AsInt, AsFloat, ...), implicit conversions to and from plain values, Unity-style null checks for missing
+// (AsInt, AsFloat, ...), implicit conversions from plain values and to string, Unity-style null checks for missing
 // keys, Parse (the reading is handed to System.Text.Json) and a compact,
 // round-tripping ToString.
 using System;
@@ -42,15 +42,6 @@ namespace SimpleJSON
 
         public virtual float AsFloat { get { return (float)AsDouble; } }
 
-        public virtual long AsLong
-        {
-            get
-            {
-                long v;
-                return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : (long)AsDouble;
-            }
-        }
-
         public virtual bool AsBool
         {
             get
@@ -83,19 +74,12 @@ namespace SimpleJSON
         public static implicit operator string(JSONNode d) { return d == null ? null : d.Value; }
 
         public static implicit operator JSONNode(double n) { return new JSONNumber(n); }
-        public static implicit operator double(JSONNode d) { return d == null ? 0 : d.AsDouble; }
 
         public static implicit operator JSONNode(float n) { return new JSONNumber(n); }
-        public static implicit operator float(JSONNode d) { return d == null ? 0 : d.AsFloat; }
 
         public static implicit operator JSONNode(int n) { return new JSONNumber(n); }
-        public static implicit operator int(JSONNode d) { return d == null ? 0 : d.AsInt; }
-
-        public static implicit operator JSONNode(long n) { return new JSONNumber(n); }
-        public static implicit operator long(JSONNode d) { return d == null ? 0L : d.AsLong; }
 
         public static implicit operator JSONNode(bool b) { return new JSONBool(b); }
-        public static implicit operator bool(JSONNode d) { return d == null ? false : d.AsBool; }
 
         // ---- equality: a missing key (lazy creator) and JSON null equal null ----
 

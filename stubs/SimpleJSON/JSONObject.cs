@@ -11,8 +11,6 @@ namespace SimpleJSON
     {
         private readonly List<KeyValuePair<string, JSONNode>> items = new List<KeyValuePair<string, JSONNode>>();
 
-        public override int Count { get { return items.Count; } }
-
         private int IndexOf(string aKey)
         {
             for (int i = 0; i < items.Count; i++)

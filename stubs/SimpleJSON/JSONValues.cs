@@ -68,8 +68,6 @@ namespace SimpleJSON
 
         public override double AsDouble { get { return data; } }
 
-        public override long AsLong { get { return isLong ? longData : (long)data; } }
-
         public override bool AsBool { get { return data != 0; } }
 
         internal override void WriteTo(StringBuilder sb)

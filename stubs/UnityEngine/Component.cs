@@ -1,6 +1,5 @@
-// Stand-in for Unity's Component and Behaviour (UnityEngine): the link to the GameObject, tag, the GetComponent
-// family, SendMessage; Behaviour.enabled sends OnEnable/OnDisable to a MonoBehaviour when it toggles while active.
-using System;
+// Stand-in for Unity's Component and Behaviour (UnityEngine): the link to the GameObject, the GetComponent
+// family; Behaviour.enabled sends OnEnable/OnDisable to a MonoBehaviour when it toggles while active.
 
 namespace UnityEngine
 {
@@ -13,21 +12,12 @@ namespace UnityEngine
         internal override string GetName() { return (object)go == null ? base.GetName() : go.name; }
         internal override void SetName(string value) { if ((object)go == null) base.SetName(value); else go.name = value; }
 
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.CompareTag(t); }
-
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName) { go.SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component

@@ -29,7 +29,6 @@ namespace UnityEngine
         public Transform transform { get { return rectTransform; } }
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) { return tag == t; }
 
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
@@ -84,13 +83,11 @@ namespace UnityEngine
                 if (!c.destroyed && c is T) list.Add((T)(object)c);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> list = new List<T>();
@@ -115,10 +112,8 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Calls the named method (any visibility) on every MonoBehaviour here; with RequireReceiver (the
-        /// default) a missing receiver is logged as an error.</summary>
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        /// <summary>Calls the named method (any visibility) on every MonoBehaviour here; with RequireReceiver a
+        /// missing receiver is logged as an error.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;

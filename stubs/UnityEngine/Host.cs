@@ -142,9 +142,6 @@ namespace UnityEngine
         /// <summary>Extra to the spec: the app losing (false) or gaining focus — OnApplicationFocus to every behaviour.</summary>
         public static void Focus(bool hasFocus) { World.Broadcast("OnApplicationFocus", hasFocus, true); }
 
-        /// <summary>Extra to the spec: the app being paused (true) or resumed — OnApplicationPause to every behaviour.</summary>
-        public static void Pause(bool paused) { World.Broadcast("OnApplicationPause", paused, true); }
-
         /// <summary>Live objects of that type in creation order, active or not (prefabs excluded).</summary>
         public static IEnumerable<T> All<T>()
         {

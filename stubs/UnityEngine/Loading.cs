@@ -30,13 +30,6 @@ namespace UnityEngine
             assets[name] = t;
             return t;
         }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            if (unloadAllLoadedObjects) foreach (Object o in assets.Values) DestroyImmediate(o);
-            assets.Clear();
-            DestroyImmediate(this);
-        }
     }
 
     /// <summary>Reads local files at once (isDone is true when constructed); other addresses fail with an error.</summary>
@@ -65,12 +58,8 @@ namespace UnityEngine
             return null;
         }
 
-        public string url { get { return address; } }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string error { get; private set; }
-        public byte[] bytes { get { return data ?? new byte[0]; } }
-        public string text { get { return data == null ? string.Empty : System.Text.Encoding.UTF8.GetString(data); } }
         public AssetBundle assetBundle
         {
             get
@@ -104,13 +93,12 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         internal string sceneName;
         public string name { get { return sceneName; } }
-        public bool isLoaded { get { return sceneName != null; } }
     }
 
     public static class SceneManager
@@ -119,19 +107,10 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (!Host.HasScene(sceneName)) { Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it is not in the scene table."); return null; }
-            if (mode != LoadSceneMode.Single) Debug.LogWarning("LoadSceneMode.Additive is loaded as Single by the stand-in.");
             AsyncOperation op = new AsyncOperation();
             op.activate = () => Host.LoadScene(sceneName);
             Host.operations.Add(op);
             return op;
-        }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-
-        /// <summary>As in Unity, the load completes on the next frame.</summary>
-        public static void LoadScene(string sceneName)
-        {
-            AsyncOperation op = LoadSceneAsync(sceneName, LoadSceneMode.Single);
-            if (op != null) op.progress = 0.9f;
         }
 
         public static Scene GetActiveScene() { return new Scene { sceneName = Host.currentScene }; }

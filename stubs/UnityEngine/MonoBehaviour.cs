@@ -1,5 +1,5 @@
 // Stand-in for Unity's MonoBehaviour (UnityEngine): the messages (Awake, OnEnable, Start, Update, OnDisable,
-// OnDestroy, OnApplicationPause/Focus/Quit, OnTriggerEnter2D, OnCollisionEnter2D ...) are found by reflection,
+// OnDestroy, OnApplicationFocus/Quit, OnTriggerEnter2D, OnCollisionEnter2D ...) are found by reflection,
 // private ones included, and sent by the World and the Host's frame loop; coroutines run on that loop.
 using System;
 using System.Collections;
@@ -26,9 +26,6 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, methodName);
         }
 
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.routine == routine); }
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Object: Unity's null rule (a destroyed object equals null and is false),
+// Stand-in for Unity's UnityEngine.Object: Unity's null rule (a destroyed object equals null),
 // name, Destroy (end of frame, or after a delay), DestroyImmediate, DontDestroyOnLoad, Instantiate (a deep copy of
 // the hierarchy, as Unity does) and FindObjectOfType(s) over the live, active objects.
 using System;
@@ -23,7 +23,6 @@ namespace UnityEngine
         internal virtual string GetName() { return objectName; }
         internal virtual void SetName(string value) { objectName = value; }
 
-        public int GetInstanceID() { return id; }
 
         internal static bool Alive(Object o) { return (object)o != null && !o.destroyed; }
 
@@ -38,7 +37,6 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b) { return Same(a, b); }
         public static bool operator !=(Object a, Object b) { return !Same(a, b); }
-        public static implicit operator bool(Object exists) { return Alive(exists); }
         public override bool Equals(object other)
         {
             if (other != null && !(other is Object)) return false;
@@ -64,19 +62,10 @@ namespace UnityEngine
             go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Serializer.Clone(original, null, false, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             return (T)Serializer.Clone(original, parent, worldPositionStays, null, null);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Serializer.Clone(original, null, false, position, rotation);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Serializer.Clone(original, parent, false, position, rotation);
         }
 
         /// <summary>The first live object of that type; components only on active objects, never prefabs.</summary>

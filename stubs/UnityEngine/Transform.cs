@@ -1,7 +1,7 @@
 // Stand-in for Unity's Transform and RectTransform (UnityEngine): a plain hierarchy of values. World position is
 // the parent's world position plus the local position (no parent scale or rotation applied to positions), world
-// rotation is parent rotation times local rotation. RectTransform.anchoredPosition is the local x/y; rect comes
-// from sizeDelta and pivot. Re-parenting sends the activation messages when activeInHierarchy changes.
+// rotation is parent rotation times local rotation. RectTransform.anchoredPosition is the local x/y.
+// Re-parenting sends the activation messages when activeInHierarchy changes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,11 +20,8 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while ((object)t.parentTransform != null) t = t.parentTransform; return t; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-        public int GetSiblingIndex() { return (object)parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if ((object)parentTransform == null) return;
@@ -32,8 +29,6 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -88,6 +83,5 @@ namespace UnityEngine
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect { get { Vector2 s = sizeDelta; return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y); } }
     }
 }

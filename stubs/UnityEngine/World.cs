@@ -67,7 +67,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool HasMethod(MonoBehaviour mb, string name) { return FindMethod(mb.GetType(), name, 0) != null; }
 
         /// <summary>Sends a message; the return value (e.g. an IEnumerator Start) is started as a coroutine.</summary>
         internal static void Call(MonoBehaviour mb, string name, object arg, bool hasArg)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Collision2D (UnityEngine): what OnCollisionEnter2D receives, seen from one of
-// the two colliders: the other collider, its object and transform.
+// the two colliders: the other collider's object.
 namespace UnityEngine
 {
     public class Collision2D
@@ -11,11 +11,6 @@ namespace UnityEngine
             m_Collider = collider;
         }
 
-        /// <summary>The other object's collider.</summary>
-        public Collider2D collider { get { return m_Collider; } }
-
         public GameObject gameObject { get { return m_Collider.gameObject; } }
-
-        public Transform transform { get { return m_Collider.transform; } }
     }
 }

@@ -4,43 +4,23 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        private Texture2D m_Texture;
         private Rect m_Rect;
         private Vector2 m_Pivot;
         private float m_PixelsPerUnit;
 
         /// <summary>A blank 100x100 pixel sprite, pivot in the centre, 100 pixels per unit.</summary>
-        public Sprite() : this(null, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100f)
+        public Sprite() : this(new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100f)
         {
         }
 
-        private Sprite(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        private Sprite(Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            m_Texture = texture;
             m_Rect = rect;
             m_Pivot = pivot;
             m_PixelsPerUnit = pixelsPerUnit;
         }
 
-        /// <summary>pivot is normalized (0.5, 0.5 = centre), as in Unity.</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-        {
-            return new Sprite(texture, rect, pivot, pixelsPerUnit);
-        }
-
         public Rect rect { get { return m_Rect; } }
-
-        public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
-
-        public Texture2D texture
-        {
-            get
-            {
-                if (m_Texture == null)
-                    m_Texture = new Texture2D((int)m_Rect.width, (int)m_Rect.height);
-                return m_Texture;
-            }
-        }
 
         /// <summary>Bounds in the sprite's local space (units), around its pivot.</summary>
         public Bounds bounds
