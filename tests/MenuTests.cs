@@ -119,6 +119,8 @@ public class MenuTests
         data.ChangeCoins(30);
         data.Xp.Add(100);
         data.Inventory.ChangeCaseCount(DatabaseManager.Instance.GetRandomCase(0, 5).id, 2, false);
+        data.Inventory.AddWeapon(WeaponGenerator.Generate(DatabaseManager.Instance.GetWeapon(70), true, false, 0.2f));
+        string weapons = data.Inventory.Save()["items"].ToString();
         data.Quests.CheckProgress(data.Quests.GetQuest(0).Type, 0.5f);
         data.Boosts.ChangeFlappy(3);
         data.Pins.AddItemToPin(1, 7);
@@ -135,6 +137,7 @@ public class MenuTests
         Assert.Equal(3100, data.Xp.Value);
         Assert.Equal(2, data.Rank.Value);
         Assert.Equal(2, data.Inventory.Cases.Values.Sum());
+        Assert.Equal(weapons, data.Inventory.Save()["items"].ToString());
         Assert.Equal(quests, data.Quests.Save().ToString());
         Assert.True(data.Boosts.IsAvailableFlappy());
         Assert.True(data.Pins.HasPinItem(1, 7));
