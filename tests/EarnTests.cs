@@ -13,29 +13,44 @@ public class EarnTests
         Play.Start(rank: 1);
         Play.Do("tap GamesItem#1.OnButtonClicked", "wait 5");
         Assert.Equal("flappy", World.Scene);
+        string shown = Fly(3);
+        Assert.Contains("textCoins: x3", shown);
+        Assert.Contains("textMoney: $0.03", shown);
+        Assert.Contains("textButtonVideo: Watch a video for $0.03", shown);
+
+        // The video pays the run's money once more; retry starts a new run that hangs in place until its first tap
+        // and plays like the first, and back before a run's first tap leaves.
+        Play.Do("tap FlappyResultDialog.OnRewardClicked", "wait 1");
+        Assert.Equal(10.06f, Play.Money, 3);
+        Assert.DoesNotContain("textButtonVideo", World.Do("show FlappyResultDialog"));
+        Assert.Equal("", Play.Do("tap FlappyResultDialog.OnResetClicked", "wait 1", "show DialogManager"));
+        Assert.Equal(0f, World.Get<FlappyPlayer>().transform.position.y);
+        shown = Fly(2);
+        Assert.Contains("textCoins: x2", shown);
+        Assert.Contains("textButtonVideo: Watch a video for $0.02", shown);
+        Assert.Equal(10.08f, Play.Money, 3);
+        Play.Do("tap FlappyResultDialog.OnResetClicked", "wait 1", "key escape", "wait 5");
+        Assert.Equal("game", World.Scene);
+    }
+
+    /// <summary>
+    /// A flappy run from its first tap: steers for the next coin still to take until that many more are paid, then
+    /// falls; the result dialog's texts.
+    /// </summary>
+    private static string Fly(int coins)
+    {
+        float paid = Play.Money + coins * 0.01f - 1e-4f;
         World.Do("touch");
         FlappyPlayer player = World.Get<FlappyPlayer>();
         Rigidbody2D body = player.GetComponent<Rigidbody2D>();
-        // Steer for the next coin still to take until three are taken, then fall.
-        for (int frame = 0; frame < 900 && Play.Money < 10.03f - 1e-4f; frame++)
+        for (int frame = 0; frame < 900 && Play.Money < paid; frame++)
         {
             Box box = Host.All<Box>().Where(b => b.transform.position.x + 0.9f > player.transform.position.x).OrderBy(b => b.transform.position.x).First();
             Transform coin = box.GetComponentsInChildren<BoxCollider2D>(true).First(c => c.isTrigger).transform;
             World.Do(player.transform.position.y < coin.position.y - 0.3f && body.velocity.y <= 0 ? "touch" : "wait 0.03");
         }
         World.Do("wait 6");
-        string shown = World.Do("show FlappyResultDialog");
-        Assert.Contains("textCoins: x3", shown);
-        Assert.Contains("textMoney: $0.03", shown);
-        Assert.Contains("textButtonVideo: Watch a video for $0.03", shown);
-
-        // The video pays the run's money once more; retry starts a new run, and back before its first tap leaves.
-        Play.Do("tap FlappyResultDialog.OnRewardClicked", "wait 1");
-        Assert.Equal(10.06f, Play.Money, 3);
-        Assert.DoesNotContain("textButtonVideo", World.Do("show FlappyResultDialog"));
-        Assert.Equal("", Play.Do("tap FlappyResultDialog.OnResetClicked", "wait 1", "show DialogManager"));
-        Play.Do("key escape", "wait 5");
-        Assert.Equal("game", World.Scene);
+        return World.Do("show FlappyResultDialog");
     }
 
     private static string Code()

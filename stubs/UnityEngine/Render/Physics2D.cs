@@ -3,6 +3,8 @@
 // world boxes for overlap. A pair that starts to overlap (at least one of them on a body) sends
 // OnTriggerEnter2D(Collider2D) if either is a trigger, else OnCollisionEnter2D(Collision2D), to both
 // objects (and to a body's object when the collider sits on a child), once until they separate.
+// A body that overlaps a solid (non-trigger) collider with no body is stopped there, as contact
+// resolution leaves it: moved out along the shallower axis and kept from any speed into it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -85,6 +87,15 @@ namespace UnityEngine
                     now.Add(key);
                     if (!touching.Contains(key))
                         entered.Add(new Collider2D[] { a, b });
+                    if (a.isTrigger || b.isTrigger)
+                        continue;
+                    if (bodyB == null)
+                    {
+                        Stop(bodyA, ba, bb);
+                        ba = a.bounds;
+                    }
+                    else if (bodyA == null)
+                        Stop(bodyB, bb, ba);
                 }
             }
             touching = now;
@@ -104,6 +115,23 @@ namespace UnityEngine
                     Send(b, "OnCollisionEnter2D", new Collision2D(a));
                 }
             }
+        }
+
+        /// <summary>Moves the body out of the solid box along the axis it is less deep in, and drops its speed into the box.</summary>
+        private static void Stop(Rigidbody2D body, Bounds own, Bounds solid)
+        {
+            float right = solid.max.x - own.min.x;
+            float left = own.max.x - solid.min.x;
+            float up = solid.max.y - own.min.y;
+            float down = own.max.y - solid.min.y;
+            Vector2 push = Mathf.Min(right, left) < Mathf.Min(up, down)
+                ? new Vector2(right < left ? right : -left, 0f)
+                : new Vector2(0f, up < down ? up : -down);
+            body.transform.position += new Vector3(push.x, push.y, 0f);
+            if (push.x * body.velocity.x < 0f)
+                body.velocity.x = 0f;
+            if (push.y * body.velocity.y < 0f)
+                body.velocity.y = 0f;
         }
 
         private static long PairKey(Collider2D a, Collider2D b)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Rigidbody2D (UnityEngine): a dynamic body whose velocity Physics2D.Simulate
 // integrates each frame under Physics2D.gravity * gravityScale, moving the object's transform.
-// There is no collision response; overlaps only send messages.
+// Simulate stops it at a solid collider (no bounce, no friction).
 namespace UnityEngine
 {
     public class Rigidbody2D : Component
