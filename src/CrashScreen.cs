@@ -25,6 +25,10 @@ public class CrashScreen : BaseScreen {
     private Text textButton;
     [SerializeField]
     private Image imgButton;
+    [SerializeField]
+    private GameObject goCrash;
+    [SerializeField]
+    private Text textLocked;
 
     /// <summary>
     /// Static so BaseSceneManager and MainMenuController can block navigation while a round runs.
@@ -44,13 +48,24 @@ public class CrashScreen : BaseScreen {
 
     #region Methods
     protected override void Init() {
-        gameState = GameState.Idle;
-        currentBet = 0;
-        multiplier = 1f;
-        textInfo.text = string.Empty;
-        SetMultiplierText();
-        SetButton();
-        SetText();
+        if (GamesConfig.GetFeature(GameFeature.Type.Crash).IsUnlocked()) {
+            goCrash.SetActive(true);
+            textLocked.enabled = false;
+
+            gameState = GameState.Idle;
+            currentBet = 0;
+            multiplier = 1f;
+            textInfo.text = string.Empty;
+            SetMultiplierText();
+            SetButton();
+            SetText();
+        }
+        else {
+            goCrash.SetActive(false);
+
+            textLocked.enabled = true;
+            textLocked.text = string.Format(LocalizationManager.GetTranslation("Crash.Locked"), LocalizationManager.GetTranslation("Rank." + GamesConfig.GetFeature(GameFeature.Type.Crash).unlockLevel));
+        }
     }
 
     public override bool OnBackPressed() {
