@@ -163,4 +163,28 @@ public class CasinoRulesTests
             + PlayerData.Instance.Stats.GetStat((int)StatsList.BattleCountLost).Value);
         Assert.True(tie);
     }
+
+    [Fact]
+    public void CrashIsLockedBelowRankEightAndPlaysOnceItIsReached()
+    {
+        Casino.Start(7);
+        Casino.Enter(1);
+        PlayerData.Instance.ChangeCoins(1000);
+        Play.Menu(ScreenManager.ScreenType.Crash);
+        Assert.Equal("CasinoSceneManager/ScreenManager/CrashScreen/textLocked: The crash game unlocks at Gold Nova III",
+            World.Do("show CrashScreen"));
+        World.Do("tap CrashScreen.OnPlusClicked 100");
+        World.Do("tap CrashScreen.OnPlayClicked");
+        Assert.Equal(1000, Casino.Coins);
+
+        PlayerData.Instance.Xp.Set((int)RankController.XP_VALUES[7]);
+        World.Do("wait 1");
+        Casino.CloseDialogs();
+        Play.Menu(ScreenManager.ScreenType.Roulette);
+        Play.Menu(ScreenManager.ScreenType.Crash);
+        Assert.DoesNotContain("unlocks at", World.Do("show CrashScreen"));
+        World.Do("tap CrashScreen.OnPlusClicked 100");
+        World.Do("tap CrashScreen.OnPlayClicked");
+        Assert.Equal(900, Casino.Coins);
+    }
 }
