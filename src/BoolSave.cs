@@ -12,12 +12,10 @@ public class BoolSave
     private bool isDirty;
 
     private string key;
-    private EVENT eventType;
 
-    public BoolSave(string key, bool defaultValue, EVENT e = EVENT.NONE)
+    public BoolSave(string key, bool defaultValue)
     {
         this.key = key;
-        eventType = e;
         value = ObscuredPrefs.GetBool(key, defaultValue);
         isDirty = false;
     }
@@ -40,10 +38,6 @@ public class BoolSave
     {
         value = val;
         isDirty = true;
-        if (eventType != EVENT.NONE)
-        {
-            EventManager.Broadcast(eventType);
-        }
     }
 
     /// <summary>

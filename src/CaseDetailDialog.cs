@@ -23,22 +23,17 @@ public class CaseDetailDialog : Dialog, ITemplateContainer
     private ItemUISimple itemPrefab;
     [SerializeField]
     private PriceDetailPopup pricePopup;
-    [SerializeField]
-    private GameObject goSellButton;
-    [SerializeField]
-    private Text textSell;
 
     private List<ItemUISimple> items = new List<ItemUISimple>();
     private CaseTemplate[] caseTemps;
     private bool souvenir;
-    private float sellPrice;
 
     /// <summary>
     /// One case; showSpecial reveals the hidden rarity-6 drops.
     /// </summary>
     public void Init(CaseTemplate caseTemp, bool sell, bool souvenir, bool showSpecial)
     {
-        InitCases(new CaseTemplate[] { caseTemp }, sell, souvenir, showSpecial);
+        InitCases(new CaseTemplate[] { caseTemp }, souvenir, showSpecial);
     }
 
     /// <summary>
@@ -46,10 +41,10 @@ public class CaseDetailDialog : Dialog, ITemplateContainer
     /// </summary>
     public void Init(CaseTemplate[] caseTemps, bool sell, bool souvenir)
     {
-        InitCases(caseTemps, sell, souvenir, false);
+        InitCases(caseTemps, souvenir, false);
     }
 
-    private void InitCases(CaseTemplate[] caseTemps, bool sell, bool souvenir, bool showSpecial)
+    private void InitCases(CaseTemplate[] caseTemps, bool souvenir, bool showSpecial)
     {
         this.caseTemps = caseTemps;
         this.souvenir = souvenir;
@@ -95,14 +90,6 @@ public class CaseDetailDialog : Dialog, ITemplateContainer
 
         textInfo.text = LocalizationManager.GetTranslation(stickers ? "CaseDetail.InfoStick" : "CaseDetail.InfoWeap");
         textCount.text = string.Format(LocalizationManager.GetTranslation(stickers ? "CaseDetail.Sticker" : "CaseDetail.Weapon"), idx);
-
-        // Selling gives half the case price, as NewCaseDialog does, and needs an owned case.
-        goSellButton.SetActive(sell && Singleton<PlayerData>.Instance.Inventory.Cases.ContainsKey(souvenir ? -caseTemps[0].id : caseTemps[0].id));
-        if (goSellButton.activeSelf)
-        {
-            sellPrice = caseTemps[0].price[souvenir ? 1 : 0] / 2;
-            textSell.text = string.Format(LocalizationManager.GetTranslation("Button.Sell.Format"), Util.GetFormattedMoney(sellPrice));
-        }
     }
 
     /// <summary>
@@ -278,22 +265,6 @@ public class CaseDetailDialog : Dialog, ITemplateContainer
             return;
 
         Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
-        pricePopup.Disable();
-        Hide();
-    }
-
-    /// <summary>
-    /// Sells one case of the shown kind for half its price.
-    /// </summary>
-    public void OnSellClicked()
-    {
-        if (!stateActive)
-            return;
-
-        int caseId = souvenir ? -caseTemps[0].id : caseTemps[0].id;
-        Singleton<PlayerData>.Instance.Inventory.ChangeCaseCount(caseId, -1, sell: true);
-        Singleton<PlayerData>.Instance.ChangeMoney(sellPrice, PlayerData.MoneyTypeEarn.Other);
-        Singleton<ClicksTextController>.Instance.ShowTextPointerPos(Util.GetFormattedMoney(sellPrice), ClicksTextController.COLOR_MONEY);
         pricePopup.Disable();
         Hide();
     }
