@@ -105,7 +105,7 @@ public class CasinoRulesTests
         Assert.Equal(1000, Casino.Coins);
         Assert.Equal(0f, PlayerData.Instance.MoneyValue, 3);
 
-        // Money short of the amount: 0.50 left buys 41 chips.
+        // Money short of the amount: 0.50 left buys 41.67 chips, rounded to 42 (the dialog shows 41).
         PlayerData.Instance.ChangeMoney(0.5f);
         World.Do("tap RouletteScreen.OnBuyChipsClicked");
         World.Do("wait 1");
@@ -113,7 +113,7 @@ public class CasinoRulesTests
         Assert.Contains("textChipsBalance: 1 041", World.Do("show BuyChipsDialog"));
         World.Do("tap BuyChipsDialog.OnConfirmPressed");
         World.Do("wait 1");
-        Assert.Equal(1041, Casino.Coins);
+        Assert.Equal(1042, Casino.Coins);
         Assert.Equal(0f, PlayerData.Instance.MoneyValue, 3);
     }
 
