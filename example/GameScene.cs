@@ -102,7 +102,7 @@ public static class GameScene
         Host.Field(typeof(GameSceneManager), "DialogManager", dialogs);
         Host.Field(typeof(GameSceneManager), "ScreenManager", screens);
         Host.Field(typeof(GameSceneManager), "mainMenu", menu);
-        // The ads manager starts first: it asks for consent before the scene's own prompts (jobs.md 4) and has
+        // The ads manager starts first: it asks for consent before the scene's own prompts and has
         // the ads ready for the offline income dialog's video.
         AdsManager ads = Make<AdsManager>();
         GameSceneManager manager = Make<GameSceneManager>();

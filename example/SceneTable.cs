@@ -84,9 +84,6 @@ public static class SceneTable
     }
 
     /// <summary>
-    /// A dialog manager on its canvas with these dialogs under it (each dialog finds its manager among its parents).
-    /// </summary>
-    /// <summary>
     /// A label whose term the scene sets (Localize.mTerm), with the parameters the code fills in.
     /// </summary>
     internal static LocalizationParamsManager Label(string name, string term)
@@ -117,6 +114,9 @@ public static class SceneTable
         return go.transform;
     }
 
+    /// <summary>
+    /// A dialog manager on its canvas with these dialogs under it (each dialog finds its manager among its parents).
+    /// </summary>
     internal static DialogManager Dialogs(params Dialog[] dialogs)
     {
         Host.Field(typeof(DialogManager), "dialogs", dialogs);

@@ -15,8 +15,8 @@ public class NotificationManager : Singleton<NotificationManager>
     }
 
     /// <summary>
-    /// Cancels every pending local notification. The engine stand-in has no notification service,
-    /// so there is nothing pending to cancel and the call is only logged.
+    /// Cancels every pending local notification. The game schedules none, so there is nothing
+    /// pending to cancel and the call is only logged.
     /// </summary>
     public void RemoveAllNotifications()
     {

@@ -77,7 +77,9 @@ public class PinDetailDialog : Dialog
             weapons[i].Init(pinTemplate.id, pinTemplate.pins[i]);
         }
         for (int i = 0; i < weapons.Count; i++)
+        {
             weapons[i].gameObject.SetActive(i < pinTemplate.pins.Length);
+        }
 
         if(!Singleton<PlayerData>.Instance.Pins.IsCollected(pinTemplate.id))
         {

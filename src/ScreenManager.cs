@@ -102,7 +102,7 @@ public class ScreenManager : MonoBehaviour
 
     public void OnUpdate()
     {
-        // The swap waits until the old screen's hide reaches Disable state, so hide animations run
+        // The swap waits until the old screen's hide reaches the Inactive state, so hide animations run
         // to the end.
         if (bChange && currScreen.CurrState == BaseScreen.State.Inactive)
         {

@@ -8,7 +8,7 @@ using Xunit;
 using Scr = ScreenManager.ScreenType;
 
 /// <summary>
-/// Steps the jobs of issue 9 share: a started game past its first prompts, a menu press, time away.
+/// Steps the tests share: a started game past its first prompts, a menu press, time away.
 /// </summary>
 public static class Play
 {

@@ -6,7 +6,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// Job 30: the shop, with the billing stand-in answering unpaid, and paid only where a test says so.
+/// The shop, with the billing stand-in answering unpaid, and paid only where a test says so.
 /// </summary>
 public class ShopTests : IDisposable
 {

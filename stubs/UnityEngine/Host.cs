@@ -139,7 +139,7 @@ namespace UnityEngine
             Quit = true;
         }
 
-        /// <summary>Extra to the spec: the app losing (false) or gaining focus — OnApplicationFocus to every behaviour.</summary>
+        /// <summary>The app losing (false) or gaining focus: OnApplicationFocus to every behaviour.</summary>
         public static void Focus(bool hasFocus) { World.Broadcast("OnApplicationFocus", hasFocus, true); }
 
         /// <summary>Live objects of that type in creation order, active or not (prefabs excluded).</summary>
