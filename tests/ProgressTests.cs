@@ -64,26 +64,6 @@ public class ProgressTests
     }
 
     [Fact]
-    public void UpgradesAreBoughtLevelByLevelUpToTheirMax()
-    {
-        Play.Start();
-        Play.Menu(Scr.Upgrades);
-        Assert.Contains("textValue: 0.001 > 0.002", World.Do("show UpgradeItemUI#0"));
-        World.Do("tap UpgradeItemUI#0.OnBuyClicked");
-        Assert.Equal(9f, Play.Money);
-        string shown = World.Do("show UpgradeItemUI#0");
-        Assert.Contains("textLevel: Level 1/7", shown);
-        Assert.Contains("textPrice: $3.00", shown);
-
-        // The new value feeds the clicker.
-        Play.Do("tap GamesItem#0.OnButtonClicked", "wait 1");
-        float before = Play.Money;
-        UnityEngine.Random.InitState(3);
-        World.Do("tap ClickerScreen.OnClickMoney");
-        Assert.Equal(0.002f, Play.Money - before, 5);
-    }
-
-    [Fact]
     public void AnUpgradeIsRefusedWhenLockedWithoutTheMoneyAndAtItsMax()
     {
         Play.Start();

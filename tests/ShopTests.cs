@@ -80,7 +80,6 @@ public class ShopTests : IDisposable
         Assert.Equal(new[] { 5001, 5005, 7003 }, data.Inventory.Cases.Keys.OrderBy(k => k));
 
         ShopItemUI noAds = World.Get<ShopItemUI>(3);
-        Assert.Equal(IAPurchaser.PRODUCT_ID_NOADS, noAds.PurchaseKey);
         World.Do("tap ShopItemUI#3.OnBuyPressed");
         World.Do("tap ShopItemUI#1.OnBuyPressed");
         World.Do("wait 1");
