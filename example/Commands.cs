@@ -8,8 +8,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The host's typed commands: wait, tap, key, touch, show and quit (the README lists them). Each returns what it
-/// prints.
+/// The host's typed commands: wait, tap, key, touch, focus, show and quit (the README lists them). Each returns what
+/// it prints.
 /// </summary>
 public static class Commands
 {
@@ -37,6 +37,11 @@ public static class Commands
                     Host.Touch(parts.Length > 2 ? new Vector3(Num(parts[1]), Num(parts[2]), 0) : Vector3.zero);
                     Host.Frame();
                     return "";
+                case "focus":
+                    if (parts.Length < 2 || (parts[1] != "off" && parts[1] != "on"))
+                        return "focus off or focus on";
+                    Focus(parts[1] == "on");
+                    return "";
                 case "show":
                     return Show(parts.Length > 1 ? parts[1] : null);
                 case "quit":
@@ -54,6 +59,20 @@ public static class Commands
     private static float Num(string s)
     {
         return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// What the engine sends when the app goes to the background (focus lost, then paused) or comes back (unpaused,
+    /// then focus gained).
+    /// </summary>
+    private static void Focus(bool on)
+    {
+        if (!on)
+            Host.Focus(false);
+        foreach (GameObject go in Host.AllObjects().OfType<GameObject>().Where(g => g.activeInHierarchy).ToList())
+            go.SendMessage("OnApplicationPause", !on, SendMessageOptions.DontRequireReceiver);
+        if (on)
+            Host.Focus(true);
     }
 
     /// <summary>
@@ -115,7 +134,7 @@ public static class Commands
         if (t.IsEnum)
             return Enum.Parse(t, s);
         if (t == typeof(string))
-            return s.Replace('_', ' ');
+            return s == "\"\"" ? "" : s.Replace('_', ' ');
         return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 

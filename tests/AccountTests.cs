@@ -52,9 +52,12 @@ public class AccountTests : IDisposable
         return File.ReadAllText(Path.Combine(World.DataFolder, "firebase_db.json"));
     }
 
+    /// <summary>
+    /// Types the code into the promo code's field (the scene's third InputField) and presses OK.
+    /// </summary>
     private static void EnterCode(string code)
     {
-        World.Get<PromoCodeUI>().GetComponentInChildren<UnityEngine.UI.InputField>().text = code;
+        World.Do("tap InputField#2.set_text " + code);
         World.Do("tap PromoCodeUI.OnOkClicked");
         World.Do("wait 1");
     }
@@ -65,7 +68,6 @@ public class AccountTests : IDisposable
         World.Start();
         Play.Do("tap GDPRDialog.OnOkPressed", "tap GDPRDialog.OnOkPressed", "wait 1");
         AvatarData avatar = PlayerData.Instance.PlayerAvatar;
-        UnityEngine.UI.InputField name = World.Get<ProfileDialog>().GetComponentInChildren<UnityEngine.UI.InputField>();
         Assert.Contains("textTitle: Create your profile", World.Do("show ProfileDialog"));
         World.Do("tap ProfileDialog.OnGenderClicked 1");
         World.Do("tap ProfileDialog.OnHairClicked 1");
@@ -76,7 +78,7 @@ public class AccountTests : IDisposable
         Assert.Equal(new[] { 4, 3, 0, 3 }, new[] { avatar.idxHair, avatar.idxLips, avatar.idxGlasses, avatar.idxColorTorso });
         Assert.Contains("textHair: Hair F2", World.Do("show ProfileDialog"));
 
-        name.text = "john";
+        World.Do("tap InputField#1.set_text john");
         World.Do("tap ProfileDialog.OnRenameClicked");
         Assert.Contains("textPlayerName: JOHN", World.Do("show GameSceneManager"));
         Assert.DoesNotContain("show 128", Appodeal.Calls);
@@ -86,14 +88,14 @@ public class AccountTests : IDisposable
         World.Do("tap GameSceneManager.OnProfileClicked");
         World.Do("wait 1");
         Assert.Contains("textTitle: My profile", World.Do("show ProfileDialog"));
-        name.text = "bob";
+        World.Do("tap InputField#1.set_text bob");
         World.Do("tap ProfileDialog.OnRenameClicked");
         Assert.Contains("show 128", Appodeal.Calls);
         Assert.Equal("JOHN", avatar.playerName);
         World.Do("wait 1");
         Assert.Contains("textPlayerName: BOB", World.Do("show GameSceneManager"));
 
-        name.text = "";
+        World.Do("tap InputField#1.set_text \"\"");
         World.Do("tap ProfileDialog.OnRenameClicked");
         World.Do("wait 1");
         Assert.Contains("textPlayerName: ANONYMOUS", World.Do("show GameSceneManager"));
@@ -259,7 +261,7 @@ public class AccountTests : IDisposable
         Play.Start();
         Seed(Codes);
         OpenSettings(4);
-        EnterCode("");
+        EnterCode("\"\"");
         Assert.Contains("textDesc: Enter a code.", World.Do("show PromoCodeUI"));
         EnterCode("nosuch");
         Assert.Contains("textDesc: This code does not exist.", World.Do("show PromoCodeUI"));

@@ -129,7 +129,7 @@ public class MenuTests
         data.Stats.ChangeValue((int)StatsList.FlappyGameCount, 4);
         string quests = data.Quests.Save().ToString(), avatar = data.PlayerAvatar.Save().ToString();
 
-        Host.Focus(false);
+        World.Do("focus off");
         World.Restart();
         data = PlayerData.Instance;
         Assert.Equal(16f, data.MoneyValue);
