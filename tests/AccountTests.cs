@@ -11,11 +11,6 @@ using Xunit;
 /// </summary>
 public class AccountTests : IDisposable
 {
-    private const string Codes = @"""codes_list"": { ""cash50"": ""0"", ""lore"": ""1"", ""oldcode"": ""0"" },
-        ""codes_data"": { ""cash50"": { ""count"": 100, ""act_count"": 0, ""value"": 50, ""wear"": 0 },
-            ""lore"": { ""count"": 100, ""act_count"": 0, ""value"": 76, ""wear"": 2 },
-            ""oldcode"": { ""count"": 10, ""act_count"": 10, ""value"": 25, ""wear"": 0 } }";
-
     public void Dispose()
     {
         Environment.SetEnvironmentVariable("GAME_DB_SEED", null);
@@ -33,13 +28,13 @@ public class AccountTests : IDisposable
     }
 
     /// <summary>
-    /// The cloud database's first contents, through GAME_DB_SEED (read while the data folder has no database file).
+    /// The promo codes of example/promo_seed.json, through GAME_DB_SEED (read while the data folder has no database
+    /// file).
     /// </summary>
-    private static void Seed(string json)
+    private static void SeedCodes()
     {
-        string file = Path.Combine(World.DataFolder, "..", Guid.NewGuid().ToString("N") + "-seed.json");
-        File.WriteAllText(file, "{" + json + "}");
-        Environment.SetEnvironmentVariable("GAME_DB_SEED", file);
+        string seed = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "example", "promo_seed.json");
+        Environment.SetEnvironmentVariable("GAME_DB_SEED", seed);
     }
 
     private static bool Active(Component c, string child)
@@ -169,7 +164,7 @@ public class AccountTests : IDisposable
         // A second phone, logged in to the same account, against the same server.
         Play.Start();
         File.WriteAllText(Path.Combine(World.DataFolder, "facebook_account.txt"), account);
-        Environment.SetEnvironmentVariable("GAME_DB_SEED", server);
+        File.Copy(server, Path.Combine(World.DataFolder, "firebase_db.json"));
         OpenSettings(2);
         World.Do("tap CloudSaveUI.OnFacebookLoginPressed");
         World.Do("wait 1");
@@ -217,7 +212,8 @@ public class AccountTests : IDisposable
     {
         Play.Start();
         File.WriteAllText(Path.Combine(World.DataFolder, "facebook_account.txt"), "acct1");
-        Seed(@"""users"": { ""uid_token_acct1"": { ""money"": 99, ""premium"": true, ""noads"": false } }");
+        File.WriteAllText(Path.Combine(World.DataFolder, "firebase_db.json"),
+            @"{ ""users"": { ""uid_token_acct1"": { ""money"": 99, ""premium"": true, ""noads"": false } } }");
         PlayerData.Instance.NoAds.Set(true);
         OpenSettings(2);
         World.Do("tap CloudSaveUI.OnFacebookLoginPressed");
@@ -238,7 +234,7 @@ public class AccountTests : IDisposable
     public void PromoCodesGiveMoneyAndAWeaponFromTheCloudDatabase()
     {
         Play.Start();
-        Seed(Codes);
+        SeedCodes();
         OpenSettings(4);
         EnterCode("CASH50");
         Assert.Equal(60f, PlayerData.Instance.MoneyValue);
@@ -259,7 +255,7 @@ public class AccountTests : IDisposable
     public void PromoCodesRefuseEmptyUnknownExpiredUsedAndOffline()
     {
         Play.Start();
-        Seed(Codes);
+        SeedCodes();
         OpenSettings(4);
         EnterCode("\"\"");
         Assert.Contains("textDesc: Enter a code.", World.Do("show PromoCodeUI"));

@@ -1,7 +1,8 @@
 // Stand-in for Firebase Realtime Database (Firebase.Database: FirebaseDatabase, DatabaseReference): the game
 // server is not rebuilt; a plain stand-in keeps the JSON tree in <Application.persistentDataPath>/firebase_db.json.
-// When that file does not exist yet, the tree starts from the file named by the environment variable
-// GAME_DB_SEED (if set), else empty. Every call reads the file, and writes save it back at once.
+// When that file does not exist yet, the tree starts empty but for the promo codes (codes_list and codes_data) of the
+// file named by the environment variable GAME_DB_SEED (if set). Every call reads the file, and writes save it back
+// at once.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -91,14 +92,16 @@ namespace Firebase.Database
         internal static JsonObject Load()
         {
             string file = FilePath;
-            if (!File.Exists(file))
+            if (File.Exists(file)) return JsonNode.Parse(File.ReadAllText(file)) as JsonObject ?? new JsonObject();
+            JsonObject root = new JsonObject();
+            string seed = Environment.GetEnvironmentVariable("GAME_DB_SEED");
+            if (string.IsNullOrEmpty(seed) || !File.Exists(seed)) return root;
+            JsonObject seeded = JsonNode.Parse(File.ReadAllText(seed)) as JsonObject;
+            foreach (string key in new[] { "codes_list", "codes_data" })
             {
-                string seed = Environment.GetEnvironmentVariable("GAME_DB_SEED");
-                if (string.IsNullOrEmpty(seed) || !File.Exists(seed)) return new JsonObject();
-                file = seed;
+                if (seeded != null && seeded[key] != null) root[key] = seeded[key].DeepClone();
             }
-            JsonNode root = JsonNode.Parse(File.ReadAllText(file));
-            return root as JsonObject ?? new JsonObject();
+            return root;
         }
 
         internal static void Save(JsonObject root)
