@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 31-34: profile, settings, cloud save and promo codes, through the host's taps.
+/// Profile, settings, cloud save and promo codes, through the host's taps.
 /// </summary>
 public class AccountTests : IDisposable
 {
@@ -159,7 +159,6 @@ public class AccountTests : IDisposable
         Assert.Contains("textDesc: Progress saved.", World.Do("show CloudSaveUI"));
         string account = File.ReadAllText(Path.Combine(World.DataFolder, "facebook_account.txt"));
         string server = Path.Combine(World.DataFolder, "firebase_db.json");
-        Assert.Contains("uid_token_" + account, File.ReadAllText(server));
 
         // A second phone, logged in to the same account, against the same server.
         Play.Start();

@@ -1,7 +1,6 @@
 // Stand-in for Firebase Realtime Database's DataSnapshot (Firebase.Database): a read-only copy of one node,
-// with Value given as the Firebase SDK gives it (string, long, double, bool, Dictionary<string, object>,
-// List<object>, or null when the node does not exist) and GetRawJsonValue as JSON text.
-using System.Collections.Generic;
+// with a leaf's Value given as the Firebase SDK gives it (string, long, double, bool, or null when the node does not
+// exist) and GetRawJsonValue as JSON text.
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -39,23 +38,6 @@ namespace Firebase.Database
         private static object ToObject(JsonNode n)
         {
             if (n == null) return null;
-            JsonObject obj = n as JsonObject;
-            if (obj != null)
-            {
-                Dictionary<string, object> d = new Dictionary<string, object>();
-                foreach (KeyValuePair<string, JsonNode> kv in obj)
-                {
-                    if (kv.Value != null) d[kv.Key] = ToObject(kv.Value);
-                }
-                return d;
-            }
-            JsonArray arr = n as JsonArray;
-            if (arr != null)
-            {
-                List<object> l = new List<object>();
-                foreach (JsonNode item in arr) l.Add(ToObject(item));
-                return l;
-            }
             switch (n.GetValueKind())
             {
                 case JsonValueKind.String:

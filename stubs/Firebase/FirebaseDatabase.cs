@@ -4,8 +4,6 @@
 // file named by the environment variable GAME_DB_SEED (if set). Every call reads the file, and writes save it back
 // at once.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text.Encodings.Web;
@@ -49,10 +47,10 @@ namespace Firebase.Database
             });
         }
 
-        /// <summary>Writes a value: null deletes; strings, numbers, bools, dictionaries and lists are stored as JSON.</summary>
+        /// <summary>Writes a number (the only kind of value the game writes this way).</summary>
         public StandInTask SetValueAsync(object value)
         {
-            return StandInTask.Run(() => Write(DatabaseStore.FromObject(value)));
+            return StandInTask.Run(() => Write(JsonValue.Create(Convert.ToDouble(value, CultureInfo.InvariantCulture))));
         }
 
         /// <summary>Writes the JSON text as the node's value.</summary>
@@ -139,20 +137,6 @@ namespace Firebase.Database
         /// <summary>Sets (or with null removes) the value at the path, making objects on the way.</summary>
         internal static void Set(JsonObject root, string[] path, JsonNode value)
         {
-            if (path.Length == 0)
-            {
-                root.Clear();
-                JsonObject newRoot = value as JsonObject;
-                if (newRoot != null)
-                {
-                    foreach (KeyValuePair<string, JsonNode> kv in new List<KeyValuePair<string, JsonNode>>(newRoot))
-                    {
-                        newRoot.Remove(kv.Key);
-                        root[kv.Key] = kv.Value;
-                    }
-                }
-                return;
-            }
             JsonObject parent = root;
             for (int i = 0; i < path.Length - 1; i++)
             {
@@ -184,41 +168,6 @@ namespace Firebase.Database
                 }
             }
             return obj;
-        }
-
-        internal static JsonNode FromObject(object value)
-        {
-            if (value == null) return null;
-            if (value is JsonNode) return ((JsonNode)value).DeepClone();
-            if (value is string) return JsonValue.Create((string)value);
-            if (value is bool) return JsonValue.Create((bool)value);
-            if (value is double || value is float || value is decimal)
-            {
-                return JsonValue.Create(Convert.ToDouble(value, CultureInfo.InvariantCulture));
-            }
-            if (value is int || value is long || value is short || value is byte || value is sbyte || value is ushort || value is uint)
-            {
-                return JsonValue.Create(Convert.ToInt64(value, CultureInfo.InvariantCulture));
-            }
-            IDictionary dict = value as IDictionary;
-            if (dict != null)
-            {
-                JsonObject obj = new JsonObject();
-                foreach (DictionaryEntry e in dict)
-                {
-                    JsonNode child = FromObject(e.Value);
-                    if (child != null) obj[Convert.ToString(e.Key, CultureInfo.InvariantCulture)] = child;
-                }
-                return obj;
-            }
-            IEnumerable list = value as IEnumerable;
-            if (list != null)
-            {
-                JsonArray arr = new JsonArray();
-                foreach (object item in list) arr.Add(FromObject(item));
-                return arr;
-            }
-            return JsonValue.Create(value.ToString());
         }
     }
 }
