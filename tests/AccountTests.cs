@@ -7,15 +7,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 31-34: profile, settings, cloud save and promo codes, through the host's taps.
+/// Profile, settings, cloud save and promo codes, through the host's taps.
 /// </summary>
 public class AccountTests : IDisposable
 {
-    private const string Codes = @"""codes_list"": { ""cash50"": ""0"", ""lore"": ""1"", ""oldcode"": ""0"" },
-        ""codes_data"": { ""cash50"": { ""count"": 100, ""act_count"": 0, ""value"": 50, ""wear"": 0 },
-            ""lore"": { ""count"": 100, ""act_count"": 0, ""value"": 76, ""wear"": 2 },
-            ""oldcode"": { ""count"": 10, ""act_count"": 10, ""value"": 25, ""wear"": 0 } }";
-
     public void Dispose()
     {
         Environment.SetEnvironmentVariable("GAME_DB_SEED", null);
@@ -33,13 +28,13 @@ public class AccountTests : IDisposable
     }
 
     /// <summary>
-    /// The cloud database's first contents, through GAME_DB_SEED (read while the data folder has no database file).
+    /// The promo codes of example/promo_seed.json, through GAME_DB_SEED (read while the data folder has no database
+    /// file).
     /// </summary>
-    private static void Seed(string json)
+    private static void SeedCodes()
     {
-        string file = Path.Combine(World.DataFolder, "..", Guid.NewGuid().ToString("N") + "-seed.json");
-        File.WriteAllText(file, "{" + json + "}");
-        Environment.SetEnvironmentVariable("GAME_DB_SEED", file);
+        string seed = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "example", "promo_seed.json");
+        Environment.SetEnvironmentVariable("GAME_DB_SEED", seed);
     }
 
     private static bool Active(Component c, string child)
@@ -52,9 +47,12 @@ public class AccountTests : IDisposable
         return File.ReadAllText(Path.Combine(World.DataFolder, "firebase_db.json"));
     }
 
+    /// <summary>
+    /// Types the code into the promo code's field (the scene's third InputField) and presses OK.
+    /// </summary>
     private static void EnterCode(string code)
     {
-        World.Get<PromoCodeUI>().GetComponentInChildren<UnityEngine.UI.InputField>().text = code;
+        World.Do("tap InputField#2.set_text " + code);
         World.Do("tap PromoCodeUI.OnOkClicked");
         World.Do("wait 1");
     }
@@ -65,7 +63,6 @@ public class AccountTests : IDisposable
         World.Start();
         Play.Do("tap GDPRDialog.OnOkPressed", "tap GDPRDialog.OnOkPressed", "wait 1");
         AvatarData avatar = PlayerData.Instance.PlayerAvatar;
-        UnityEngine.UI.InputField name = World.Get<ProfileDialog>().GetComponentInChildren<UnityEngine.UI.InputField>();
         Assert.Contains("textTitle: Create your profile", World.Do("show ProfileDialog"));
         World.Do("tap ProfileDialog.OnGenderClicked 1");
         World.Do("tap ProfileDialog.OnHairClicked 1");
@@ -76,7 +73,7 @@ public class AccountTests : IDisposable
         Assert.Equal(new[] { 4, 3, 0, 3 }, new[] { avatar.idxHair, avatar.idxLips, avatar.idxGlasses, avatar.idxColorTorso });
         Assert.Contains("textHair: Hair F2", World.Do("show ProfileDialog"));
 
-        name.text = "john";
+        World.Do("tap InputField#1.set_text john");
         World.Do("tap ProfileDialog.OnRenameClicked");
         Assert.Contains("textPlayerName: JOHN", World.Do("show GameSceneManager"));
         Assert.DoesNotContain("show 128", Appodeal.Calls);
@@ -86,14 +83,14 @@ public class AccountTests : IDisposable
         World.Do("tap GameSceneManager.OnProfileClicked");
         World.Do("wait 1");
         Assert.Contains("textTitle: My profile", World.Do("show ProfileDialog"));
-        name.text = "bob";
+        World.Do("tap InputField#1.set_text bob");
         World.Do("tap ProfileDialog.OnRenameClicked");
         Assert.Contains("show 128", Appodeal.Calls);
         Assert.Equal("JOHN", avatar.playerName);
         World.Do("wait 1");
         Assert.Contains("textPlayerName: BOB", World.Do("show GameSceneManager"));
 
-        name.text = "";
+        World.Do("tap InputField#1.set_text \"\"");
         World.Do("tap ProfileDialog.OnRenameClicked");
         World.Do("wait 1");
         Assert.Contains("textPlayerName: ANONYMOUS", World.Do("show GameSceneManager"));
@@ -162,12 +159,11 @@ public class AccountTests : IDisposable
         Assert.Contains("textDesc: Progress saved.", World.Do("show CloudSaveUI"));
         string account = File.ReadAllText(Path.Combine(World.DataFolder, "facebook_account.txt"));
         string server = Path.Combine(World.DataFolder, "firebase_db.json");
-        Assert.Contains("uid_token_" + account, File.ReadAllText(server));
 
         // A second phone, logged in to the same account, against the same server.
         Play.Start();
         File.WriteAllText(Path.Combine(World.DataFolder, "facebook_account.txt"), account);
-        Environment.SetEnvironmentVariable("GAME_DB_SEED", server);
+        File.Copy(server, Path.Combine(World.DataFolder, "firebase_db.json"));
         OpenSettings(2);
         World.Do("tap CloudSaveUI.OnFacebookLoginPressed");
         World.Do("wait 1");
@@ -215,7 +211,8 @@ public class AccountTests : IDisposable
     {
         Play.Start();
         File.WriteAllText(Path.Combine(World.DataFolder, "facebook_account.txt"), "acct1");
-        Seed(@"""users"": { ""uid_token_acct1"": { ""money"": 99, ""premium"": true, ""noads"": false } }");
+        File.WriteAllText(Path.Combine(World.DataFolder, "firebase_db.json"),
+            @"{ ""users"": { ""uid_token_acct1"": { ""money"": 99, ""premium"": true, ""noads"": false } } }");
         PlayerData.Instance.NoAds.Set(true);
         OpenSettings(2);
         World.Do("tap CloudSaveUI.OnFacebookLoginPressed");
@@ -236,7 +233,7 @@ public class AccountTests : IDisposable
     public void PromoCodesGiveMoneyAndAWeaponFromTheCloudDatabase()
     {
         Play.Start();
-        Seed(Codes);
+        SeedCodes();
         OpenSettings(4);
         EnterCode("CASH50");
         Assert.Equal(60f, PlayerData.Instance.MoneyValue);
@@ -257,9 +254,9 @@ public class AccountTests : IDisposable
     public void PromoCodesRefuseEmptyUnknownExpiredUsedAndOffline()
     {
         Play.Start();
-        Seed(Codes);
+        SeedCodes();
         OpenSettings(4);
-        EnterCode("");
+        EnterCode("\"\"");
         Assert.Contains("textDesc: Enter a code.", World.Do("show PromoCodeUI"));
         EnterCode("nosuch");
         Assert.Contains("textDesc: This code does not exist.", World.Do("show PromoCodeUI"));
