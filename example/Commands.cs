@@ -69,8 +69,7 @@ public static class Commands
     {
         if (!on)
             Host.Focus(false);
-        foreach (GameObject go in Host.AllObjects().OfType<GameObject>().Where(g => g.activeInHierarchy).ToList())
-            go.SendMessage("OnApplicationPause", !on, SendMessageOptions.DontRequireReceiver);
+        Host.Pause(!on);
         if (on)
             Host.Focus(true);
     }

@@ -142,6 +142,9 @@ namespace UnityEngine
         /// <summary>The app losing (false) or gaining focus: OnApplicationFocus to every behaviour.</summary>
         public static void Focus(bool hasFocus) { World.Broadcast("OnApplicationFocus", hasFocus, true); }
 
+        /// <summary>The app going to the background (true) or coming back: OnApplicationPause to every behaviour.</summary>
+        public static void Pause(bool paused) { World.Broadcast("OnApplicationPause", paused, true); }
+
         /// <summary>Live objects of that type in creation order, active or not (prefabs excluded).</summary>
         public static IEnumerable<T> All<T>()
         {
