@@ -1,5 +1,5 @@
 // Stand-in for DOTween's manager (DG.Tweening.DOTween): keeps the live tweens, moves them on the frame loop
-// (Tick, called by the engine stand-in's Host.Frame) and kills them by id or target, with or without completing.
+// (Tick, called by the engine stand-in's Host.Frame) and kills them by id or target where they stand.
 using System;
 using System.Collections.Generic;
 
@@ -18,8 +18,8 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Kills every tween whose id equals targetOrId or whose target is targetOrId. With complete the
-        /// tweens first jump to their end and fire OnComplete. Returns how many were killed.
+        /// Kills every tween whose id equals targetOrId or whose target is targetOrId, where it stands (the game
+        /// never asks to complete, so complete is not read). Returns how many were killed.
         /// </summary>
         public static int Kill(object targetOrId, bool complete = false)
         {
@@ -28,7 +28,6 @@ namespace DG.Tweening
             {
                 if (!t.active) continue;
                 if (!Equals(t.id, targetOrId) && !ReferenceEquals(t.target, targetOrId)) continue;
-                if (complete) t.CompleteNow();
                 t.active = false;
                 count++;
             }

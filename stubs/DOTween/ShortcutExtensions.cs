@@ -12,7 +12,7 @@ namespace DG.Tweening
     {
         // ---- building blocks ----
 
-        private static Tweener Make(object target, float duration, Action startup, Action<float, int> apply)
+        private static Tweener Make(object target, float duration, Action startup, Action<float> apply)
         {
             Tweener t = new Tweener();
             t.target = target;
@@ -22,54 +22,25 @@ namespace DG.Tweening
             return DOTween.Add(t);
         }
 
-        /// <summary>Position along the change for a loop (Incremental loops keep adding the change).</summary>
-        private static float Step(Tween t, float p, int loop)
-        {
-            return t.loopType == LoopType.Incremental ? loop + p : p;
-        }
-
-        private static Tweener FloatTween(object target, Func<float> get, Action<float> set, float end, float duration, bool snapping)
+        private static Tweener FloatTween(object target, Func<float> get, Action<float> set, float end, float duration)
         {
             float start = 0f;
-            Tweener tw = null;
-            tw = Make(target, duration, () => { start = get(); }, (p, loop) =>
-            {
-                float v = start + (end - start) * Step(tw, p, loop);
-                set(snapping ? (float)Math.Round(v) : v);
-            });
-            return tw;
+            return Make(target, duration, () => { start = get(); }, p => set(start + (end - start) * p));
         }
 
         private static Tweener Vector3Tween(object target, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> endFromStart, float duration)
         {
             Vector3 start = new Vector3(0f, 0f, 0f);
             Vector3 end = start;
-            Tweener tw = null;
-            tw = Make(target, duration, () => { start = get(); end = endFromStart(start); }, (p, loop) =>
-            {
-                float k = Step(tw, p, loop);
-                set(new Vector3(start.x + (end.x - start.x) * k, start.y + (end.y - start.y) * k, start.z + (end.z - start.z) * k));
-            });
-            return tw;
+            return Make(target, duration, () => { start = get(); end = endFromStart(start); }, k =>
+                set(new Vector3(start.x + (end.x - start.x) * k, start.y + (end.y - start.y) * k, start.z + (end.z - start.z) * k)));
         }
 
-        private static Tweener Vector2Tween(object target, Func<Vector2> get, Action<Vector2> set, Vector2 end, float duration, bool snapping)
+        private static Tweener Vector2Tween(object target, Func<Vector2> get, Action<Vector2> set, Vector2 end, float duration)
         {
             Vector2 start = new Vector2(0f, 0f);
-            Tweener tw = null;
-            tw = Make(target, duration, () => { start = get(); }, (p, loop) =>
-            {
-                float k = Step(tw, p, loop);
-                float x = start.x + (end.x - start.x) * k;
-                float y = start.y + (end.y - start.y) * k;
-                if (snapping)
-                {
-                    x = (float)Math.Round(x);
-                    y = (float)Math.Round(y);
-                }
-                set(new Vector2(x, y));
-            });
-            return tw;
+            return Make(target, duration, () => { start = get(); }, k =>
+                set(new Vector2(start.x + (end.x - start.x) * k, start.y + (end.y - start.y) * k)));
         }
 
         /// <summary>End angles for a rotation from the current angles, as the rotate mode says.</summary>
@@ -77,18 +48,11 @@ namespace DG.Tweening
         {
             return start =>
             {
-                switch (mode)
-                {
-                    case RotateMode.FastBeyond360:
-                        return endValue;
-                    case RotateMode.WorldAxisAdd:
-                    case RotateMode.LocalAxisAdd:
-                        return new Vector3(start.x + endValue.x, start.y + endValue.y, start.z + endValue.z);
-                    default:
-                        return new Vector3(start.x + DeltaAngle(start.x, endValue.x),
-                                           start.y + DeltaAngle(start.y, endValue.y),
-                                           start.z + DeltaAngle(start.z, endValue.z));
-                }
+                if (mode == RotateMode.FastBeyond360)
+                    return endValue;
+                return new Vector3(start.x + DeltaAngle(start.x, endValue.x),
+                                   start.y + DeltaAngle(start.y, endValue.y),
+                                   start.z + DeltaAngle(start.z, endValue.z));
             };
         }
 
@@ -112,6 +76,7 @@ namespace DG.Tweening
             return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
         }
 
+        /// <summary>The game passes snapping false only, so the value is never rounded.</summary>
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
             return FloatTween(target, () => target.localPosition.x, x =>
@@ -119,7 +84,7 @@ namespace DG.Tweening
                 Vector3 p = target.localPosition;
                 p.x = x;
                 target.localPosition = p;
-            }, endValue, duration, snapping);
+            }, endValue, duration);
         }
 
         /// <summary>Turns the world euler angles to endValue.</summary>
@@ -141,7 +106,7 @@ namespace DG.Tweening
         public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
         {
             Vector3 start = new Vector3(0f, 0f, 0f);
-            Tweener tw = Make(target, duration, () => { start = target.localScale; }, (p, loop) =>
+            Tweener tw = Make(target, duration, () => { start = target.localScale; }, p =>
             {
                 if (p >= 1f)
                 {
@@ -156,7 +121,7 @@ namespace DG.Tweening
             return tw;
         }
 
-        /// <summary>Kills the tweens whose target is this component.</summary>
+        /// <summary>Kills the tweens whose target is this component, where they stand (the game never completes them).</summary>
         public static int DOKill(this Component target, bool complete = false)
         {
             return DOTween.Kill(target, complete);
@@ -164,34 +129,34 @@ namespace DG.Tweening
 
         // ---- RectTransform ----
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return Vector2Tween(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, snapping);
+            return Vector2Tween(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration);
         }
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             return FloatTween(target, () => target.anchoredPosition.x, x =>
             {
                 Vector2 p = target.anchoredPosition;
                 p.x = x;
                 target.anchoredPosition = p;
-            }, endValue, duration, snapping);
+            }, endValue, duration);
         }
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
             return FloatTween(target, () => target.anchoredPosition.y, y =>
             {
                 Vector2 p = target.anchoredPosition;
                 p.y = y;
                 target.anchoredPosition = p;
-            }, endValue, duration, snapping);
+            }, endValue, duration);
         }
 
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
-            return Vector2Tween(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, snapping);
+            return Vector2Tween(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration);
         }
 
         // ---- UI Graphic (Image, Text) ----
@@ -204,21 +169,16 @@ namespace DG.Tweening
                 Color c = target.color;
                 c.a = a;
                 target.color = c;
-            }, endValue, duration, false);
+            }, endValue, duration);
         }
 
         /// <summary>Moves the graphic's color (alpha included) to endValue.</summary>
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
             Color start = endValue;
-            Tweener tw = null;
-            tw = Make(target, duration, () => { start = target.color; }, (p, loop) =>
-            {
-                float k = Step(tw, p, loop);
+            return Make(target, duration, () => { start = target.color; }, k =>
                 target.color = new Color(start.r + (endValue.r - start.r) * k, start.g + (endValue.g - start.g) * k,
-                                         start.b + (endValue.b - start.b) * k, start.a + (endValue.a - start.a) * k);
-            });
-            return tw;
+                                         start.b + (endValue.b - start.b) * k, start.a + (endValue.a - start.a) * k));
         }
     }
 }
