@@ -1,6 +1,6 @@
 // Stand-in for Firebase's app object (Firebase: FirebaseApp, AppOptions, DependencyStatus): the dependency
 // check finds everything present (the stand-ins need nothing installed), and the default app's options come
-// from no config file, so they are empty until set.
+// from no config file, so they are empty.
 namespace Firebase
 {
     /// <summary>Result of the Google Play services dependency check.</summary>
@@ -13,7 +13,6 @@ namespace Firebase
     public sealed class AppOptions
     {
         public string StorageBucket { get; private set; }
-        internal System.Uri DatabaseUrl { get; set; }
 
         internal AppOptions()
         {

@@ -1,7 +1,5 @@
-// Stand-in for Firebase's editor extensions (Firebase.Unity.Editor): SetEditorDatabaseUrl stores the database
-// address in the app's options (the database stand-in keeps its data locally whatever the address).
-using System;
-
+// Stand-in for Firebase's editor extensions (Firebase.Unity.Editor): SetEditorDatabaseUrl takes the database
+// address and keeps nothing (the database stand-in keeps its data locally whatever the address).
 namespace Firebase.Unity.Editor
 {
     /// <summary>Editor-only settings of a Firebase app.</summary>
@@ -9,7 +7,6 @@ namespace Firebase.Unity.Editor
     {
         public static void SetEditorDatabaseUrl(this FirebaseApp app, string databaseUrl)
         {
-            app.Options.DatabaseUrl = new Uri(databaseUrl);
         }
     }
 }

@@ -3,7 +3,7 @@
 // UnityEngine.Host.Post) with the configured products; every InitiatePurchase answers OnPurchaseFailed with
 // PaymentDeclined unless StandInStore.AnswerPaid (set only by a test's own call), in which case
 // ProcessPurchase is called. RestoreTransactions hands back, through ProcessPurchase, only non-consumables
-// paid for that way on this device (persistentDataPath), then answers true.
+// paid for that way in this world (kept in memory), then answers true.
 using System;
 using System.Collections.Generic;
 
@@ -45,18 +45,14 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             StandInStoreController controller = new StandInStoreController(listener, builder.definitions);
-            Host.Post(() =>
-            {
-                if (controller.Empty) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                else listener.OnInitialized(controller, controller);
-            });
+            Host.Post(() => listener.OnInitialized(controller, controller));
         }
     }
 
     /// <summary>The stand-in store's controller and extensions.</summary>
     internal class StandInStoreController : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        /// <summary>Non-consumables paid for on this device (this world).</summary>
+        /// <summary>Non-consumables paid for in this world.</summary>
         private static readonly HashSet<string> Owned = new HashSet<string>();
 
         static StandInStoreController() { Host.WorldReset += Owned.Clear; }
@@ -72,8 +68,6 @@ namespace UnityEngine.Purchasing
                 if (Find(d.id) == null) products.Add(new Product(d));
             }
         }
-
-        internal bool Empty { get { return products.Count == 0; } }
 
         private Product Find(string id)
         {

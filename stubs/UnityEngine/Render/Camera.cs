@@ -1,14 +1,12 @@
 // Stand-in for Unity's Camera (UnityEngine): an orthographic camera looking down -z at its
 // position, filling the Screen. Camera.main is the first active camera tagged "MainCamera" (else any
-// active camera); when the scene has none, one is made, as a scene would have one. Nothing is drawn.
+// active camera, else null). Nothing is drawn.
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
         /// <summary>Half the view height in world units.</summary>
         public float orthographicSize = 5f;
-
-        private float m_Aspect = -1f;
 
         public static Camera main
         {
@@ -24,19 +22,14 @@ namespace UnityEngine
                     if (any == null)
                         any = cam;
                 }
-                if (any != null)
-                    return any;
-                GameObject go = new GameObject("Main Camera");
-                go.tag = "MainCamera";
-                return go.AddComponent<Camera>();
+                return any;
             }
         }
 
-        /// <summary>Width over height; the screen's unless set.</summary>
+        /// <summary>Width over height: the screen's.</summary>
         public float aspect
         {
-            get { return m_Aspect > 0f ? m_Aspect : (float)Screen.width / Screen.height; }
-            set { m_Aspect = value; }
+            get { return (float)Screen.width / Screen.height; }
         }
 
         /// <summary>Screen pixels from the bottom-left corner; z is the distance in front of the camera.</summary>
