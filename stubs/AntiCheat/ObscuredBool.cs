@@ -1,19 +1,15 @@
-// Stand-in for Anti-Cheat Toolkit's ObscuredBool (CodeStage.AntiCheat.ObscuredTypes): a bool kept as a keyed
-// value in memory, converting to and from bool implicitly.
+// Stand-in for Anti-Cheat Toolkit's ObscuredBool (CodeStage.AntiCheat.ObscuredTypes): a plain bool, converting
+// to and from bool implicitly.
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-    /// <summary>A bool stored encrypted in memory.</summary>
+    /// <summary>A bool, kept plain.</summary>
     public struct ObscuredBool
     {
-        private const int CryptoKey = 0x3E;
-        // The key is kept beside the value, so a default (never set) value reads as zero/false.
-        private int key;
-        private int hidden;
+        private bool value;
 
         private ObscuredBool(bool value)
         {
-            key = CryptoKey;
-            hidden = (value ? 1 : 0) ^ key;
+            this.value = value;
         }
 
         public static implicit operator ObscuredBool(bool value)
@@ -23,12 +19,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator bool(ObscuredBool value)
         {
-            return (value.hidden ^ value.key) != 0;
+            return value.value;
         }
 
         public override string ToString()
         {
-            return ((bool)this).ToString();
+            return value.ToString();
         }
     }
 }

@@ -1,21 +1,15 @@
-// Stand-in for Anti-Cheat Toolkit's ObscuredFloat (CodeStage.AntiCheat.ObscuredTypes): a float kept with its
-// bits XOR-ed with a key in memory, converting to and from float implicitly.
-using System;
-
+// Stand-in for Anti-Cheat Toolkit's ObscuredFloat (CodeStage.AntiCheat.ObscuredTypes): a plain float, converting
+// to and from float implicitly.
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-    /// <summary>A float stored encrypted in memory.</summary>
+    /// <summary>A float, kept plain.</summary>
     public struct ObscuredFloat
     {
-        private const int CryptoKey = 0x2F6B1D93;
-        // The key is kept beside the value, so a default (never set) value reads as zero/false.
-        private int key;
-        private int hidden;
+        private float value;
 
         private ObscuredFloat(float value)
         {
-            key = CryptoKey;
-            hidden = BitConverter.SingleToInt32Bits(value) ^ key;
+            this.value = value;
         }
 
         public static implicit operator ObscuredFloat(float value)
@@ -25,12 +19,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator float(ObscuredFloat value)
         {
-            return BitConverter.Int32BitsToSingle(value.hidden ^ value.key);
+            return value.value;
         }
 
         public override string ToString()
         {
-            return ((float)this).ToString();
+            return value.ToString();
         }
     }
 }

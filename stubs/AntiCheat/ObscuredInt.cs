@@ -1,19 +1,15 @@
-// Stand-in for Anti-Cheat Toolkit's ObscuredInt (CodeStage.AntiCheat.ObscuredTypes): an int kept XOR-ed with a
-// key in memory, converting to and from int implicitly (so += and comparisons work as on int).
+// Stand-in for Anti-Cheat Toolkit's ObscuredInt (CodeStage.AntiCheat.ObscuredTypes): a plain int, converting to
+// and from int implicitly (so += and comparisons work as on int).
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-    /// <summary>An int stored encrypted in memory.</summary>
+    /// <summary>An int, kept plain.</summary>
     public struct ObscuredInt
     {
-        private const int CryptoKey = 0x5A3C96E1;
-        // The key is kept beside the value, so a default (never set) value reads as zero/false.
-        private int key;
-        private int hidden;
+        private int value;
 
         private ObscuredInt(int value)
         {
-            key = CryptoKey;
-            hidden = value ^ key;
+            this.value = value;
         }
 
         public static implicit operator ObscuredInt(int value)
@@ -23,12 +19,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator int(ObscuredInt value)
         {
-            return value.hidden ^ value.key;
+            return value.value;
         }
 
         public override string ToString()
         {
-            return (hidden ^ key).ToString();
+            return value.ToString();
         }
     }
 }

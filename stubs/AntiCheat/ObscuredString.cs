@@ -1,17 +1,15 @@
-// Stand-in for Anti-Cheat Toolkit's ObscuredString (CodeStage.AntiCheat.ObscuredTypes): a string kept with its
-// characters XOR-ed with a key in memory, converting to and from string implicitly.
+// Stand-in for Anti-Cheat Toolkit's ObscuredString (CodeStage.AntiCheat.ObscuredTypes): a plain string,
+// converting to and from string implicitly.
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-    /// <summary>A string stored encrypted in memory.</summary>
+    /// <summary>A string, kept plain.</summary>
     public sealed class ObscuredString
     {
-        private const char Key = (char)0x5C2D;
-        private readonly char[] hidden;
+        private readonly string value;
 
         private ObscuredString(string value)
         {
-            hidden = new char[value.Length];
-            for (int i = 0; i < value.Length; i++) hidden[i] = (char)(value[i] ^ Key);
+            this.value = value;
         }
 
         public static implicit operator ObscuredString(string value)
@@ -21,15 +19,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator string(ObscuredString value)
         {
-            if (ReferenceEquals(value, null)) return null;
-            char[] plain = new char[value.hidden.Length];
-            for (int i = 0; i < plain.Length; i++) plain[i] = (char)(value.hidden[i] ^ Key);
-            return new string(plain);
+            return ReferenceEquals(value, null) ? null : value.value;
         }
 
         public override string ToString()
         {
-            return this;
+            return value;
         }
     }
 }
