@@ -124,8 +124,8 @@ public class BuyChipsDialog : Dialog
 			}
 
 			// Chips are worked out again from the money actually spent, rounded (1.2f is a little
-			// over 1.2, so truncating gave 999 for 12 money).
-			int chips = Mathf.RoundToInt(moneyToSell * 100 / 1.2f);
+			// over 1.2, so truncating gave 999 for 12 money), and never more than the dialog showed.
+			int chips = Mathf.Min(chipsToBuy, Mathf.RoundToInt(moneyToSell * 100 / 1.2f));
 			Singleton<PlayerData>.Instance.ChangeMoney(-moneyToSell, PlayerData.MoneyTypeEarn.Other);
 			Singleton<PlayerData>.Instance.ChangeCoins(chips, true);
 		}

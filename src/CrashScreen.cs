@@ -75,12 +75,9 @@ public class CrashScreen : BaseScreen {
     }
 
     /// <summary>
-    /// The play button starts a round when idle and cashes out while the multiplier is rising; it
-    /// takes no bet while crash is locked.
+    /// The play button starts a round when idle and cashes out while the multiplier is rising.
     /// </summary>
     public void OnPlayClicked() {
-        if (!GamesConfig.GetFeature(GameFeature.Type.Crash).IsUnlocked()) { return; }
-
         if (gameState == GameState.Running) {
             CashOut();
             return;

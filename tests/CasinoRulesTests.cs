@@ -105,7 +105,7 @@ public class CasinoRulesTests
         Assert.Equal(1000, Casino.Coins);
         Assert.Equal(0f, PlayerData.Instance.MoneyValue, 3);
 
-        // Money short of the amount: 0.50 left buys 41.67 chips, rounded to 42 (the dialog shows 41).
+        // Money short of the amount: 0.50 left buys the 41 chips the dialog shows.
         PlayerData.Instance.ChangeMoney(0.5f);
         World.Do("tap RouletteScreen.OnBuyChipsClicked");
         World.Do("wait 1");
@@ -113,7 +113,7 @@ public class CasinoRulesTests
         Assert.Contains("textChipsBalance: 1 041", World.Do("show BuyChipsDialog"));
         World.Do("tap BuyChipsDialog.OnConfirmPressed");
         World.Do("wait 1");
-        Assert.Equal(1042, Casino.Coins);
+        Assert.Equal(1041, Casino.Coins);
         Assert.Equal(0f, PlayerData.Instance.MoneyValue, 3);
     }
 
@@ -167,9 +167,6 @@ public class CasinoRulesTests
         Play.Menu(ScreenManager.ScreenType.Crash);
         Assert.Equal("CasinoSceneManager/ScreenManager/CrashScreen/textLocked: The crash game unlocks at Gold Nova III",
             World.Do("show CrashScreen"));
-        World.Do("tap CrashScreen.OnPlusClicked 100");
-        World.Do("tap CrashScreen.OnPlayClicked");
-        Assert.Equal(1000, Casino.Coins);
 
         PlayerData.Instance.Xp.Set((int)RankController.XP_VALUES[7]);
         World.Do("wait 1");
