@@ -43,7 +43,7 @@ public static class Analytics
         string eventname = "af_purchase";
         Dictionary<string, string> eventValue = new Dictionary<string, string>();
 		eventValue.Add("af_content_type", productName);
-		eventValue.Add("af_revenue", priceAmount.ToString());
+		eventValue.Add("af_revenue", priceAmount.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		eventValue.Add("af_currency", priceCurrency);
 		AppsFlyer.trackRichEvent(eventname, eventValue);
 		#endregion

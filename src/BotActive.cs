@@ -126,6 +126,7 @@ public class BotActive : MonoBehaviour
         timeDiff = Singleton<PlayerData>.Instance.SessionInfo.GetCurrentSessionDuration();
         PlayerPrefs.SetInt(KEY_TIME, timeDiff);
         currentTimeCount = Singleton<PlayerData>.Instance.SessionInfo.GetCurrentSessionDuration() + savedTime - timeDiff;
+        currValue = currentTimeCount * upgradeValue;
         bUpdate = true;
         SetUI();
     }

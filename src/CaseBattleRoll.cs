@@ -31,8 +31,8 @@ public class CaseBattleRoll : MonoBehaviour
         isRolling = false;
         deciderRoll = false;
 
-        // The handler is added on every Init and never removed here, so calling Init again adds it
-        // once more.
+        // Removed first, so that a later Init does not add the handler once more.
+        CaseRollUI.OnRollFinished -= OnRollFinished;
         CaseRollUI.OnRollFinished += OnRollFinished;
 
         Util.SetButtonColor(Util.COLOR_BUTTON_GREEN, textButton, imgButton);

@@ -38,8 +38,13 @@ public class CaseBattleSelect : MonoBehaviour
             InitFirstTime();
         }
 
-        // SelectItem returns early when the item is already selected, so reopening with the first
-        // case still selected leaves the colour of the start button as it was.
+        // SelectItem returns early when the item is already selected, so the selection is dropped
+        // first and the start button is coloured for the money the player has now.
+        if (selectedItem != null)
+        {
+            selectedItem.Deselect();
+            selectedItem = null;
+        }
         SelectItem(casesUI[0]);
     }
 

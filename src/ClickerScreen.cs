@@ -274,8 +274,7 @@ public class ClickerScreen : BaseScreen
 			currTapEarned += reward;
 			currTapCount++;
 
-			// Normal taps use the critical colour too, so both kinds look the same.
-			SetText(Util.GetFormattedMoney(reward, "N4"), ClicksTextController.COLOR_CLICKER_CRITICAL,
+			SetText(Util.GetFormattedMoney(reward, "N4"), ClicksTextController.COLOR_MONEY,
 				(Vector2)Input.mousePosition);
 		}
 	}

@@ -254,14 +254,16 @@ public class DatabaseManager : Singleton<DatabaseManager>
     }
     /// <summary>
     /// Samples ids 7..896 until a template has any price in [minPrice, maxPrice]. If no template
-    /// matches, the loop never ends.
+    /// matches, null is returned once every id has been drawn.
     /// </summary>
     public WeaponTemplate GetRandomWeaponTemplate(float minPrice, float maxPrice)
     {
         bool found = false;
-        while (!found)
+        HashSet<int> drawn = new HashSet<int>();
+        while (!found && drawn.Count < 890)
         {
             int id = Random.Range(7, 897);
+            drawn.Add(id);
             if (!weaponTemplates.ContainsKey(id))
             {
                 WeaponTemplate t = Resources.Load<WeaponTemplate>("Weapons/" + id);
@@ -290,13 +292,16 @@ public class DatabaseManager : Singleton<DatabaseManager>
     /// <summary>
     /// The statrak flag is checked first, then souvenir. A template that lacks the requested
     /// variant is skipped and another id is drawn. If both flags are set, either variant can match.
+    /// If no template matches, null is returned once every id has been drawn.
     /// </summary>
     public WeaponTemplate GetRandomWeaponTemplate(bool statrak, bool souvenir,  float minPrice, float maxPrice)
     {
         bool found = false;
-        while (!found)
+        HashSet<int> drawn = new HashSet<int>();
+        while (!found && drawn.Count < 890)
         {
             int id = Random.Range(7, 897);
+            drawn.Add(id);
             if (!weaponTemplates.ContainsKey(id))
             {
                 WeaponTemplate t = Resources.Load<WeaponTemplate>("Weapons/" + id);

@@ -31,7 +31,7 @@ public class DialogManager : MonoBehaviour {
 
     /// <summary>
     /// True from the first Enable until the close fade completes. While it is true, Enable returns
-    /// early, so new Show* calls only append to the queue.
+    /// early, so new Show* calls only append to the queue (the fade's end starts them).
     /// </summary>
     private bool isActivated;
     /// <summary>
@@ -92,8 +92,7 @@ public class DialogManager : MonoBehaviour {
 
     /// <summary>
     /// Clears the queue at once but drops the activated state only after the 0.3 s fade. A Show*
-    /// call during the fade appends to the emptied queue and returns, because isActivated is still
-    /// true.
+    /// call during the fade appends to the emptied queue, which is started once the fade is over.
     /// </summary>
     public void Disable() {
         if (isActivated) {
@@ -106,6 +105,8 @@ public class DialogManager : MonoBehaviour {
                     cRaycaster.enabled = false;
                     activeDialog = null;
                     activeDialogType = Dialog.Type.None;
+                    if (queue.Count > 0)
+                        Enable();
             });
         }
     }

@@ -40,10 +40,9 @@ public static class EventManager
     private static Dictionary<EVENT, Delegate> eventTable = new Dictionary<EVENT, Delegate>();
     public static void AddHandler(EVENT evnt, Action action)
     {
-        // This checks every event's stored delegate. A handler already stored alone under another
-        // event is not added again. Inside a combined delegate, the check only matches if the
-        // whole delegate equals this one.
-        if (eventTable.ContainsValue(action))
+        // A handler already stored alone under this event is not added again. Inside a combined
+        // delegate, the check only matches if the whole delegate equals this one.
+        if (eventTable.ContainsKey(evnt) && eventTable[evnt].Equals(action))
             return;
         if (!eventTable.ContainsKey(evnt))
             eventTable[evnt] = action;

@@ -59,7 +59,7 @@ public class GameResultDialog : Dialog {
             if (isBoostActive)
                 textBtnMenu.text += " x2";
         } else {
-            if (isBoostActive)
+            if (isBoostActive && level > 1)
                 PlayerData.Instance.Boosts.ChangeDefuse(-1);
             nextLevel = 1;
             textTitle.text = LocalizationManager.GetTranslation("LevelFailed");

@@ -15,10 +15,9 @@ public class PriceDetailPopup : MonoBehaviour {
     bool isVisible;
 
     /// <summary>
-    /// Static, so the header is shared across all popups and rewritten only when switching between
-    /// weapon and sticker layouts.
+    /// The header is rewritten only when this popup switches between weapon and sticker layouts.
     /// </summary>
-    static bool lastTypeWeapon = true;
+    bool lastTypeWeapon = true;
 
     static Vector2 THREE_COLS_SIZE = new Vector2(375, 175);
     static Vector2 TWO_COLS_SIZE = new Vector2(250, 175);

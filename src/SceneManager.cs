@@ -95,8 +95,7 @@ public class SceneManager : Singleton<SceneManager> {
         {
             yield return null;
         }
-        // activeScene is switched before activation. Names not listed here, such as start, leave
-        // it unchanged.
+        // activeScene is switched before activation.
         if (loadSceneName.Equals(SCENE_GAME))
         {
             activeScene = Scene.Game;
@@ -116,6 +115,10 @@ public class SceneManager : Singleton<SceneManager> {
         else if (loadSceneName.Equals(SCENE_LOADING))
         {
             activeScene = Scene.Loading;
+        }
+        else if (loadSceneName.Equals(SCENE_START))
+        {
+            activeScene = Scene.Start;
         }
         async.allowSceneActivation = true;
     }

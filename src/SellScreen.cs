@@ -77,8 +77,7 @@ public class SellScreen : BaseScreen, IWeaponContainer {
         weapon.Init(items[index], null);
 
         double maxPriceChip = 0;
-        // Zero prices are skipped for the minimum. If every price is zero, the minimum stays at
-        // double.MaxValue and the int cast below gives an undefined result.
+        // Zero prices are skipped for the minimum. If every price is zero, the minimum is zero too.
         double minPriceChip = double.MaxValue;
         for (int i = 0; i < weapon.weaponTemplate.prices.Length; i++) {
             if (weapon.weaponTemplate.prices[i] > maxPriceChip) {
@@ -88,6 +87,10 @@ public class SellScreen : BaseScreen, IWeaponContainer {
             if (weapon.weaponTemplate.prices[i] < minPriceChip && weapon.weaponTemplate.prices[i] > 0) {
                 minPriceChip = weapon.weaponTemplate.prices[i];
             }
+        }
+
+        if (minPriceChip == double.MaxValue) {
+            minPriceChip = 0;
         }
 
         // Chips are 120 per price unit. For example, prices 0.5 to 3.2 become 60 to 384.

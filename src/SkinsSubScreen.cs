@@ -422,7 +422,7 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
         {
             buttonGroup.SetButton(Util.COLOR_BUTTON_GREEN, 0);
             buttonGroup.SetText(LocalizationManager.GetTranslation("Skins.Move1itm"), 0);
-            buttonGroup.SetText(LocalizationManager.GetTranslation("Button.SelectInv"), 2);
+            buttonGroup.SetText(LocalizationManager.GetTranslation(selectedItems.Count != weapons.Count ? "Button.SelectInv" : "Button.DeselectInv"), 2);
         }
         else
         {

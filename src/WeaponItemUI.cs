@@ -25,7 +25,7 @@ public class WeaponItemUI : MonoBehaviour
 	{
 		weaponTemplate = template;
 		this.weapon = weapon;
-		imgCheck.enabled = false;
+		SetSelected(false);
 		imgBg.sprite = Singleton<ResourcesManager>.Instance.GetRaritySprite(template.rarity);
 		imgBgBot.sprite = Singleton<ResourcesManager>.Instance.GetRaritySpriteBottom(template.rarity);
 
@@ -110,7 +110,7 @@ public class WeaponItemUI : MonoBehaviour
 		imgIcon.sprite = Singleton<DatabaseManager>.Instance.GetStickerSprite(template.image);
 		imgIcon.SetNativeSize();
 		iconSpecial.enabled = false;
-		imgCheck.enabled = false;
+		SetSelected(false);
 	}
 
 	/// <summary>

@@ -59,9 +59,9 @@ public class WheelIconAnimator : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Kills tweens that target these images so none keep running after the object is
-        // destroyed.
+        // Kills the glow's fades and the wheel's spin, which targets its transform, so none keep
+        // running after the object is destroyed.
         DOTween.Kill(imgGlow);
-        DOTween.Kill(imgWheel);
+        DOTween.Kill(imgWheel.rectTransform);
     }
 }

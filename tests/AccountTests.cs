@@ -77,9 +77,10 @@ public class AccountTests : IDisposable
         World.Do("tap ProfileDialog.OnRenameClicked");
         Assert.Contains("textPlayerName: JOHN", World.Do("show GameSceneManager"));
         Assert.DoesNotContain("show 128", Appodeal.Calls);
-        Play.Do("tap ProfileDialog.OnClosePressed", "wait 1");
+        Play.Do("tap ProfileDialog.OnClosePressed", "wait 0.3");
 
-        // Later visits: the name changes only once the rewarded video has finished.
+        // Later visits, here while the closing backdrop still fades: the name changes only once the rewarded video
+        // has finished.
         World.Do("tap GameSceneManager.OnProfileClicked");
         World.Do("wait 1");
         Assert.Contains("textTitle: My profile", World.Do("show ProfileDialog"));

@@ -95,6 +95,13 @@ public class EarnTests
         Assert.Equal(10f + money + total, Play.Money, 0.011f);
         Assert.Equal(3f, Play.Stat(StatsList.DefuseBombs));
         Assert.Equal(2f, Play.Stat(StatsList.DefuseMaxLevel));
+
+        // A boost held when level 1 fails, where no video is offered, is kept.
+        PlayerData.Instance.Boosts.ChangeDefuse(1);
+        Play.Do("tap GameResultDialog.OnNextClicked", "wait 5");
+        Play.Do("tap Bomb.OnKeyClicked " + (char)('0' + (Code()[0] - '0' + 1) % 10), "wait 1");
+        Assert.Contains("textTitle: Level failed", World.Do("show GameResultDialog"));
+        Assert.True(PlayerData.Instance.Boosts.IsAvailableDefuse());
         Play.Do("tap GameResultDialog.OnMenuClicked", "wait 5");
         Assert.Equal("game", World.Scene);
     }
