@@ -30,7 +30,7 @@ public class AdsManager : Singleton<AdsManager>, IRewardedVideoAdListener
 		base.OnStart();
 		startTime = DateTime.UtcNow;
 
-		bool grpdAsked = ObscuredPrefs.GetBool("keggrdpask", false);
+		bool grpdAsked = ObscuredPrefs.GetBool(PlayerData.KEY_CONSENT_ASKED, false);
 		if(grpdAsked)
         {
 			Init();

@@ -115,7 +115,7 @@ public abstract class BaseSceneManager<T> : MonoBehaviour where T : MonoBehaviou
 
         // Defaults to true, so the profile dialog shows on every start until some other code
         // stores false under this key.
-        if (ObscuredPrefs.GetBool("prfedi", true))
+        if (ObscuredPrefs.GetBool(PlayerData.KEY_FIRSTTIME_PROFILE, true))
         {
             DialogManager.ShowProfileDialog();
         }

@@ -140,7 +140,7 @@ public class CaseBattleSelect : MonoBehaviour
     {
         if (PlayerData.Instance.MoneyValue >= selectedItem.Data.price)
         {
-            PlayerData.Instance.Stats.ChangeValue(318, 1f);
+            PlayerData.Instance.Stats.ChangeValue((int)StatsList.BattlesPlayed, 1f);
             AudioManager.Instance.PlaySound(AudioManager.Instance.soundMenuPositive);
             PlayerData.Instance.ChangeMoney(-selectedItem.Data.price, PlayerData.MoneyTypeEarn.Other);
             parentScreen.SetRollSceen(selectedItem.Data);

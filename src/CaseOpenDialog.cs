@@ -169,7 +169,7 @@ public class CaseOpenDialog : Dialog
             PlayerDataHelper.ChangeXP(xp, currOpen);
 
             Singleton<PlayerData>.Instance.Quests.CheckProgress(QuestTemplate.Type.OpenStickers, currOpen);
-            Singleton<PlayerData>.Instance.Stats.ChangeValue(204, currOpen);
+            Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.StickerCapsulesOpened, currOpen);
 
             Analytics.LogCaseOpen(caseOpen.GetCaseID(), currOpen, true);
 
@@ -193,16 +193,16 @@ public class CaseOpenDialog : Dialog
                 // knives for the OpenAnyKnife quest.
                 if (rewards[i].rarity < 6)
                 {
-                    Singleton<PlayerData>.Instance.Stats.ChangeValue(212 - rewards[i].rarity, 1);
+                    Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.ConsumerDropped - rewards[i].rarity, 1);
                 }
                 else if (Singleton<DatabaseManager>.Instance.GetWeapon(rewards[i].id).weaponType < 43)
                 {
-                    Singleton<PlayerData>.Instance.Stats.ChangeValue(205, 1);
+                    Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.KnivesDropped, 1);
                     Singleton<PlayerData>.Instance.Quests.CheckProgress(QuestTemplate.Type.OpenAnyKnife, 1);
                 }
                 else
                 {
-                    Singleton<PlayerData>.Instance.Stats.ChangeValue(206, 1);
+                    Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.GlovesDropped, 1);
                 }
             }
 
@@ -220,11 +220,11 @@ public class CaseOpenDialog : Dialog
                 int xp = (int)Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_xpsouv").GetCurrentValue();
                 PlayerDataHelper.ChangeXP(xp, currOpen);
 
-                Singleton<PlayerData>.Instance.Stats.ChangeValue(203, currOpen);
+                Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.SouvenirCasesOpened, currOpen);
             }
             else
             {
-                Singleton<PlayerData>.Instance.Stats.ChangeValue(caseOpen.IsCase ? 201 : 202, currOpen);
+                Singleton<PlayerData>.Instance.Stats.ChangeValue(caseOpen.IsCase ? (int)StatsList.CasesOpened : (int)StatsList.SpecialCasesOpened, currOpen);
                 int xp = (int)Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_xpcasse").GetCurrentValue();
                 PlayerDataHelper.ChangeXP(xp, currOpen);
             }
@@ -285,7 +285,7 @@ public class CaseOpenDialog : Dialog
 
                 Singleton<PlayerData>.Instance.Quests.CheckProgress(QuestTemplate.Type.OpenStickers, currOpen);
 
-                Singleton<PlayerData>.Instance.Stats.ChangeValue(204, currOpen);
+                Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.StickerCapsulesOpened, currOpen);
             }
             else
             {
@@ -295,16 +295,16 @@ public class CaseOpenDialog : Dialog
                 {
                     if (rewards[i].rarity < 6)
                     {
-                        Singleton<PlayerData>.Instance.Stats.ChangeValue(212 - rewards[i].rarity, 1);
+                        Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.ConsumerDropped - rewards[i].rarity, 1);
                     }
                     else if (Singleton<DatabaseManager>.Instance.GetWeapon(rewards[i].id).weaponType < 43)
                     {
-                        Singleton<PlayerData>.Instance.Stats.ChangeValue(205, 1);
+                        Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.KnivesDropped, 1);
                         Singleton<PlayerData>.Instance.Quests.CheckProgress(QuestTemplate.Type.OpenAnyKnife, 1);
                     }
                     else
                     {
-                        Singleton<PlayerData>.Instance.Stats.ChangeValue(206, 1);
+                        Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.GlovesDropped, 1);
                     }
                 }
 
@@ -326,11 +326,11 @@ public class CaseOpenDialog : Dialog
                     int xp = (int)Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_xpsouv").GetCurrentValue();
                     PlayerDataHelper.ChangeXP(xp, currOpen);
 
-                    Singleton<PlayerData>.Instance.Stats.ChangeValue(203, currOpen);
+                    Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.SouvenirCasesOpened, currOpen);
                 }
                 else
                 {
-                    Singleton<PlayerData>.Instance.Stats.ChangeValue(caseOpen.IsCase ? 201 : 202, currOpen);
+                    Singleton<PlayerData>.Instance.Stats.ChangeValue(caseOpen.IsCase ? (int)StatsList.CasesOpened : (int)StatsList.SpecialCasesOpened, currOpen);
                     int xp = (int)Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_xpcasse").GetCurrentValue();
                     PlayerDataHelper.ChangeXP(xp, currOpen);
                 }

@@ -149,8 +149,8 @@ public class CasinoItemUI : MonoBehaviour
             if (type == Type.Casino)
             {
                 // Stores the chosen sub-mode for the casino scene to read after loading.
-                PlayerPrefs.SetInt("kksnoitm", smallSelectedIdx);
-                Singleton<SceneManager>.Instance.LoadSceneLoading("casino");
+                PlayerPrefs.SetInt(SceneManager.KEY_CASINO_ITEM, smallSelectedIdx);
+                Singleton<SceneManager>.Instance.LoadSceneLoading(SceneManager.SCENE_CASINO);
             }
             else if (type == Type.SkinJackpot)
             {

@@ -343,7 +343,7 @@ public class ClickerScreen : BaseScreen
 		
 		Singleton<PlayerData>.Instance.Quests.CheckProgress(QuestTemplate.Type.ClickerCases, 1f);
 		
-		Singleton<PlayerData>.Instance.Stats.ChangeValue(103, 1f);
+		Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.ClickerCases, 1f);
 		
 		CaseTemplate temp = Singleton<DatabaseManager>.Instance
 			.GetRandomCase(caseReward[0], caseReward[1]);

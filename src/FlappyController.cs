@@ -86,7 +86,7 @@ public class FlappyController : MonoBehaviour
     {
         if (currState == State.Start)
         {
-            Singleton<SceneManager>.Instance.LoadSceneLoading("game");
+            Singleton<SceneManager>.Instance.LoadSceneLoading(SceneManager.SCENE_GAME);
         }
         else if (currState == State.Progress)
         {

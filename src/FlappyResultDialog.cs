@@ -43,7 +43,7 @@ public class FlappyResultDialog : Dialog {
 
     public void OnMenuClicked() {
         AudioManager.Instance.PlaySound(AudioManager.Instance.soundMenuPositive);
-        SceneManager.Instance.LoadSceneLoading("game");
+        SceneManager.Instance.LoadSceneLoading(SceneManager.SCENE_GAME);
         Hide();
     }
 
@@ -61,7 +61,7 @@ public class FlappyResultDialog : Dialog {
         AudioManager.Instance.PlaySound(AudioManager.Instance.soundMenuPositive);
         AdsManager.Instance.ShowRewardedAd(Analytics.VIDEO_LOCATION.BoostFlappy, () => {
             Analytics.LogVideoCompleted(Analytics.VIDEO_LOCATION.BoostFlappy);
-            PlayerData.Instance.Stats.ChangeValue(115, 1);
+            PlayerData.Instance.Stats.ChangeValue((int)StatsList.VideoAll, 1);
             PlayerData.Instance.ChangeMoney(money, PlayerData.MoneyTypeEarn.Flappy);
             textMoney.text = Util.GetFormattedMoney(money * 2);
             ClicksTextController.Instance.ShowTextPointerPos(Util.GetFormattedMoney(money), ClicksTextController.COLOR_MONEY);

@@ -72,8 +72,8 @@ public class GDPRDialog : Dialog {
             SetStateData();
             // Stores that the question was answered and the consent value before AdsManager.Init
             // runs, for both answers.
-            ObscuredPrefs.SetBool("keggrdpask", true);
-            ObscuredPrefs.SetBool("kegdprcon", true);
+            ObscuredPrefs.SetBool(PlayerData.KEY_CONSENT_ASKED, true);
+            ObscuredPrefs.SetBool(AdsManager.KEY_CONSENT, true);
             AdsManager.Instance.Init();
         }
         else {
@@ -88,8 +88,8 @@ public class GDPRDialog : Dialog {
         if (currentState == State.Ask) {
             currentState = State.NotConfirmed;
             SetStateData();
-            ObscuredPrefs.SetBool("keggrdpask", true);
-            ObscuredPrefs.SetBool("kegdprcon", false);
+            ObscuredPrefs.SetBool(PlayerData.KEY_CONSENT_ASKED, true);
+            ObscuredPrefs.SetBool(AdsManager.KEY_CONSENT, false);
             AdsManager.Instance.Init();
         }
     }

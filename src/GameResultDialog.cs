@@ -114,7 +114,7 @@ public class GameResultDialog : Dialog {
             nextLevel = 1;
         } else {
             AudioManager.Instance.PlaySound(AudioManager.Instance.soundMenuPositive);
-            SceneManager.Instance.LoadSceneLoading("game");
+            SceneManager.Instance.LoadSceneLoading(SceneManager.SCENE_GAME);
         }
     }
 
@@ -136,7 +136,7 @@ public class GameResultDialog : Dialog {
         AudioManager.Instance.PlaySound(AudioManager.Instance.soundMenuPositive);
         AdsManager.Instance.ShowRewardedAd(Analytics.VIDEO_LOCATION.BoostDefuse, () => {
             Analytics.LogVideoCompleted(Analytics.VIDEO_LOCATION.BoostDefuse);
-            PlayerData.Instance.Stats.ChangeValue(115, 1);
+            PlayerData.Instance.Stats.ChangeValue((int)StatsList.VideoAll, 1);
             PlayerData.Instance.ChangeMoney(money, PlayerData.MoneyTypeEarn.Defuse);
             if (isBoostActive)
                 PlayerData.Instance.ChangeMoney(money, PlayerData.MoneyTypeEarn.Defuse);

@@ -60,11 +60,11 @@ public class GamesItem : MonoBehaviour
             }
             else if (type == Type.Defuse)
             {
-                Singleton<SceneManager>.Instance.LoadSceneLoading("defuse");
+                Singleton<SceneManager>.Instance.LoadSceneLoading(SceneManager.SCENE_DEFUSE);
             }
             else if (type == Type.Flappy)
             {
-                Singleton<SceneManager>.Instance.LoadSceneLoading("flappy");
+                Singleton<SceneManager>.Instance.LoadSceneLoading(SceneManager.SCENE_FLAPPY);
             }
         }
         else

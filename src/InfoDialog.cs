@@ -18,7 +18,7 @@ public class InfoDialog : Dialog {
     /// </summary>
     protected override void OnBackPressedInternal() {
         if (firstScene)
-            SceneManager.Instance.LoadScene("start");
+            SceneManager.Instance.LoadScene(SceneManager.SCENE_START);
         else
             Hide();
     }
@@ -35,7 +35,7 @@ public class InfoDialog : Dialog {
             return;
         // The first-scene path loads the scene without the click sound.
         if (firstScene)
-            SceneManager.Instance.LoadScene("start");
+            SceneManager.Instance.LoadScene(SceneManager.SCENE_START);
         else {
             AudioManager.Instance.PlaySound(AudioManager.Instance.soundMenuPositive);
             OnBackPressedInternal();

@@ -369,7 +369,7 @@ public class PlayerData : Singleton<PlayerData> {
         json.Add("daily", dailyReward.Save());
         json.Add("avatar", playerAvatar.Save());
 
-        string codeStr = ObscuredPrefs.GetString("prm_cde2", string.Empty);
+        string codeStr = ObscuredPrefs.GetString(PromoCodeUI.KEY_PROMO, string.Empty);
         if(codeStr != string.Empty)
         {
             json.Add("promo", codeStr);
@@ -474,7 +474,7 @@ public class PlayerData : Singleton<PlayerData> {
         }
         if (data["promo"] != null)
         {
-            ObscuredPrefs.SetString("prm_cde2", data["promo"]);
+            ObscuredPrefs.SetString(PromoCodeUI.KEY_PROMO, data["promo"]);
         }
         // Stats are replaced only when both data and version are present, because PlayerStats
         // needs the version.

@@ -51,7 +51,7 @@ public class ProfileDialog : Dialog
     {
         // The flag defaults to true, so a profile that was never saved counts as first time. Only
         // OnBackPressedInternal clears it.
-        isFirstTime = ObscuredPrefs.GetBool("prfedi", true);
+        isFirstTime = ObscuredPrefs.GetBool(PlayerData.KEY_FIRSTTIME_PROFILE, true);
 
         // The video icon marks that renaming goes through a rewarded ad, which only applies after
         // the first visit.
@@ -407,7 +407,7 @@ public class ProfileDialog : Dialog
         if (isFirstTime)
         {
             // Clearing the flag ends first-time mode, so later renames require an ad.
-            ObscuredPrefs.SetBool("prfedi", false);
+            ObscuredPrefs.SetBool(PlayerData.KEY_FIRSTTIME_PROFILE, false);
         }
 
         EventManager.Broadcast(EVENT.PROFILE_CHANGE);

@@ -70,9 +70,9 @@ public class RankDialog : Dialog
         currentRankData = rank;
 
         goArrowLeft.SetActive(currentRankData > 0);
-        // 17 is the top rank index. Hiding the arrows at either end keeps OnArrowPressed within
-        // 0..17.
-        goArrowRight.SetActive(currentRankData < 17);
+        // MAX_RANK is the top rank index. Hiding the arrows at either end keeps OnArrowPressed within
+        // 0..MAX_RANK.
+        goArrowRight.SetActive(currentRankData < RankController.MAX_RANK);
 
         currentRankData = rank;
         nextRankData = currentRankData + 1;
@@ -117,7 +117,7 @@ public class RankDialog : Dialog
         // Ranks are shown 1-based.
         txtRank.text = (currentRankData + 1).ToString();
 
-        if (currentRankData < 17)
+        if (currentRankData < RankController.MAX_RANK)
         {
             float curr = 0;
             float target = 0;

@@ -65,7 +65,7 @@ public class SettingsScreen : BaseScreen
 
 			// The button offers the opposite of the stored ad consent flag.
 			textAppodealBtn.text =
-				ObscuredPrefs.GetBool("kegdprcon")
+				ObscuredPrefs.GetBool(AdsManager.KEY_CONSENT)
 					? LocalizationManager.GetTranslation("Settings.AdsOut")
 					: LocalizationManager.GetTranslation("Settings.AdsIn");
 			
@@ -141,7 +141,7 @@ public class SettingsScreen : BaseScreen
 		Util.OpenRateURL();
 		
 		// Records that the rate page was opened.
-		PlayerPrefs.SetInt("kisrted", 1);
+		PlayerPrefs.SetInt(DialogManager.KEY_RATE, 1);
 	}
 
 	public void OnChangeLogClicked()
@@ -204,7 +204,7 @@ public class SettingsScreen : BaseScreen
 		Application.OpenURL("https://social.example/game-page");
 		
 		// Records that the social page was opened.
-		PlayerPrefs.SetInt("kiscmnint", 1);
+		PlayerPrefs.SetInt(DialogManager.KEY_COMMUNITY, 1);
 	}
 
 	public void OnInstagramPressed()
@@ -225,13 +225,13 @@ public class SettingsScreen : BaseScreen
 	{
 		Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
 		
-		bool isOpt = ObscuredPrefs.GetBool("kegdprcon");
+		bool isOpt = ObscuredPrefs.GetBool(AdsManager.KEY_CONSENT);
 
 		// Consent toggles in stored prefs; the dialog below informs the player of the change.
-		ObscuredPrefs.SetBool("kegdprcon", !isOpt);
+		ObscuredPrefs.SetBool(AdsManager.KEY_CONSENT, !isOpt);
 
 		textAppodealBtn.text =
-			ObscuredPrefs.GetBool("kegdprcon")
+			ObscuredPrefs.GetBool(AdsManager.KEY_CONSENT)
 				? LocalizationManager.GetTranslation("Settings.AdsOut")
 				: LocalizationManager.GetTranslation("Settings.AdsIn");
 		

@@ -1,8 +1,7 @@
 /// <summary>
 /// Ids of the player statistics kept by PlayerStats and shown as the "Stat.&lt;id&gt;" terms.
-/// Callers pass them cast to int; a few callers pass the raw numbers (103, 115, 201-212, 318), so
-/// those values are fixed. The hundreds group them: 1xx money and the money games, 2xx cases and
-/// items, 3xx chips and the casino.
+/// Callers pass them cast to int, and the stats are saved by these values, so they are fixed. The
+/// hundreds group them: 1xx money and the money games, 2xx cases and items, 3xx chips and the casino.
 /// </summary>
 public enum StatsList
 {
