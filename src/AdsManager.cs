@@ -30,8 +30,8 @@ public class AdsManager : Singleton<AdsManager>, IRewardedVideoAdListener
 		base.OnStart();
 		startTime = DateTime.UtcNow;
 
-		bool grpdAsked = ObscuredPrefs.GetBool(PlayerData.KEY_CONSENT_ASKED, false);
-		if(grpdAsked)
+		bool consentAsked = ObscuredPrefs.GetBool(PlayerData.KEY_CONSENT_ASKED, false);
+		if(consentAsked)
         {
 			Init();
         }

@@ -265,12 +265,12 @@ public class AdsScreen : BaseScreen
     /// </summary>
     void CheckActiveBoosts(bool anim)
     {
-        var b = Singleton<PlayerData>.Instance.Boosts.IsAvailableClicker() ||
+        var anyBoostActive = Singleton<PlayerData>.Instance.Boosts.IsAvailableClicker() ||
             Singleton<PlayerData>.Instance.Boosts.IsAvailableXP() ||
             Singleton<PlayerData>.Instance.Boosts.IsAvailableDefuse() ||
             Singleton<PlayerData>.Instance.Boosts.IsAvailableFlappy();
 
-        if (b)
+        if (anyBoostActive)
         {
             // Show runs only on a visibility change; Init runs on every call so the panel contents
             // update.

@@ -108,11 +108,11 @@ public static class Analytics
 			);
 	}
 
-	public static void LogUpgrade(string name, int value)
+	public static void LogUpgrade(string name, int level)
 	{
 		Dictionary<string, object> eventParams = new Dictionary<string, object>();
 		eventParams["Type"] = name;
-		eventParams["Level"] = value;
+		eventParams["Level"] = level;
 
 		FB.LogAppEvent(
 			"GpUpgrade", 1,
@@ -132,11 +132,11 @@ public static class Analytics
 			);
 	}
 
-	public static void LogFlappy(int level, float reward)
+	public static void LogFlappy(int score, float reward)
 	{
 		Dictionary<string, object> eventParams = new Dictionary<string, object>();
 		eventParams["Reward"] = reward;
-		eventParams["Score"] = level;
+		eventParams["Score"] = score;
 
 		FB.LogAppEvent(
 			"GpFlappy", 1,

@@ -101,7 +101,7 @@ public class ApplyStickersDialog : Dialog, IWeaponContainer
 		weapon.Init(Singleton<DatabaseManager>.Instance.GetSticker(items[index].id), items[index]);
     }
 
-    public void OnItemClicked(bool isSelected, Item weapon, WeaponItemUI weaponItemUI)
+    public void OnItemClicked(bool isSelected, Item item, WeaponItemUI weaponItemUI)
     {
         // When all free slots are taken, any further selection is undone and the negative sound
         // plays.
@@ -116,13 +116,13 @@ public class ApplyStickersDialog : Dialog, IWeaponContainer
 
         // The Contains checks stop the same sticker from being added twice or removed when it was
         // never selected.
-        if (isSelected && !selectedStickers.Contains((StickerItem)weapon))
+        if (isSelected && !selectedStickers.Contains((StickerItem)item))
         {
-            selectedStickers.Add((StickerItem)weapon);
+            selectedStickers.Add((StickerItem)item);
         }
-        else if (!isSelected && selectedStickers.Contains((StickerItem)weapon))
+        else if (!isSelected && selectedStickers.Contains((StickerItem)item))
         {
-            selectedStickers.Remove((StickerItem)weapon);
+            selectedStickers.Remove((StickerItem)item);
         }
 
         SetTextLiveInfo();
@@ -166,11 +166,11 @@ public class ApplyStickersDialog : Dialog, IWeaponContainer
 				currentItem.stickers[i] = oldStickersArray[i];
 			}
 
-			int cst = 0;
+			int stickerIdx = 0;
 			for (int i = oldStickersArray.Length; i < currentItem.stickers.Length; i++)
 			{
-				currentItem.stickers[i] = selectedStickers[cst].id;
-				cst++;
+				currentItem.stickers[i] = selectedStickers[stickerIdx].id;
+				stickerIdx++;
 			}
 		}
 

@@ -54,6 +54,6 @@ public class AudioManager : Singleton<AudioManager>
     /// </summary>
     public void PlayDropSound(int rarity)
     {
-        PlaySound(rarity >= 4 ? soundDrop4 : soundMenuPositive);
+        PlaySound(rarity >= (int)WeaponRarity.Classified ? soundDrop4 : soundMenuPositive);
     }
 }

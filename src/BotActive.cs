@@ -102,15 +102,15 @@ public class BotActive : MonoBehaviour
 
     private string GetTime()
     {
-        var t = TimeSpan.FromSeconds(300 - currentTimeCount);
+        var timeLeft = TimeSpan.FromSeconds(300 - currentTimeCount);
         // Reaching zero or less remaining shows the claim label instead of a countdown.
-        if (t.Minutes <= 0 && t.Seconds <= 0)
+        if (timeLeft.Minutes <= 0 && timeLeft.Seconds <= 0)
         {
             return LocalizationManager.GetTranslation("Bot.ClaimReward");
         }
         else
         {
-            return string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds);
+            return string.Format("{0:00}:{1:00}", timeLeft.Minutes, timeLeft.Seconds);
         }
     }
 
@@ -134,7 +134,7 @@ public class BotActive : MonoBehaviour
     private void SetUI()
     {
         // Bar width is 250 at full cycle: 150 seconds gives 125.
-        rectProg.DOSizeDelta(new Vector2(250.0f * ((float)currentTimeCount / 300.0f), rectProg.sizeDelta.y), 0.05f);
+        rectProg.DOSizeDelta(new Vector2(250.0f * (currentTimeCount / 300.0f), rectProg.sizeDelta.y), 0.05f);
         textProg.text = GetTime();
         claimText.text = Util.GetFormattedMoney(currValue);
     }

@@ -75,16 +75,16 @@ public class BotInactive : MonoBehaviour
             textClaimDesc.enabled = true;
             btnClaim.gameObject.SetActive(true);
             // The upgrade value is read as minutes and becomes the cap on counted time away.
-            TimeSpan t = TimeSpan.FromSeconds(lastSessionTime), m = TimeSpan.FromMinutes(Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_botinact").GetCurrentValue());
-            if (t.TotalSeconds > m.TotalSeconds)
+            TimeSpan sessionTime = TimeSpan.FromSeconds(lastSessionTime), maxSessionTime = TimeSpan.FromMinutes(Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_botinact").GetCurrentValue());
+            if (sessionTime.TotalSeconds > maxSessionTime.TotalSeconds)
             {
-                t = m;
+                sessionTime = maxSessionTime;
             }
             // Shows counted and maximum time as mm:ss; only Minutes and Seconds are used, so hours
             // are dropped from the display.
-            string desc = string.Format("{0:D2}:{1:D2}/{2:D2}:{3:D2}", t.Minutes, t.Seconds, m.Minutes, m.Seconds);
+            string desc = string.Format("{0:D2}:{1:D2}/{2:D2}:{3:D2}", sessionTime.Minutes, sessionTime.Seconds, maxSessionTime.Minutes, maxSessionTime.Seconds);
             // Pays 0.01 per whole second: 600 seconds away gives 6.
-            reward = ((int)t.TotalSeconds) * 0.01f;
+            reward = ((int)sessionTime.TotalSeconds) * 0.01f;
             string rewardText = Util.GetFormattedMoney(reward);
             textClaimDesc.text = string.Format(LocalizationManager.GetTranslation("Bot.Inactive.Text"), desc, rewardText);
             claimText.text = LocalizationManager.GetTranslation("Button.Claim") + " " + rewardText;

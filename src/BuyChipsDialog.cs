@@ -26,10 +26,10 @@ public class BuyChipsDialog : Dialog
 			return;
 		}
 		// One chip costs 0.012 money: 100 chips cost 1.2.
-		float res = (float)value / 100 * 1.2f;
-		if (Singleton<PlayerData>.Instance.MoneyValue - moneyToSell >= res)
+		float price = (float)value / 100 * 1.2f;
+		if (Singleton<PlayerData>.Instance.MoneyValue - moneyToSell >= price)
 		{
-			moneyToSell += res;
+			moneyToSell += price;
 			chipsToBuy += value; 
 		}
 		else

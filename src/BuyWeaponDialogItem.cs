@@ -60,22 +60,22 @@ public class BuyWeaponDialogItem : MonoBehaviour
 		if (canBuy)
 		{
 			Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
-			WeaponItem w = null;
+			WeaponItem weapon = null;
 			// When both wear bounds are negative the skin has no wear, so the float is zero.
 			if (wt.minWear < 0f && wt.maxWear < 0f)
 			{
-				w = WeaponGenerator.Generate(wt, false, false, 0f);
+				weapon = WeaponGenerator.Generate(wt, false, false, 0f);
 			}
 			else
 			{
-				w = WeaponGenerator.Generate(wt, false, false, WeaponGenerator.GetRandomFloatByIndex(idx));
+				weapon = WeaponGenerator.Generate(wt, false, false, WeaponGenerator.GetRandomFloatByIndex(idx));
 			}
 
 			// Coins are taken before the weapon goes into the inventory, and the dialog then
 			// closes and removes its coin handler.
 			Singleton<PlayerData>.Instance.ChangeCoins(-chipValue, true);
 			Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.MoneySpentScrap, chipValue);
-			Singleton<PlayerData>.Instance.Inventory.AddWeapon(w, true);
+			Singleton<PlayerData>.Instance.Inventory.AddWeapon(weapon, true);
 			dialog.OnClosePressed();
 		}
 		else

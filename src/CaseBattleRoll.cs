@@ -186,17 +186,17 @@ public class CaseBattleRoll : MonoBehaviour
         CaseOpen caseOpen = new CaseOpen(Singleton<DatabaseManager>.Instance.GetCase(data.caseId), false);
         // Both rewards come from one case open, one for each side.
         WeaponItem[] rewards = caseOpen.GenerateReward(2);
-        // Both rolls get the same time, so they finish close together and update the totals in one
+        // Both rolls get the same lap count, so they finish close together and update the totals in one
         // step.
-        int time = Random.Range(5, 7);
+        int laps = Random.Range(5, 7);
 
         playerUIs[0].AddReward(rewards[0]);
         caseRolls[0].InitData(caseOpen, rewards[0]);
-        caseRolls[0].Roll(0, time);
+        caseRolls[0].Roll(0, laps);
 
         playerUIs[1].AddReward(rewards[1]);
         caseRolls[1].InitData(caseOpen, rewards[1]);
-        caseRolls[1].Roll(1, time);
+        caseRolls[1].Roll(1, laps);
 
         isRolling = true;
 

@@ -105,7 +105,7 @@ public class CaseDetailDialog : Dialog, ITemplateContainer
         for (int a = 0; a < caseTemp.items.Length; a++)
         {
             WeaponTemplate wt = Singleton<DatabaseManager>.Instance.GetWeapon(caseTemp.items[a]);
-            if (wt.rarity == 6 && !showSpecial)
+            if (wt.rarity == (int)WeaponRarity.Extraordinary && !showSpecial)
             {
                 rareChance += chances[a];
                 if (rareIdx >= 0)

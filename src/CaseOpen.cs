@@ -274,12 +274,12 @@ public class CaseOpen
     {
         for (int i = 0; i < caseTemp.items.Length; i++)
         {
-            StickerTemplate wt = DatabaseManager.Instance.GetSticker(caseTemp.items[i]);
-            if (!itemsByRarity.ContainsKey(wt.rarity))
+            StickerTemplate st = DatabaseManager.Instance.GetSticker(caseTemp.items[i]);
+            if (!itemsByRarity.ContainsKey(st.rarity))
             {
-                itemsByRarity.Add(wt.rarity, new List<int>());
+                itemsByRarity.Add(st.rarity, new List<int>());
             }
-            itemsByRarity[wt.rarity].Add(wt.id);
+            itemsByRarity[st.rarity].Add(st.id);
         }
         minRarity = GetMinRarity();
         rarityMapper = new RarityMapper(minRarity, itemsByRarity);
@@ -307,25 +307,25 @@ public class CaseOpen
     /// </summary>
     private int GetMinRarity()
     {
-        int[] indexes = new int[itemsByRarity.Count];
+        int[] rarities = new int[itemsByRarity.Count];
         int i = 0;
         foreach (var item in itemsByRarity)
         {
-            indexes[i] = item.Key;
+            rarities[i] = item.Key;
             i++;
         }
-        return Mathf.Min(indexes);
+        return Mathf.Min(rarities);
     }
 
     private int GetMaxRarity()
     {
-        int[] indexes = new int[itemsByRarity.Count];
+        int[] rarities = new int[itemsByRarity.Count];
         int i = 0;
         foreach (var item in itemsByRarity)
         {
-            indexes[i] = item.Key;
+            rarities[i] = item.Key;
             i++;
         }
-        return Mathf.Max(indexes);
+        return Mathf.Max(rarities);
     }
 }

@@ -191,11 +191,11 @@ public class CaseOpenDialog : Dialog
                 // Rarities below 6 map to stat ids by subtraction, e.g. rarity 2 gives 212 - 2 =
                 // 210; rarity 6 and above are split by weapon type, with types below 43 counted as
                 // knives for the OpenAnyKnife quest.
-                if (rewards[i].rarity < 6)
+                if (rewards[i].rarity < (int)WeaponRarity.Extraordinary)
                 {
                     Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.ConsumerDropped - rewards[i].rarity, 1);
                 }
-                else if (Singleton<DatabaseManager>.Instance.GetWeapon(rewards[i].id).weaponType < 43)
+                else if (Singleton<DatabaseManager>.Instance.GetWeapon(rewards[i].id).weaponType < (int)ItemType.BloodhoundGloves)
                 {
                     Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.KnivesDropped, 1);
                     Singleton<PlayerData>.Instance.Quests.CheckProgress(QuestTemplate.Type.OpenAnyKnife, 1);
@@ -293,11 +293,11 @@ public class CaseOpenDialog : Dialog
 
                 for (int i = 0; i < rewards.Length; i++)
                 {
-                    if (rewards[i].rarity < 6)
+                    if (rewards[i].rarity < (int)WeaponRarity.Extraordinary)
                     {
                         Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.ConsumerDropped - rewards[i].rarity, 1);
                     }
-                    else if (Singleton<DatabaseManager>.Instance.GetWeapon(rewards[i].id).weaponType < 43)
+                    else if (Singleton<DatabaseManager>.Instance.GetWeapon(rewards[i].id).weaponType < (int)ItemType.BloodhoundGloves)
                     {
                         Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.KnivesDropped, 1);
                         Singleton<PlayerData>.Instance.Quests.CheckProgress(QuestTemplate.Type.OpenAnyKnife, 1);
@@ -350,15 +350,15 @@ public class CaseOpenDialog : Dialog
     /// Only allowed before rolling; values above maxOpen are rejected, while values below 1 are not
     /// checked here.
     /// </summary>
-    public void OnChangeCountPressed(int val)
+    public void OnChangeCountPressed(int count)
     {
         if (currState != State.preroll) return;
 
-        if (val > maxOpen) return;
+        if (count > maxOpen) return;
 
         Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
 
-        currOpen = val;
+        currOpen = count;
         countControl.InitData(currOpen);
 
         // New views created here are initialised once; existing ones keep their state and are only

@@ -76,13 +76,13 @@ public class CaseOpenResultDialog : Dialog
     /// Single-item form: items is cleared and totalSteps is 1, so OnNextClicked hides without
     /// reading the array.
     /// </summary>
-    public void Init(Item items)
+    public void Init(Item item)
     {
         this.items = null;
         totalSteps = 1;
         currStep = 0;
 
-        InitData(items);
+        InitData(item);
     }
 
     void InitData(Item item)
@@ -186,8 +186,7 @@ public class CaseOpenResultDialog : Dialog
             imgIcon.sprite = Singleton<DatabaseManager>.Instance.GetStickerSprite(stickerTemplate.image);
             imgIcon.SetNativeSize();
             imgStatrak.enabled = false;
-            string name = "Sticker | " + stickerTemplate.names[Util.currLangIdx];
-            tWeaponName.text = name;
+            tWeaponName.text = "Sticker | " + stickerTemplate.names[Util.currLangIdx];
             tWear.enabled = false;
             tFloat.enabled = false;
             imgFloat.enabled = false;

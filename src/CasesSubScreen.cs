@@ -35,7 +35,7 @@ public class CasesSubScreen : SubScreen
     private void OnDataChanged()
     {
         int idx = 0;
-        foreach (KeyValuePair<int, int> c in Singleton<PlayerData>.Instance.Inventory.Cases)
+        foreach (KeyValuePair<int, int> ownedCase in Singleton<PlayerData>.Instance.Inventory.Cases)
         {
             // Rows are created only when the pool is short and reused after that.
             if (idx >= itemUIs.Count)
@@ -43,7 +43,7 @@ public class CasesSubScreen : SubScreen
                 itemUIs.Add(Instantiate(itemPrefab, contentParent, false));
             }
             itemUIs[idx].gameObject.SetActive(true);
-            itemUIs[idx].Init(c.Key, c.Value, this);
+            itemUIs[idx].Init(ownedCase.Key, ownedCase.Value, this);
             idx++;
         }
 

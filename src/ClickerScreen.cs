@@ -249,7 +249,7 @@ public class ClickerScreen : BaseScreen
 			particlesMoney.Emit(2);
 			
 			SetText(Util.GetFormattedMoney(reward, "N4"), ClicksTextController.COLOR_CLICKER_CRITICAL,
-				(Vector2)Input.mousePosition);
+				Input.mousePosition);
 			
 			Singleton<PlayerData>.Instance.ChangeMoney(reward, PlayerData.MoneyTypeEarn.Clicker);
 			
@@ -275,7 +275,7 @@ public class ClickerScreen : BaseScreen
 			currTapCount++;
 
 			SetText(Util.GetFormattedMoney(reward, "N4"), ClicksTextController.COLOR_MONEY,
-				(Vector2)Input.mousePosition);
+				Input.mousePosition);
 		}
 	}
 
@@ -303,13 +303,13 @@ public class ClickerScreen : BaseScreen
 			// overshoot past 1 before the clamp below.
 			currCaseProg = currCaseProg + casePerc * 5f;
 			SetText((casePerc * 5f).ToString("P2"), ClicksTextController.COLOR_CLICKER_CRITICAL,
-				(Vector2)Input.mousePosition);
+				Input.mousePosition);
 		}
 		else
 		{
 			currCaseProg = currCaseProg + casePerc;
 			SetText(casePerc.ToString("P2"), ClicksTextController.COLOR_CLICKER_CASE,
-				(Vector2)Input.mousePosition);
+				Input.mousePosition);
 		}
 
 
@@ -345,20 +345,20 @@ public class ClickerScreen : BaseScreen
 		
 		Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.ClickerCases, 1f);
 		
-		CaseTemplate temp = Singleton<DatabaseManager>.Instance
+		CaseTemplate caseTemp = Singleton<DatabaseManager>.Instance
 			.GetRandomCase(caseReward[0], caseReward[1]);
 		
-		Singleton<PlayerData>.Instance.Inventory.ChangeCaseCount(temp.id, 1);
+		Singleton<PlayerData>.Instance.Inventory.ChangeCaseCount(caseTemp.id, 1);
 	}
 
-	private void SetText(string val, Color c, Vector2 position)
+	private void SetText(string text, Color color, Vector2 position)
 	{
 		RectTransformUtility.ScreenPointToLocalPointInRectangle(Singleton<ClicksTextController>.Instance.Rect,
-			position, Camera.main, out Vector2 outvalue);
+			position, Camera.main, out Vector2 localPoint);
 		
 		// Text appears 80 units above the tap point.
-		Singleton<ClicksTextController>.Instance.ShowText(new Vector2(outvalue.x, outvalue.y + 80),
-			val, c);
+		Singleton<ClicksTextController>.Instance.ShowText(new Vector2(localPoint.x, localPoint.y + 80),
+			text, color);
 	}
 
 	private void SetClickerText()
