@@ -92,16 +92,15 @@ public class CloudSaveUI : MonoBehaviour
 		// while a request is still running.
 		if (nextSaveSave > 0)
 		{
-			long value = nextSaveSave - DateTime.UtcNow.Ticks;
 			// TimeSpan.Hours ignores whole days, which stays correct because deadlines are at most
 			// six hours ahead.
-			TimeSpan temp = new TimeSpan(value);
+			TimeSpan timeLeft = new TimeSpan(nextSaveSave - DateTime.UtcNow.Ticks);
 
-			Debug.Log(temp.Hours + ": " + temp.Minutes + ":" + temp.Seconds);
-			if (temp.Ticks > 0)
+			Debug.Log(timeLeft.Hours + ": " + timeLeft.Minutes + ":" + timeLeft.Seconds);
+			if (timeLeft.Ticks > 0)
 			{
 
-				textDesc.text = string.Format(LocalizationManager.GetTranslation("Cloud.SaveTime"), temp.Hours, temp.Minutes, temp.Seconds);
+				textDesc.text = string.Format(LocalizationManager.GetTranslation("Cloud.SaveTime"), timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
 				return;
 			}
 
@@ -140,14 +139,13 @@ public class CloudSaveUI : MonoBehaviour
 		// cooldown.
 		if (nextSaveTime > 0)
 		{
-			long value = nextSaveTime - DateTime.UtcNow.Ticks;
-			TimeSpan temp = new TimeSpan(value);
+			TimeSpan timeLeft = new TimeSpan(nextSaveTime - DateTime.UtcNow.Ticks);
 
-			Debug.Log(temp.Hours + ": " + temp.Minutes + ":" + temp.Seconds);
-			if (temp.Ticks > 0)
+			Debug.Log(timeLeft.Hours + ": " + timeLeft.Minutes + ":" + timeLeft.Seconds);
+			if (timeLeft.Ticks > 0)
 			{
 
-				textDesc.text = string.Format(LocalizationManager.GetTranslation("Cloud.LoadTime"), temp.Hours, temp.Minutes, temp.Seconds);
+				textDesc.text = string.Format(LocalizationManager.GetTranslation("Cloud.LoadTime"), timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
 				return;
 			}
 

@@ -84,15 +84,15 @@ public class DatabaseManager : Singleton<DatabaseManager>
                 pinTemplates.Add(Resources.Load<PinTemplate>("Pins/" + i));
             }
         }
-        List<PinTemplate> t = new List<PinTemplate>();
+        List<PinTemplate> pins = new List<PinTemplate>();
         for (int i = 0; i < pinTemplates.Count; i++)
         {
             if (pinTemplates[i].rarity == rarity)
             {
-                t.Add(pinTemplates[i]);
+                pins.Add(pinTemplates[i]);
             }
         }
-        return t;
+        return pins;
     }
     /// <summary>
     /// The weaponAsset bundle must be loaded before the first call. The path is
@@ -126,11 +126,11 @@ public class DatabaseManager : Singleton<DatabaseManager>
         Sprite sprite = null;
         if (!spritesCases.TryGetValue(name, out sprite))
         {            
-            Sprite sprWeapon = caseAssets.LoadAsset<Sprite>("Assets/ImageDatabase/Cases/" + name + ".png");
-            if (sprWeapon == null)
+            Sprite sprCase = caseAssets.LoadAsset<Sprite>("Assets/ImageDatabase/Cases/" + name + ".png");
+            if (sprCase == null)
                 Debug.LogException(new System.Exception("GetCaseSprite is null Assets/ImageDatabase/Cases/" + name + ".png"));
-            spritesCases.Add(name, sprWeapon);
-            return sprWeapon;
+            spritesCases.Add(name, sprCase);
+            return sprCase;
         }
         return sprite;
     }
@@ -142,9 +142,9 @@ public class DatabaseManager : Singleton<DatabaseManager>
         Sprite sprite = null;
         if (!spritesStickers.TryGetValue(name, out sprite))
         {
-            Sprite sprWeapon = stickerAsset.LoadAsset<Sprite>("Assets/ImageDatabase/Stickers/" + name + ".png");
-            spritesStickers.Add(name, sprWeapon);
-            return sprWeapon;
+            Sprite sprSticker = stickerAsset.LoadAsset<Sprite>("Assets/ImageDatabase/Stickers/" + name + ".png");
+            spritesStickers.Add(name, sprSticker);
+            return sprSticker;
         }
         return sprite;
     }
@@ -162,9 +162,9 @@ public class DatabaseManager : Singleton<DatabaseManager>
         // Cases added here do not go into casesSortedByUnlLevel.
         if (!caseTemplates.TryGetValue(id, out file))
         {
-            CaseTemplate t = Resources.Load<CaseTemplate>("Cases/" + id);
-            caseTemplates.Add(id, t);
-            return t;
+            CaseTemplate template = Resources.Load<CaseTemplate>("Cases/" + id);
+            caseTemplates.Add(id, template);
+            return template;
         }
         return file;        
     }
@@ -173,9 +173,9 @@ public class DatabaseManager : Singleton<DatabaseManager>
         WeaponTemplate file = null;
         if (!weaponTemplates.TryGetValue(id, out file))
         {
-            WeaponTemplate t = Resources.Load<WeaponTemplate>("Weapons/" + id);
-            weaponTemplates.Add(id, t);
-            return t;
+            WeaponTemplate template = Resources.Load<WeaponTemplate>("Weapons/" + id);
+            weaponTemplates.Add(id, template);
+            return template;
         }
         return file;
     }
@@ -184,9 +184,9 @@ public class DatabaseManager : Singleton<DatabaseManager>
         StickerTemplate file = null;
         if (!stickerTemplates.TryGetValue(id, out file))
         {
-            StickerTemplate t = Resources.Load<StickerTemplate>("Stickers/" + id);
-            stickerTemplates.Add(id, t);
-            return t;
+            StickerTemplate template = Resources.Load<StickerTemplate>("Stickers/" + id);
+            stickerTemplates.Add(id, template);
+            return template;
         }
         return file;
     }
@@ -216,19 +216,19 @@ public class DatabaseManager : Singleton<DatabaseManager>
         {
             LoadCases();
         }
-        List<CaseTemplate> szs = new List<CaseTemplate>();
+        List<CaseTemplate> cases = new List<CaseTemplate>();
         for (int i = 0; i < casesSortedByUnlLevel.Count; i++)
         {
             if (casesSortedByUnlLevel[i].price[0] >= minPrice && casesSortedByUnlLevel[i].price[0] <= maxPrice 
                 && casesSortedByUnlLevel[i].caseType != CaseType.PatternCase
                 && casesSortedByUnlLevel[i].caseType != CaseType.ValueCase)
             {
-                szs.Add(casesSortedByUnlLevel[i]);
+                cases.Add(casesSortedByUnlLevel[i]);
             }
         }        
-        // If nothing matches, szs is empty and indexing it throws. Random.Range with ints excludes
+        // If nothing matches, cases is empty and indexing it throws. Random.Range with ints excludes
         // the maximum, so this returns 0..Count-1.
-        return szs[Random.Range(0, szs.Count)];
+        return cases[Random.Range(0, cases.Count)];
     }
     /// <summary>
     /// Returns cases with exactly this unlock level, excluding Pattern and Value cases. The result
@@ -240,17 +240,17 @@ public class DatabaseManager : Singleton<DatabaseManager>
         {
             LoadCases();
         }
-        List<CaseTemplate> szs = new List<CaseTemplate>();
+        List<CaseTemplate> cases = new List<CaseTemplate>();
         for (int i = 0; i < casesSortedByUnlLevel.Count; i++)
         {
             if (casesSortedByUnlLevel[i].unlLevel == level     
                 && casesSortedByUnlLevel[i].caseType != CaseType.PatternCase
                 && casesSortedByUnlLevel[i].caseType != CaseType.ValueCase)
             {
-                szs.Add(casesSortedByUnlLevel[i]);
+                cases.Add(casesSortedByUnlLevel[i]);
             }
         }
-        return szs;
+        return cases;
     }
     /// <summary>
     /// Samples ids 7..896 until a template has any price in [minPrice, maxPrice]. If no template
@@ -266,10 +266,10 @@ public class DatabaseManager : Singleton<DatabaseManager>
             drawn.Add(id);
             if (!weaponTemplates.ContainsKey(id))
             {
-                WeaponTemplate t = Resources.Load<WeaponTemplate>("Weapons/" + id);
-                if (t != null)
+                WeaponTemplate template = Resources.Load<WeaponTemplate>("Weapons/" + id);
+                if (template != null)
                 {
-                    weaponTemplates.Add(id, t);
+                    weaponTemplates.Add(id, template);
                 }
                 else
                 {
@@ -304,10 +304,10 @@ public class DatabaseManager : Singleton<DatabaseManager>
             drawn.Add(id);
             if (!weaponTemplates.ContainsKey(id))
             {
-                WeaponTemplate t = Resources.Load<WeaponTemplate>("Weapons/" + id);
-                if (t != null)
+                WeaponTemplate template = Resources.Load<WeaponTemplate>("Weapons/" + id);
+                if (template != null)
                 {
-                    weaponTemplates.Add(id, t);
+                    weaponTemplates.Add(id, template);
                 }
                 else
                 {

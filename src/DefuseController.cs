@@ -97,12 +97,12 @@ public class DefuseController : MonoBehaviour {
     /// Each digit is 0 to 9, because the int Range excludes 10. Leading zeros are kept.
     /// </summary>
     public string RandomDigits(int length) {
-        string s = string.Empty;
+        string digits = string.Empty;
         for (int i = 0; i < length; i++) {
-            int num = UnityEngine.Random.Range(0, 10);
-            s += num;
+            int digit = UnityEngine.Random.Range(0, 10);
+            digits += digit;
         }
-        return s;
+        return digits;
     }
 
     private void OnPaperHide() {

@@ -56,8 +56,7 @@ public class DialogManager : MonoBehaviour {
         canvas = GetComponent<Canvas>();
         cScaler = GetComponent<CanvasScaler>();
         cRaycaster = GetComponent<GraphicRaycaster>();
-        int len = dialogs.Length;
-        for (int i = 0; i < len; i++) {
+        for (int i = 0; i < dialogs.Length; i++) {
             dialogs[i].OnAwake();
         }
         isActivated = false;
@@ -249,16 +248,16 @@ public class DialogManager : MonoBehaviour {
     #endregion
 
     #region Jackpot Select
-    public void ShowJackpotSelect(float minPrice, float maxPrice, int filter2) {
+    public void ShowJackpotSelect(float minPrice, float maxPrice, int variantFilter) {
         queue.Add(() => {
-            TriggerJackpotSelect(minPrice, maxPrice, filter2);
+            TriggerJackpotSelect(minPrice, maxPrice, variantFilter);
         });
         Enable();
     }
 
-    private void TriggerJackpotSelect(float minPrice, float maxPrice, int filter2) {
+    private void TriggerJackpotSelect(float minPrice, float maxPrice, int variantFilter) {
         activeDialog = GetDialogByType(Dialog.Type.JackpotSelect);
-        ((JackpotSelectDialog)activeDialog).Init(minPrice, maxPrice, filter2);
+        ((JackpotSelectDialog)activeDialog).Init(minPrice, maxPrice, variantFilter);
         activeDialog.Show();
     }
     #endregion
@@ -478,18 +477,18 @@ public class DialogManager : MonoBehaviour {
     #endregion
 
     #region Weapon Detail
-    public void ShowWeaponDetail(Item items) {
+    public void ShowWeaponDetail(Item item) {
         queue.Add(() => {
-            TriggerWeaponDetail(items);
+            TriggerWeaponDetail(item);
         });
         Enable();
     }
 
-    private void TriggerWeaponDetail(Item items) {
+    private void TriggerWeaponDetail(Item item) {
         // The dialog is looked up as CaseOpenResult, not as a WeaponDetail type. It is cast to
         // CaseOpenResultDialog to match.
         activeDialog = GetDialogByType(Dialog.Type.CaseOpenResult);
-        ((CaseOpenResultDialog)activeDialog).Init(items);
+        ((CaseOpenResultDialog)activeDialog).Init(item);
         activeDialog.Show();
     }
     #endregion

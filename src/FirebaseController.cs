@@ -190,8 +190,8 @@ public class FirebaseController : Singleton<FirebaseController>
 
 	public void LoginWithFacebookCredentials(string accessToken)
 	{
-		Credential userInfo = FacebookAuthProvider.GetCredential(accessToken);
-		auth.SignInWithCredentialAsync(userInfo).ContinueWith(task =>
+		Credential credential = FacebookAuthProvider.GetCredential(accessToken);
+		auth.SignInWithCredentialAsync(credential).ContinueWith(task =>
 		{
 			if (task.IsCanceled)
 			{
@@ -208,33 +208,33 @@ public class FirebaseController : Singleton<FirebaseController>
 		});
 	}
 
-	public void SaveData(string data, Action<bool> result)
+	public void SaveData(string data, Action<bool> callback)
 	{
 		if (user != null)
 		{
-			FirebaseDatabase.DefaultInstance.GetReference("users/" + user.UserId + "/").SetRawJsonValueAsync(data).ContinueWith(r =>
+			FirebaseDatabase.DefaultInstance.GetReference("users/" + user.UserId + "/").SetRawJsonValueAsync(data).ContinueWith(task =>
 			{
-				if (r.IsCompleted && !r.IsFaulted && !r.IsCanceled)
+				if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
 				{
-					if (result != null)
+					if (callback != null)
 					{
-						result(true);
+						callback(true);
 					}
 				}
 				else
 				{
-					if (result != null)
+					if (callback != null)
 					{
-						result(false);
+						callback(false);
 					}
 				}
 			});
 		}
 		else
 		{
-			if (result != null)
+			if (callback != null)
 			{
-				result(false);
+				callback(false);
 			}
 		}
 	}
@@ -243,13 +243,13 @@ public class FirebaseController : Singleton<FirebaseController>
 	{
 		if (user != null)
 		{
-			FirebaseDatabase.DefaultInstance.GetReference("users/" + user.UserId + "/").GetValueAsync().ContinueWith(result =>
+			FirebaseDatabase.DefaultInstance.GetReference("users/" + user.UserId + "/").GetValueAsync().ContinueWith(task =>
 			{
-				if (result.IsCompleted && !result.IsFaulted && !result.IsCanceled)
+				if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
 				{
 					if (callback != null)
 					{
-						callback(true, result.Result.GetRawJsonValue());
+						callback(true, task.Result.GetRawJsonValue());
 					}
 				}
 				else

@@ -69,13 +69,13 @@ public class FlappyController : MonoBehaviour
         SetMove(false);
     }
 
-    private void SetMove(bool val)
+    private void SetMove(bool move)
     {
-        boxGenerator.SetMove(val);
-        clouds.SetMove(val);
-        ground.SetMove(val);
-        groundExtras.SetMove(val);
-        bg.SetMove(val);
+        boxGenerator.SetMove(move);
+        clouds.SetMove(move);
+        ground.SetMove(move);
+        groundExtras.SetMove(move);
+        bg.SetMove(move);
     }
 
     /// <summary>

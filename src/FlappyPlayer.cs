@@ -32,9 +32,9 @@ public class FlappyPlayer : MonoBehaviour
     /// Gravity stays at zero before the first tap, so the player hangs in place on the start
     /// screen.
     /// </summary>
-    public void SetStart(bool val)
+    public void SetStart(bool started)
     {
-        body.gravityScale = val ? 2 : 0;
+        body.gravityScale = started ? 2 : 0;
     }
 
     public void OnTouch()
@@ -48,8 +48,8 @@ public class FlappyPlayer : MonoBehaviour
     {
         // The tilt is 3 degrees per unit of vertical speed: rising at 6 gives 18 degrees nose up,
         // and falling tips the nose down.
-        float req = body.velocity.y * 30 / 10;
-        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, 0, req), Time.time * 0.3f);
+        float tilt = body.velocity.y * 30 / 10;
+        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, 0, tilt), Time.time * 0.3f);
         // Collisions can push the body sideways, so x is pinned back to the start column every
         // frame.
         if (transform.localPosition.x != Xpos)

@@ -14,10 +14,10 @@ public class FloatSave
     private string key;
     private EVENT eventType;
 
-    public FloatSave(string key, float defaultValue, EVENT e = EVENT.NONE)
+    public FloatSave(string key, float defaultValue, EVENT eventType = EVENT.NONE)
     {
         this.key = key;
-        eventType = e;
+        this.eventType = eventType;
         value = ObscuredPrefs.GetFloat(key, defaultValue);
         isDirty = false;
     }
@@ -46,9 +46,9 @@ public class FloatSave
         }
     }
 
-    public void Set(float val)
+    public void Set(float newValue)
     {
-        value = val;
+        value = newValue;
         isDirty = true;
         if (eventType != EVENT.NONE)
         {

@@ -16,17 +16,17 @@ public class GamblingSideMenu : MonoBehaviour
     private Text textBank;
 
     /// <summary>
-    /// Hides all player rows and resets the bank to zero, in money format when curr is true and
+    /// Hides all player rows and resets the bank to zero, in money format when moneyFormat is true and
     /// coin format otherwise.
     /// </summary>
-    public void Init(bool curr = true)
+    public void Init(bool moneyFormat = true)
     {
         // Loops over textsPlayers but indexes contentPlayers, so both arrays need the same length.
         for (int i = 0; i < textsPlayers.Length; i++)
         {
             contentPlayers[i].gameObject.SetActive(false);
         }
-        if (curr)
+        if (moneyFormat)
         {
             textBank.text = string.Format(LocalizationManager.GetTranslation("Gambling.Bank"), Util.GetFormattedMoney(0f));
         }

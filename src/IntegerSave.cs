@@ -14,10 +14,10 @@ public class IntegerSave
     private string key;
     private EVENT eventType;
 
-    public IntegerSave(string key, int defaultValue, EVENT e = EVENT.NONE)
+    public IntegerSave(string key, int defaultValue, EVENT eventType = EVENT.NONE)
     {
         this.key = key;
-        eventType = e;
+        this.eventType = eventType;
         // Reads the stored value once, at construction; later writes to the same key from
         // elsewhere are not seen.
         value = ObscuredPrefs.GetInt(key, defaultValue);
@@ -74,9 +74,9 @@ public class IntegerSave
         }
     }
 
-    public void Set(int val)
+    public void Set(int newValue)
     {
-        value = val;
+        value = newValue;
         isDirty = true;
         if (eventType != EVENT.NONE)
         {
@@ -84,9 +84,9 @@ public class IntegerSave
         }
     }
 
-    public void SetWithoutBroadcast(int val)
+    public void SetWithoutBroadcast(int newValue)
     {
-        value = val;
+        value = newValue;
         isDirty = true;
     }
 

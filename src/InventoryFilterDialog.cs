@@ -50,38 +50,38 @@ public class InventoryFilterDialog : Dialog
             categoryRename.text = Singleton<PlayerData>.Instance.Inventory.categoryNames[category];
     }
 
-    public void OnSortButtonPressed(int val)
+    public void OnSortButtonPressed(int sorting)
     {
-        if (val != Singleton<PlayerData>.Instance.Inventory.Sorting)
+        if (sorting != Singleton<PlayerData>.Instance.Inventory.Sorting)
         {
             Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
 
             sortingChanged = true;
             isDirty = true;
-            Singleton<PlayerData>.Instance.Inventory.Sorting = val;
+            Singleton<PlayerData>.Instance.Inventory.Sorting = sorting;
             SetCheckPositionSortBy();
         }
     }
 
-    public void OnShowOnlyButtonPressed(int val)
+    public void OnShowOnlyButtonPressed(int showOnly)
     {
-        if (val != Singleton<PlayerData>.Instance.Inventory.ShowOnly)
+        if (showOnly != Singleton<PlayerData>.Instance.Inventory.ShowOnly)
         {
             Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
 
             isDirty = true;
-            Singleton<PlayerData>.Instance.Inventory.ShowOnly = val;
+            Singleton<PlayerData>.Instance.Inventory.ShowOnly = showOnly;
             SetCheckPositionShowOnly();
         }
     }
     /// <summary>
     /// An empty RarityFiter means every rarity is shown, so ticking all boxes is stored as an empty
-    /// list. The same holds with every box unticked. val must be a valid checkbox index.
+    /// list. The same holds with every box unticked. rarity must be a valid checkbox index.
     /// </summary>
-    public void OnRarityFilterBtnPressed(int val)
+    public void OnRarityFilterBtnPressed(int rarity)
     {
         isDirty = true;
-        rarityFilterCheckboxes[val].SetActive(!rarityFilterCheckboxes[val].activeSelf);
+        rarityFilterCheckboxes[rarity].SetActive(!rarityFilterCheckboxes[rarity].activeSelf);
 
         Singleton<PlayerData>.Instance.Inventory.RarityFiter.Clear();
         bool allRaritiesSelected = true;
@@ -127,8 +127,8 @@ public class InventoryFilterDialog : Dialog
             }
             for (int i = 0; i < Singleton<PlayerData>.Instance.Inventory.RarityFiter.Count; i++)
             {
-                int v = Singleton<PlayerData>.Instance.Inventory.RarityFiter[i];
-                rarityFilterCheckboxes[v].SetActive(true);
+                int rarity = Singleton<PlayerData>.Instance.Inventory.RarityFiter[i];
+                rarityFilterCheckboxes[rarity].SetActive(true);
             }
         }
     }

@@ -47,7 +47,7 @@ public class ItemUISimple : MonoBehaviour
 
         // Rarity 6 is shown as a generic special card unless showSpecial is set, so the real name
         // and image stay hidden.
-        if (wt.rarity == 6 && !showSpecial)
+        if (wt.rarity == (int)WeaponRarity.Extraordinary && !showSpecial)
         {
             text.text = LocalizationManager.GetTranslation("Item.SpecialRare");
             imgIcon.sprite = Singleton<DatabaseManager>.Instance.GetWeaponRareSprite();
@@ -116,7 +116,7 @@ public class ItemUISimple : MonoBehaviour
     /// </summary>
     public void OnClick()
     {
-        if (data is WeaponTemplate && (data as WeaponTemplate).rarity == 6 && !showSpecial)
+        if (data is WeaponTemplate && (data as WeaponTemplate).rarity == (int)WeaponRarity.Extraordinary && !showSpecial)
         {
             return;
         }

@@ -32,33 +32,33 @@ public class JackpotRoll : MonoBehaviour {
     public void Init()
     {
         rectRoll.anchoredPosition = startPos;
-        for (int a = 0; a < avatars.Length; a++)
+        for (int i = 0; i < avatars.Length; i++)
         {
             // Avatars are laid out 185 units apart. The wrap in Update relies on this same
             // spacing.
-            avatars[a].rectTransform.anchoredPosition = new Vector2(a * 185, avatars[a].rectTransform.anchoredPosition.y);
+            avatars[i].rectTransform.anchoredPosition = new Vector2(i * 185, avatars[i].rectTransform.anchoredPosition.y);
         }
     }
 
     public void InitData(List<int> bets, int bank)
     {
         borders = new float[bets.Count];
-        for (int a = 0; a < bets.Count; a++)
+        for (int i = 0; i < bets.Count; i++)
         {
             // Bet shares become cumulative percentage borders. For example, bets of 50, 30 and 20
             // with a bank of 100 give 50, 80 and 100.
-            float val = bets[a] / (float)bank * 100;
-            if (a == 0)
-                borders[a] = val;
+            float share = bets[i] / (float)bank * 100;
+            if (i == 0)
+                borders[i] = share;
             else
-                borders[a] = borders[a - 1] + val;
+                borders[i] = borders[i - 1] + share;
         }
         
         GetWinningPlayer();
 
-        for (int a = 0; a<avatars.Length; a++)
+        for (int i = 0; i<avatars.Length; i++)
         {
-            avatars[a].Init(GamesConfig.Avatars[a]);
+            avatars[i].Init(GamesConfig.Avatars[i]);
         }
         // Index 0 is the local player and is drawn with InitPlayer; other indices use Init.
         avatars[0].InitPlayer(GamesConfig.Avatars[0]);
@@ -69,20 +69,20 @@ public class JackpotRoll : MonoBehaviour {
     public void InitData(List<double> bets, double bank)
     {
         borders = new float[bets.Count];
-        for (int a = 0; a < bets.Count; a++)
+        for (int i = 0; i < bets.Count; i++)
         {
-            float val = (float)bets[a] / (float)bank * 100;
-            if (a == 0)
-                borders[a] = val;
+            float share = (float)bets[i] / (float)bank * 100;
+            if (i == 0)
+                borders[i] = share;
             else
-                borders[a] = borders[a - 1] + val;
+                borders[i] = borders[i - 1] + share;
         }
 
         GetWinningPlayer();
 
-        for (int a = 0; a < avatars.Length; a++)
+        for (int i = 0; i < avatars.Length; i++)
         {
-            avatars[a].Init(GamesConfig.Avatars[a]);
+            avatars[i].Init(GamesConfig.Avatars[i]);
         }
         avatars[0].InitPlayer(GamesConfig.Avatars[0]);
     }
@@ -91,13 +91,13 @@ public class JackpotRoll : MonoBehaviour {
     {
         // A roll of r falls to the first player whose border is above r. With borders 50, 80 and
         // 100, a roll of 60 picks player 1.
-        float winning = UnityEngine.Random.Range(0, 99.9f);
-        for (int a = 0; a < borders.Length; a++)
+        float roll = UnityEngine.Random.Range(0, 99.9f);
+        for (int i = 0; i < borders.Length; i++)
         {
-            if (winning < borders[a])
+            if (roll < borders[i])
             {
-                winningPlayer = a;
-                return a;
+                winningPlayer = i;
+                return i;
             }
         }
         Debug.Log("ERROR");
@@ -109,12 +109,12 @@ public class JackpotRoll : MonoBehaviour {
     {
         // Uses the same weighting as the real draw, so filler avatars appear in proportion to each
         // player's bet.
-        float winning = UnityEngine.Random.Range(0, 99.9f);
-        for (int a = 0; a < borders.Length; a++)
+        float roll = UnityEngine.Random.Range(0, 99.9f);
+        for (int i = 0; i < borders.Length; i++)
         {
-            if (winning < borders[a])
+            if (roll < borders[i])
             {
-                return a;
+                return i;
             }
         }
         return 0;
@@ -127,8 +127,8 @@ public class JackpotRoll : MonoBehaviour {
         currCount = 0;
         // Each lap is 1850 units, with up to 80 units of jitter so the reel stops at a slightly
         // different spot each time.
-        float newx = UnityEngine.Random.Range(count * -1850f - 80f, count * -1850f + 80f);
-        rectRoll.DOLocalMoveX(newx, 5f).SetEase(Ease.OutCubic).OnComplete(() => {
+        float targetX = UnityEngine.Random.Range(count * -1850f - 80f, count * -1850f + 80f);
+        rectRoll.DOLocalMoveX(targetX, 5f).SetEase(Ease.OutCubic).OnComplete(() => {
             isRolling = false;
             if (OnRollFinished != null)
                 OnRollFinished();
@@ -139,15 +139,15 @@ public class JackpotRoll : MonoBehaviour {
     {
         if (isRolling)
         {
-            for (int a = 0; a < avatars.Length; a++)
+            for (int i = 0; i < avatars.Length; i++)
             {
                 // An avatar that passes the helper's height is moved forward by one full strip,
                 // making the reel endless.
-                if (avatars[a].transform.position.y < helper.transform.position.y)
+                if (avatars[i].transform.position.y < helper.transform.position.y)
                 {
-                    avatars[a].rectTransform.anchoredPosition = new Vector2(avatars[a].rectTransform.anchoredPosition.x + avatars.Length * 185, avatars[a].rectTransform.anchoredPosition.y);
+                    avatars[i].rectTransform.anchoredPosition = new Vector2(avatars[i].rectTransform.anchoredPosition.x + avatars.Length * 185, avatars[i].rectTransform.anchoredPosition.y);
                     AudioManager.Instance.PlaySound(AudioManager.Instance.soundScroll);
-                    if (a == 0)
+                    if (i == 0)
                     {
                         currCount++;
                         // On avatar 0's count-th wrap it shows the winner, and the method returns
@@ -156,25 +156,25 @@ public class JackpotRoll : MonoBehaviour {
                         {
                             if (winningPlayer == 0)
                             {
-                                avatars[a].InitPlayer(GamesConfig.Avatars[winningPlayer]);
+                                avatars[i].InitPlayer(GamesConfig.Avatars[winningPlayer]);
                             }
                             else
                             {
-                                avatars[a].Init(GamesConfig.Avatars[winningPlayer]);
+                                avatars[i].Init(GamesConfig.Avatars[winningPlayer]);
                             }
                             return;
                         }
                     }
 
-                    int ggg = GetRandomSpritePlayer();
-                    if (ggg == 0)
+                    int player = GetRandomSpritePlayer();
+                    if (player == 0)
                     {
-                        avatars[a].InitPlayer(GamesConfig.Avatars[0]);
+                        avatars[i].InitPlayer(GamesConfig.Avatars[0]);
                     }
                     else
                     {
 
-                        avatars[a].Init(GamesConfig.Avatars[ggg]);
+                        avatars[i].Init(GamesConfig.Avatars[player]);
                     }
                 }
             }

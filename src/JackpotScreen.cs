@@ -361,7 +361,7 @@ public class JackpotScreen : BaseScreen {
         sideMenu.SetBankText(Util.GetFormattedCoins(bank));
         sideMenu.SetPlayerText(idx, Util.GetFormattedCoins(bet));
 
-        textChance.text = ((float)currentBet / (float)bank).ToString("P2");
+        textChance.text = ((float)currentBet / bank).ToString("P2");
     }
     #endregion Methods
 }

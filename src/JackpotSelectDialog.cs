@@ -27,25 +27,25 @@ public class JackpotSelectDialog : Dialog, IWeaponContainer
     private bool souvenirOnly;
 
     /// <summary>
-    /// filter2 0 lists all skins, 1 sets the first item flag, and 2 lists souvenirs only. Other
+    /// variantFilter 0 lists all skins, 1 sets the first item flag, and 2 lists souvenirs only. Other
     /// values leave the title unchanged. A maxPrice of 1000 or more shows the MaxSkins label
     /// instead of a price range.
     /// </summary>
-    public void Init(float minPrice, float maxPrice, int filter2)
+    public void Init(float minPrice, float maxPrice, int variantFilter)
     {
-        avaliableItems = Singleton<PlayerData>.Instance.Inventory.GetItems(filter2 == 1, filter2 == 2, minPrice, maxPrice, PlayerInventory.SortType.Price);
+        avaliableItems = Singleton<PlayerData>.Instance.Inventory.GetItems(variantFilter == 1, variantFilter == 2, minPrice, maxPrice, PlayerInventory.SortType.Price);
         selectedItems.Clear();
-        souvenirOnly = (filter2 == 2);
+        souvenirOnly = (variantFilter == 2);
 
-        if (filter2 == 0)
+        if (variantFilter == 0)
             textTitle.text = string.Format(LocalizationManager.GetTranslation("JackpotDialog.Title"),
                 LocalizationManager.GetTranslation("JackpotDialog.Skins"),
                 maxPrice < 1000 ? Util.GetFormattedMoney(minPrice) + " - " + Util.GetFormattedMoney(maxPrice) : LocalizationManager.GetTranslation("JackpotDialog.MaxSkins"));
-        else if (filter2 == 1)
+        else if (variantFilter == 1)
             textTitle.text = string.Format(LocalizationManager.GetTranslation("JackpotDialog.Title"),
                 LocalizationManager.GetTranslation("JackpotDialog.Statrak"),
                 maxPrice < 1000 ? Util.GetFormattedMoney(minPrice) + " - " + Util.GetFormattedMoney(maxPrice) : LocalizationManager.GetTranslation("JackpotDialog.MaxSkins"));
-        else if (filter2 == 2)
+        else if (variantFilter == 2)
             textTitle.text = string.Format(LocalizationManager.GetTranslation("JackpotDialog.Title"),
                 LocalizationManager.GetTranslation("JackpotDialog.Souvenir"),
                 maxPrice < 1000 ? Util.GetFormattedMoney(minPrice) + " - " + Util.GetFormattedMoney(maxPrice) : LocalizationManager.GetTranslation("JackpotDialog.MaxSkins"));
@@ -99,7 +99,7 @@ public class JackpotSelectDialog : Dialog, IWeaponContainer
         Hide();
     }
 
-    public void OnItemClicked(bool isSelected, Item weapon, WeaponItemUI weaponItemUI)
+    public void OnItemClicked(bool isSelected, Item item, WeaponItemUI weaponItemUI)
     {
         if (!stateActive)
             return;
@@ -112,14 +112,14 @@ public class JackpotSelectDialog : Dialog, IWeaponContainer
             // nothing to the bet.
             if(selectedItems.Count < 49)
             {
-                selectedItems.Add(weapon);
+                selectedItems.Add(item);
 
                 // A weapon's bet value includes its stickers. Removal subtracts the same sum so
                 // the total stays consistent.
-                if (weapon is WeaponItem)
-                    currentBet += weapon.price + ((WeaponItem)weapon).stickerPrice;
+                if (item is WeaponItem)
+                    currentBet += item.price + ((WeaponItem)item).stickerPrice;
                 else
-                    currentBet += weapon.price;
+                    currentBet += item.price;
             }
             else
             {
@@ -128,12 +128,12 @@ public class JackpotSelectDialog : Dialog, IWeaponContainer
         }
         else
         {
-            selectedItems.Remove(weapon);
+            selectedItems.Remove(item);
 
-            if (weapon is WeaponItem)
-                currentBet -= weapon.price + ((WeaponItem)weapon).stickerPrice;
+            if (item is WeaponItem)
+                currentBet -= item.price + ((WeaponItem)item).stickerPrice;
             else
-                currentBet -= weapon.price;
+                currentBet -= item.price;
         }
 
         if (selectedItems.Count > 0)
