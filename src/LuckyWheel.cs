@@ -39,10 +39,10 @@ public class LuckyWheel
         else
         {
             // Range 0..999; the last bound of 1000 means every roll matches a type.
-            int rand = Random.Range(0, 1000);
+            int roll = Random.Range(0, 1000);
             for (var i = 0; i < PROBABILITY.Length; i++)
             {
-                if (rand < PROBABILITY[i])
+                if (roll < PROBABILITY[i])
                 {
                     // Offset by one because index 0 of Type is None.
                     currentType = (Type)(i + 1);
@@ -73,7 +73,7 @@ public class LuckyWheel
                 Singleton<PlayerData>.Instance.Inventory.ChangeCaseCount(template.id, 1, true, true);
                 break;
             case Type.GameBoost:
-                GamesItem.Type random;
+                GamesItem.Type gameType;
                 // Defuse counts only when Flappy is unlocked; otherwise the boost is always
                 // Clicker.
                 if(GamesConfig.IsUnlockedGameType(GamesItem.Type.Flappy))
@@ -81,27 +81,27 @@ public class LuckyWheel
                     if(GamesConfig.IsUnlockedGameType(GamesItem.Type.Defuse))
                     {
                         // Draws values 0 to 2 as GamesItem.Type; 0 is treated as Clicker below.
-                        random = (GamesItem.Type) UnityEngine.Random.Range(0, 3);
+                        gameType = (GamesItem.Type) UnityEngine.Random.Range(0, 3);
                     }
                     else
                     {
-                        random = (GamesItem.Type)UnityEngine.Random.Range(0, 2);
+                        gameType = (GamesItem.Type)UnityEngine.Random.Range(0, 2);
                     }
                 }
                 else
                 {
-                    random = GamesItem.Type.Clicker;
+                    gameType = GamesItem.Type.Clicker;
                 }
-                if(random == 0)
+                if(gameType == GamesItem.Type.Clicker)
                 {
                     // The clicker boost gets the reward scaled by 100.
                     Singleton<PlayerData>.Instance.Boosts.ChangeClicker(gameReward * 100);
                 }
-                else if(random == GamesItem.Type.Flappy)
+                else if(gameType == GamesItem.Type.Flappy)
                 {
                     Singleton<PlayerData>.Instance.Boosts.ChangeFlappy(gameReward);
                 }
-                else if(random == GamesItem.Type.Defuse)
+                else if(gameType == GamesItem.Type.Defuse)
                 {
                     Singleton<PlayerData>.Instance.Boosts.ChangeDefuse(gameReward);
                 }
@@ -112,14 +112,14 @@ public class LuckyWheel
             case Type.Skin:
                 if (firstSpin)
                 {
-                    WeaponTemplate temp = Singleton<DatabaseManager>.Instance.GetRandomWeaponTemplate(30, 60);
+                    WeaponTemplate weaponTemplate = Singleton<DatabaseManager>.Instance.GetRandomWeaponTemplate(30, 60);
                     // The first-spin skin uses a fixed range of 30 to 60, ignoring skinReward.
-                    Singleton<PlayerData>.Instance.Inventory.AddWeapon(WeaponGenerator.Generate(temp, false, false, 30, 60, true), true);
+                    Singleton<PlayerData>.Instance.Inventory.AddWeapon(WeaponGenerator.Generate(weaponTemplate, false, false, 30, 60, true), true);
                 }
                 else
                 {
-                    WeaponTemplate temp = Singleton<DatabaseManager>.Instance.GetRandomWeaponTemplate(skinReward[0], skinReward[1]);
-                    Singleton<PlayerData>.Instance.Inventory.AddWeapon(WeaponGenerator.Generate(temp, false, false, skinReward[0], skinReward[1], true), true);
+                    WeaponTemplate weaponTemplate = Singleton<DatabaseManager>.Instance.GetRandomWeaponTemplate(skinReward[0], skinReward[1]);
+                    Singleton<PlayerData>.Instance.Inventory.AddWeapon(WeaponGenerator.Generate(weaponTemplate, false, false, skinReward[0], skinReward[1], true), true);
                 }
                 break;
         }

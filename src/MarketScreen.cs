@@ -94,17 +94,17 @@ public class MarketScreen : BaseScreen
     {
         int idx = 0;
 
-        int numberY = 0;
-        int numerX = 0;
-        foreach (var temp in Singleton<DatabaseManager>.Instance.GetCasesSortedByUnlLevel())
+        int row = 0;
+        int column = 0;
+        foreach (var caseTemplate in Singleton<DatabaseManager>.Instance.GetCasesSortedByUnlLevel())
         {
-            if (IsValid(temp, type))
+            if (IsValid(caseTemplate, type))
             {
-                // Wraps after two columns: numerX runs 0,1 then a new row.
-                if (numerX > 1)
+                // Wraps after two columns: column runs 0,1 then a new row.
+                if (column > 1)
                 {
-                    numerX = 0;
-                    numberY++;
+                    column = 0;
+                    row++;
                 }
 
                 // Items are created only when the pool is short and keep their grid slot, so
@@ -112,16 +112,16 @@ public class MarketScreen : BaseScreen
                 if (itemUIs.Count <= idx)
                 {
                     MarketItemUI item = Instantiate(itemPrefab, contentParent, false);
-                    item.SetPosition(numerX, numberY);
+                    item.SetPosition(column, row);
                     
                     itemUIs.Add(item);
                 }
 
                 itemUIs[idx].gameObject.SetActive(true);
-                itemUIs[idx].Init(temp, type);
+                itemUIs[idx].Init(caseTemplate, type);
                 itemUIs[idx].SetAmount(countControl.CurrValue);
                 idx++;
-                numerX++;
+                column++;
             }
         }
 
@@ -131,22 +131,22 @@ public class MarketScreen : BaseScreen
         }
 
         // Content height is 125 per row, e.g. 5 cases make 3 rows, 375.
-        Util.SetUIContentInScroll(scroll, contentParent, (numberY+1) * 125f);
+        Util.SetUIContentInScroll(scroll, contentParent, (row+1) * 125f);
     }
 
-    private bool IsValid(CaseTemplate temp, int type)
+    private bool IsValid(CaseTemplate caseTemplate, int type)
     {
         switch (type)
         {
             case 0:
             case 1:
             case 2:
-                return (int)temp.caseType == type;
+                return (int)caseTemplate.caseType == type;
             // Tab 3 filters on the souvenir flag rather than case type.
             case 3:
-                return temp.isSouv;
+                return caseTemplate.isSouv;
             case 4:
-                return (int)temp.caseType == type;
+                return (int)caseTemplate.caseType == type;
             default:
                 return false;
         }

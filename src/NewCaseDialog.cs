@@ -90,11 +90,11 @@ public class NewCaseDialog : Dialog
             return;
 
         // Opens at most the configured maximum. For example, a maximum of 10 with 3 owned opens 3.
-        int numOfMaxUnlocks = GamesConfig.GetNumOfMaxCaseOpens();
+        int maxOpens = GamesConfig.GetNumOfMaxCaseOpens();
 
-        int caseCount = numOfMaxUnlocks;
+        int caseCount = maxOpens;
 
-        if (totalCount < numOfMaxUnlocks)
+        if (totalCount < maxOpens)
         {
             caseCount = totalCount;
         }

@@ -89,9 +89,9 @@ public class PlayerBoosts
     /// Adds a signed delta and clamps at 0, so spending more than is held drops the count to zero
     /// rather than going negative.
     /// </summary>
-    public void ChangeXP(int val)
+    public void ChangeXP(int delta)
     {
-        xpCount += val;
+        xpCount += delta;
         if(xpCount < 0)
         {
             xpCount = 0;
@@ -101,25 +101,25 @@ public class PlayerBoosts
     {
         return xpCount;
     }
-    public void ChangeClicker(int val)
+    public void ChangeClicker(int delta)
     {
-        clickerCount += val;
+        clickerCount += delta;
         if (clickerCount < 0)
         {
             clickerCount = 0;
         }
     }
-    public void ChangeFlappy(int val)
+    public void ChangeFlappy(int delta)
     {
-        flappyCount += val;
+        flappyCount += delta;
         if (flappyCount < 0)
         {
             flappyCount = 0;
         }
     }
-    public void ChangeDefuse(int val)
+    public void ChangeDefuse(int delta)
     {
-        defuseCount += val;
+        defuseCount += delta;
         if (defuseCount < 0)
         {
             defuseCount = 0;

@@ -369,10 +369,10 @@ public class PlayerData : Singleton<PlayerData> {
         json.Add("daily", dailyReward.Save());
         json.Add("avatar", playerAvatar.Save());
 
-        string codeStr = ObscuredPrefs.GetString(PromoCodeUI.KEY_PROMO, string.Empty);
-        if(codeStr != string.Empty)
+        string usedCodes = ObscuredPrefs.GetString(PromoCodeUI.KEY_PROMO, string.Empty);
+        if(usedCodes != string.Empty)
         {
-            json.Add("promo", codeStr);
+            json.Add("promo", usedCodes);
         }
         
         json.Add("stats", stats.Save());
@@ -391,9 +391,9 @@ public class PlayerData : Singleton<PlayerData> {
     /// </summary>
     public void LoadFromClound(Action<JSONNode> callback)
     {
-        Singleton<FirebaseController>.Instance.LoadData((bool succ, string data) =>
+        Singleton<FirebaseController>.Instance.LoadData((bool success, string data) =>
         {
-            if (succ)
+            if (success)
             {
                 if (callback != null)
                 {
@@ -633,10 +633,10 @@ public class PlayerData : Singleton<PlayerData> {
 public static class PlayerDataHelper
 {
     /// <summary>
-    /// Adds val XP per count, doubled for as many counts as XP boost charges remain, one charge per
+    /// Adds amount XP per count, doubled for as many counts as XP boost charges remain, one charge per
     /// count.
     /// </summary>
-    public static void ChangeXP(int val, int count = 1)
+    public static void ChangeXP(int amount, int count = 1)
     {
         if (PlayerData.Instance.Boosts.IsAvailableXP())
         {
@@ -644,21 +644,21 @@ public static class PlayerDataHelper
             if (available >= count)
             {
                 PlayerData.Instance.Boosts.ChangeXP(-count);
-                PlayerData.Instance.Xp.Add(val * count * 2);
-                ClicksTextController.Instance.ShowTextPointerPos((val * count) + "XP x2", ClicksTextController.COLOR_XP);
+                PlayerData.Instance.Xp.Add(amount * count * 2);
+                ClicksTextController.Instance.ShowTextPointerPos((amount * count) + "XP x2", ClicksTextController.COLOR_XP);
             }
             else
             {
-                PlayerData.Instance.Xp.Add(val * available * 2 + (count - available) * val);
+                PlayerData.Instance.Xp.Add(amount * available * 2 + (count - available) * amount);
                 PlayerData.Instance.Boosts.ChangeXP(-available);
-                ClicksTextController.Instance.ShowTextPointerPos((val * available) + "XP x2", ClicksTextController.COLOR_XP);
-                ClicksTextController.Instance.ShowTextPointerPos((count-available) * val + "XP", ClicksTextController.COLOR_XP, false, 0.8f);
+                ClicksTextController.Instance.ShowTextPointerPos((amount * available) + "XP x2", ClicksTextController.COLOR_XP);
+                ClicksTextController.Instance.ShowTextPointerPos((count-available) * amount + "XP", ClicksTextController.COLOR_XP, false, 0.8f);
             }
         }
         else
         {
-            PlayerData.Instance.Xp.Add(val * count);
-            ClicksTextController.Instance.ShowTextPointerPos(val * count + "XP", ClicksTextController.COLOR_XP);
+            PlayerData.Instance.Xp.Add(amount * count);
+            ClicksTextController.Instance.ShowTextPointerPos(amount * count + "XP", ClicksTextController.COLOR_XP);
         }
     }
 }

@@ -378,7 +378,7 @@ public class PlayerInventory
         switch (sortType)
         {
             case SortType.Rarity:
-                return items.OrderByDescending(i => i.rarity).ThenByDescending(GetValue).ToList();
+                return items.OrderByDescending(item => item.rarity).ThenByDescending(GetValue).ToList();
             case SortType.Date:
                 List<Item> newestFirst = new List<Item>(items);
                 newestFirst.Reverse();

@@ -22,9 +22,9 @@ public class PlayerPins
             {
                 List<int> items = new List<int>();
                 JSONArray ids = sets[i]["items"].AsArray;
-                for (int a = 0; a < ids.Count; a++)
+                for (int j = 0; j < ids.Count; j++)
                 {
-                    items.Add(ids[a].AsInt);
+                    items.Add(ids[j].AsInt);
                 }
                 pinItems.Add(sets[i]["id"].AsInt, items);
             }

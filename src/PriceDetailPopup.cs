@@ -233,10 +233,10 @@ public class PriceDetailPopup : MonoBehaviour {
     /// </summary>
     void SetOrientation(bool mirrored)
     {
-        Vector3 sc = mirrored ? new Vector3(-1, 1, 1) : Vector3.one;
-        textPanelHeader.rectTransform.localScale = sc;
-        textPanel1.rectTransform.localScale = sc;
-        textPanel2.rectTransform.localScale = sc;
+        Vector3 scale = mirrored ? new Vector3(-1, 1, 1) : Vector3.one;
+        textPanelHeader.rectTransform.localScale = scale;
+        textPanel1.rectTransform.localScale = scale;
+        textPanel2.rectTransform.localScale = scale;
         textPanelHeader.transform.SetSiblingIndex(mirrored ? 2 : 0);
     }
 

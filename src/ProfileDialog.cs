@@ -118,15 +118,15 @@ public class ProfileDialog : Dialog
     /// </summary>
     private void SetColors()
     {
-        for (int a=0; a< imgColorSelectBtns.Length; a++)
+        for (int i=0; i< imgColorSelectBtns.Length; i++)
         {
-            if(colorIdx == a)
+            if(colorIdx == i)
             {
-                Util.SetButtonAlpha(1f, textColorSelectBtns[a],  imgColorSelectBtns[a]);
+                Util.SetButtonAlpha(1f, textColorSelectBtns[i],  imgColorSelectBtns[i]);
             }
             else
             {
-                Util.SetButtonAlpha(0.3f, textColorSelectBtns[a],  imgColorSelectBtns[a]);
+                Util.SetButtonAlpha(0.3f, textColorSelectBtns[i],  imgColorSelectBtns[i]);
             }
         }
 
@@ -137,9 +137,9 @@ public class ProfileDialog : Dialog
 
             textColorTitle.text = LocalizationManager.GetTranslation("Profile.Set.Skin");
 
-            for (int a = 0; a < imgColors.Length; a++)
+            for (int i = 0; i < imgColors.Length; i++)
             {
-                imgColors[a].color = AvatarData.COLOR_SKINS[a];
+                imgColors[i].color = AvatarData.COLOR_SKINS[i];
             }
         }
         else if (colorIdx == 1)
@@ -158,9 +158,9 @@ public class ProfileDialog : Dialog
                 textColorTitle.text = LocalizationManager.GetTranslation("Profile.Set.HandBeard");
             }
 
-            for (int a = 0; a < imgColors.Length; a++)
+            for (int i = 0; i < imgColors.Length; i++)
             {
-                imgColors[a].color = AvatarData.COLOR_HAIR[a];
+                imgColors[i].color = AvatarData.COLOR_HAIR[i];
             }
         }
         else if (colorIdx == 2)
@@ -170,9 +170,9 @@ public class ProfileDialog : Dialog
 
             textColorTitle.text = LocalizationManager.GetTranslation("Profile.Set.Torso");
 
-            for (int a = 0; a < imgColors.Length; a++)
+            for (int i = 0; i < imgColors.Length; i++)
             {
-                imgColors[a].color = AvatarData.COLOR_TORSO[a];
+                imgColors[i].color = AvatarData.COLOR_TORSO[i];
             }
         }
         else if (colorIdx == 3)
@@ -184,18 +184,18 @@ public class ProfileDialog : Dialog
             {
                 textColorTitle.text = LocalizationManager.GetTranslation("Profile.Set.Lips");
 
-                for (int a = 0; a < imgColors.Length; a++)
+                for (int i = 0; i < imgColors.Length; i++)
                 {
-                    imgColors[a].color = AvatarData.COLOR_LIPS[a];
+                    imgColors[i].color = AvatarData.COLOR_LIPS[i];
                 }
             }
             else
             {
                 textColorTitle.text = LocalizationManager.GetTranslation("Profile.Set.HandBeard");
 
-                for (int a = 0; a < imgColors.Length; a++)
+                for (int i = 0; i < imgColors.Length; i++)
                 {
-                    imgColors[a].color = AvatarData.COLOR_HAIR[a];
+                    imgColors[i].color = AvatarData.COLOR_HAIR[i];
                 }
             }
         }

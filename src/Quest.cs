@@ -78,9 +78,9 @@ public class Quest
         return System.Math.Floor(progress) == value;
     }
 
-    public void AddProgress(float val)
+    public void AddProgress(float amount)
     {
-        progress += val;
+        progress += amount;
 
         // Progress is clamped at the target; every call that reaches it flags the Quests button
         // again, but the button ignores the flag if one is already showing.

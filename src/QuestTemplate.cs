@@ -77,11 +77,11 @@ public class QuestTemplate
 	/// <summary>
 	/// Returns the reward of the first variant with this value, or 0 when no variant has it.
 	/// </summary>
-	public float GetRewardByValue(int val)
+	public float GetRewardByValue(int value)
 	{
 		for (int i = 0; i < values.Length; i++)
 		{
-			if (val == values[i])
+			if (value == values[i])
 				return rewards[i];
 		}
 		return 0;

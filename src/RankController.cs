@@ -25,32 +25,32 @@ public class RankController : MonoBehaviour
         // 7500, then 7500 + 6500 = 14000.
         XP_VALUES = new float[MAX_RANK];
         XP_VALUES[0] = 1000;
-        float lastDiff = 0;
+        float thresholdBeforeLast = 0;
         for (int i = 1; i < XP_VALUES.Length; i++)
         {
             if (i == 2)
             {                
-                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - lastDiff + 1000) * 1.5f;
+                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - thresholdBeforeLast + 1000) * 1.5f;
             }
             else if (i == 6)
             {
-                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - lastDiff + 1000) * 2.5f;
+                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - thresholdBeforeLast + 1000) * 2.5f;
             }
             else if (i == 10)
             {
-                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - lastDiff + 1000) * 3.5f;
+                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - thresholdBeforeLast + 1000) * 3.5f;
             }
             else if (i == 14)
             {
-                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - lastDiff + 1000) * 4.0f;
+                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - thresholdBeforeLast + 1000) * 4.0f;
             }
             else
             {
-                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - lastDiff + 1000);
+                XP_VALUES[i] = XP_VALUES[i - 1] + (XP_VALUES[i - 1] - thresholdBeforeLast + 1000);
             }
-            // lastDiff holds the threshold two steps back, so XP_VALUES[i-1] - lastDiff is the
-            // previous gap.
-            lastDiff = XP_VALUES[i - 1];            
+            // thresholdBeforeLast holds the threshold two steps back, so XP_VALUES[i-1] -
+            // thresholdBeforeLast is the previous gap.
+            thresholdBeforeLast = XP_VALUES[i - 1];            
         }
         EventManager.AddHandler(EVENT.XP, ChangeUI);        
         currentXp = Singleton<PlayerData>.Instance.Xp.Value;

@@ -98,14 +98,14 @@ public class RankDialog : Dialog
         }
     }
 
-    public void OnArrowPressed(int val)
+    public void OnArrowPressed(int step)
     {
         if (!stateActive)
             return;
 
         Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
 
-        currentRankData += val;
+        currentRankData += step;
 
         InitRankData(currentRankData);
 
@@ -179,35 +179,35 @@ public class RankDialog : Dialog
 
         List<GameFeature> features = GamesConfig.GetFeaturesAtLevel(nextRankData);
 
-        for(int a=0; a<features.Count; a++)
+        for(int i=0; i<features.Count; i++)
         {
             if(idx>= items.Count)
             {
-               RankDialogItemUI obj = Instantiate(itemPrefab, rectParent, false);
-               items.Add(obj);
+               RankDialogItemUI item = Instantiate(itemPrefab, rectParent, false);
+               items.Add(item);
             }
             else if(!items[idx].gameObject.activeSelf)
             {
                 items[idx].gameObject.SetActive(true);
             }
 
-            items[idx].Init(features[a].GetTitle());
+            items[idx].Init(features[i].GetTitle());
 
             // Menu notifications are set only after a rank-up, never while browsing.
             if (isNewUnlocked)
-                SetNotification(features[a].notificationType);
+                SetNotification(features[i].notificationType);
 
             idx++;
         }
 
         List<CaseTemplate> cases = Singleton<DatabaseManager>.Instance.GetCasesAtUnlockLevel(nextRankData);
 
-        for (int a = 0; a < cases.Count; a++)
+        for (int i = 0; i < cases.Count; i++)
         {
             if (idx >= items.Count)
             {
-                RankDialogItemUI obj = Instantiate(itemPrefab, rectParent, false);
-                items.Add(obj);
+                RankDialogItemUI item = Instantiate(itemPrefab, rectParent, false);
+                items.Add(item);
             }
             else if (!items[idx].gameObject.activeSelf)
             {
@@ -215,7 +215,7 @@ public class RankDialog : Dialog
             }
 
             // names is indexed by the current language.
-            items[idx].Init(cases[a].names[Util.currLangIdx]);
+            items[idx].Init(cases[i].names[Util.currLangIdx]);
 
             idx++;
         }
@@ -225,34 +225,34 @@ public class RankDialog : Dialog
             SetNotification(ScreenManager.ScreenType.Market);
         }
 
-        List<UpgradeItem> upgrade = Singleton<PlayerData>.Instance.Upgrades.GetUpgradesAtUnlockLevel(nextRankData);
+        List<UpgradeItem> upgrades = Singleton<PlayerData>.Instance.Upgrades.GetUpgradesAtUnlockLevel(nextRankData);
 
-        for (int a = 0; a < upgrade.Count; a++)
+        for (int i = 0; i < upgrades.Count; i++)
         {
             if (idx >= items.Count)
             {
-                RankDialogItemUI obj = Instantiate(itemPrefab, rectParent, false);
-                items.Add(obj);
+                RankDialogItemUI item = Instantiate(itemPrefab, rectParent, false);
+                items.Add(item);
             }
             else if (!items[idx].gameObject.activeSelf)
             {
                 items[idx].gameObject.SetActive(true);
             }
 
-            items[idx].Init(I2.Loc.LocalizationManager.GetTranslation("RankDialog.Upgrade") + upgrade[a].GetTitle());
+            items[idx].Init(I2.Loc.LocalizationManager.GetTranslation("RankDialog.Upgrade") + upgrades[i].GetTitle());
 
             idx++;
         }
 
-        if (isNewUnlocked && upgrade.Count > 0)
+        if (isNewUnlocked && upgrades.Count > 0)
         {
             SetNotification(ScreenManager.ScreenType.Upgrades);
         }
 
 
-        for(int a=idx; a<items.Count; a++)
+        for(int i=idx; i<items.Count; i++)
         {
-            items[a].gameObject.SetActive(false);
+            items[i].gameObject.SetActive(false);
         }
 
         // With no unlocks the description is hidden and the empty text is shown. Init re-enables
