@@ -33,11 +33,11 @@ public class RarityMapper
     /// An index outside the range logs an error and returns -1, which callers then use as a
     /// dictionary key.
     /// </summary>
-    public int GetRarity(int indexNum)
+    public int GetRarity(int index)
     {
         for (int i = 0; i < indexes.Length; i++)
         {
-            if (indexes[i] == indexNum)
+            if (indexes[i] == index)
             {
                 return rarities[i];
             }

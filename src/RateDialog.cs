@@ -19,7 +19,7 @@ public class RateDialog : Dialog
     private Action actionLeft;
     private Action actionRight;
     
-    public void Init(string title, string message, bool showLeft, bool showRight, string textleft, string textRight, Color colorLeft, Color colorRight, Action onLeftClicked, Action onRightClicked)
+    public void Init(string title, string message, bool showLeft, bool showRight, string textLeft, string textRight, Color colorLeft, Color colorRight, Action onLeftClicked, Action onRightClicked)
     {
         actionLeft = onLeftClicked;
         actionRight = onRightClicked;
@@ -33,7 +33,7 @@ public class RateDialog : Dialog
         // A hidden button keeps its previous label, colour and sprite.
         if (imgButtonLeft.gameObject.activeSelf)
         {
-            buttonLeft.text = I2.Loc.LocalizationManager.GetTranslation(textleft);
+            buttonLeft.text = I2.Loc.LocalizationManager.GetTranslation(textLeft);
             buttonLeft.color = colorLeft;
 
             // The sprite follows the label colour only for the three Util button colours. Any

@@ -244,17 +244,17 @@ public class ResourcesManager : Singleton<ResourcesManager>
     /// </summary>
     public Sprite[] GetCasinoButtonSprites(int idx, bool selected)
     {
-        Sprite[] szs = new Sprite[2];
-        szs[0] = sprCasinoButtonBg[selected ? 1 : 0];
+        Sprite[] sprites = new Sprite[2];
+        sprites[0] = sprCasinoButtonBg[selected ? 1 : 0];
         if (selected)
         {
-            szs[1] = sprCasinoImagesSelected[idx];
+            sprites[1] = sprCasinoImagesSelected[idx];
         }
         else
         {
-            szs[1] = sprCasinoImagesNormal[idx];
+            sprites[1] = sprCasinoImagesNormal[idx];
         }
-        return szs;
+        return sprites;
     }
     public Sprite GetVideoSprite()
     {

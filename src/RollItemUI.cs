@@ -22,7 +22,7 @@ public class RollItemUI : MonoBehaviour
         imgBgBot.sprite = ResourcesManager.Instance.GetRaritySpriteBottom(wt.rarity);
         // Rarity 6 is shown as a hidden rare placeholder unless the case allows showing special
         // items.
-        if (wt.rarity != 6 || showSpecial)
+        if (wt.rarity != (int)WeaponRarity.Extraordinary || showSpecial)
         {
             if (patterns == null)
             {
@@ -79,7 +79,7 @@ public class RollItemUI : MonoBehaviour
         WeaponTemplate wt = DatabaseManager.Instance.GetWeapon(weapon.id);
         imgBg.sprite = ResourcesManager.Instance.GetRaritySprite(wt.rarity);
         imgBgBot.sprite = ResourcesManager.Instance.GetRaritySpriteBottom(wt.rarity);
-        if (wt.rarity != 6 || showSpecial)
+        if (wt.rarity != (int)WeaponRarity.Extraordinary || showSpecial)
         {
             if (weapon.phaseIdx >= 0)
             {
@@ -137,9 +137,9 @@ public class RollItemUI : MonoBehaviour
         special.enabled = false;
     }
 
-    public void Init(StickerItem si)
+    public void Init(StickerItem stickerItem)
     {
-        StickerTemplate sticker = DatabaseManager.Instance.GetSticker(si.id);
+        StickerTemplate sticker = DatabaseManager.Instance.GetSticker(stickerItem.id);
         imgBg.sprite = ResourcesManager.Instance.GetRaritySprite(sticker.rarity);
         imgBgBot.sprite = ResourcesManager.Instance.GetRaritySpriteBottom(sticker.rarity);
         icon.sprite = DatabaseManager.Instance.GetStickerSprite(sticker.image);

@@ -157,9 +157,9 @@ public class SceneManager : Singleton<SceneManager> {
         }
     }
 
-    protected override void OnAppPause(bool pause, bool quitSatus)
+    protected override void OnAppPause(bool pause, bool quitStatus)
     {
-        base.OnAppPause(pause, quitSatus);
+        base.OnAppPause(pause, quitStatus);
     }
 
 }

@@ -225,10 +225,10 @@ public class SettingsScreen : BaseScreen
 	{
 		Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
 		
-		bool isOpt = ObscuredPrefs.GetBool(AdsManager.KEY_CONSENT);
+		bool hasConsent = ObscuredPrefs.GetBool(AdsManager.KEY_CONSENT);
 
 		// Consent toggles in stored prefs; the dialog below informs the player of the change.
-		ObscuredPrefs.SetBool(AdsManager.KEY_CONSENT, !isOpt);
+		ObscuredPrefs.SetBool(AdsManager.KEY_CONSENT, !hasConsent);
 
 		textAppodealBtn.text =
 			ObscuredPrefs.GetBool(AdsManager.KEY_CONSENT)

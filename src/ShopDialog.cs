@@ -61,22 +61,21 @@ public class ShopDialog : BaseScreen,  IShopInterface
         // The pool only grows, to the longest list shown. Extra rows are hidden, not destroyed.
         if(items.Count<list.Count)
         {
-            for(int a = items.Count; a<list.Count; a++)
+            for(int i = items.Count; i<list.Count; i++)
             {
-                ShopItemUI obj = Instantiate(itemprefab, contentParent, false);
-                items.Add(obj);
+                items.Add(Instantiate(itemprefab, contentParent, false));
             }
         }
 
-        for (int a = 0; a < list.Count; a++)
+        for (int i = 0; i < list.Count; i++)
         {
-            items[a].gameObject.SetActive(true);
-            items[a].Init(list[a], index == 0, this);
+            items[i].gameObject.SetActive(true);
+            items[i].Init(list[i], index == 0, this);
         }
 
-        for (int a = list.Count; a < items.Count; a++)
+        for (int i = list.Count; i < items.Count; i++)
         {
-            items[a].gameObject.SetActive(false);
+            items[i].gameObject.SetActive(false);
         }
     }
 

@@ -14,12 +14,12 @@ public class ShopItem
 
 	public enum Category { None, MysteryBox, Cases, Money,}
 
-	public ShopItem(string purchaseKey, Category category, bool isPopular, int textIdx, int imageIndex)
+	public ShopItem(string purchaseKey, Category category, bool isPopular, int textIndex, int imageIndex)
 	{
 		this.purchaseKey = purchaseKey;
 		this.category = category;
 		this.isPopular = isPopular;
-		this.textIndex = textIdx;
+		this.textIndex = textIndex;
 		this.imageIdx = imageIndex;
 	}
 }

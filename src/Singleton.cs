@@ -69,7 +69,7 @@ public abstract class Singleton<T> : MonoBehaviour where T : Singleton<T>
     }
 
     /// <summary>
-    /// Quit goes through OnAppPause too, with quitSatus set to true.
+    /// Quit goes through OnAppPause too, with quitStatus set to true.
     /// </summary>
     private void OnApplicationQuit()
     {
@@ -96,7 +96,7 @@ public abstract class Singleton<T> : MonoBehaviour where T : Singleton<T>
 
     }
 
-    protected virtual void OnAppPause(bool pause, bool quitSatus)
+    protected virtual void OnAppPause(bool pause, bool quitStatus)
     {
 
     }

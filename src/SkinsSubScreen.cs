@@ -195,9 +195,9 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
 
         if (category != -1)
         {
-            List<Item> weps = Singleton<PlayerData>.Instance.Inventory.GetWeaponsByCategory(category);
+            List<Item> categoryWeapons = Singleton<PlayerData>.Instance.Inventory.GetWeaponsByCategory(category);
 
-            weapons = Singleton<PlayerData>.Instance.Inventory.ApplyFilter(weps);
+            weapons = Singleton<PlayerData>.Instance.Inventory.ApplyFilter(categoryWeapons);
 
 
             scroll.totalCount = weapons.Count;
@@ -216,7 +216,7 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
 
                     if (Singleton<PlayerData>.Instance.Inventory.ShowOnly !=  0 || Singleton<PlayerData>.Instance.Inventory.RarityFiter.Count > 0)
                     {
-                        toggleButtons.InitFilter(string.Format(LocalizationManager.GetTranslation("Inventory.Filtered"), weapons.Count, weps.Count));
+                        toggleButtons.InitFilter(string.Format(LocalizationManager.GetTranslation("Inventory.Filtered"), weapons.Count, categoryWeapons.Count));
                     }
                     else
                     {
@@ -229,7 +229,7 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
 
                     if (Singleton<PlayerData>.Instance.Inventory.ShowOnly != 0 || Singleton<PlayerData>.Instance.Inventory.RarityFiter.Count > 0)
                     {
-                        toggleButtons.InitFilter(string.Format(LocalizationManager.GetTranslation("Inventory.Filtered"), weapons.Count, weps.Count));
+                        toggleButtons.InitFilter(string.Format(LocalizationManager.GetTranslation("Inventory.Filtered"), weapons.Count, categoryWeapons.Count));
                     }
                     else
                     {
@@ -320,11 +320,11 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
     }
 
     /// <summary>
-    /// par 0 resets both buttons to a zero total; the default sums the selected items.
+    /// selectedCount 0 resets both buttons to a zero total; the default sums the selected items.
     /// </summary>
-    void SetButtonsPricesSell(int par = -1)
+    void SetButtonsPricesSell(int selectedCount = -1)
     {
-        if (par == 0)
+        if (selectedCount == 0)
         {
             buttonGroup.SetButton(Util.COLOR_BUTTON_RED, 0);
             buttonGroup.SetText(string.Format(LocalizationManager.GetTranslation("Button.Sell.Format"), Util.GetFormattedMoney(0)), 0);
@@ -337,30 +337,30 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
         }
         else
         {
-            double tmp = 0;
+            double total = 0;
 
-            foreach (Item i in selectedItems)
+            foreach (Item item in selectedItems)
             {
-                if (i is WeaponItem)
+                if (item is WeaponItem)
                 {
                     // Weapon value includes the price of its stickers.
-                    tmp += i.price + (i as WeaponItem).stickerPrice;
+                    total += item.price + (item as WeaponItem).stickerPrice;
                 }
                 else
                 {
-                    tmp += i.price;
+                    total += item.price;
                 }
             }
 
             buttonGroup.SetButton(Util.COLOR_BUTTON_GREEN, 0);
-            buttonGroup.SetText(string.Format(LocalizationManager.GetTranslation("Button.Sell.Format"), Util.GetFormattedMoney(tmp)), 0);
+            buttonGroup.SetText(string.Format(LocalizationManager.GetTranslation("Button.Sell.Format"), Util.GetFormattedMoney(total)), 0);
 
 
             if (GamesConfig.IsGamblingUnlocked())
             {
                 buttonGroup.SetButton(Util.COLOR_BUTTON_GREEN, 1);
                 // Chips are money × 100, truncated; 12.345 gives 1234.
-                buttonGroup.SetText(string.Format(LocalizationManager.GetTranslation("Button.ToChips.Format"), Util.GetFormattedCoins((int)(tmp * 100))), 1);
+                buttonGroup.SetText(string.Format(LocalizationManager.GetTranslation("Button.ToChips.Format"), Util.GetFormattedCoins((int)(total * 100))), 1);
             }
 
         }
@@ -446,7 +446,7 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
     /// </summary>
     public void InitItem(int index, WeaponItemUI weapon)
     {
-        Item item = weapons[index] as Item;
+        Item item = weapons[index];
 
         if (item is WeaponItem)
         {
@@ -466,29 +466,29 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
     /// </summary>
     void OnSellClicked(int btnIdx)
     {
-        double tmp = 0;
+        double total = 0;
 
-        foreach (Item i in selectedItems)
+        foreach (Item item in selectedItems)
         {
-            if (i is WeaponItem)
+            if (item is WeaponItem)
             {
-                tmp += i.price + (i as WeaponItem).stickerPrice;
+                total += item.price + (item as WeaponItem).stickerPrice;
             }
             else
             {
                 
-                tmp += i.price;
+                total += item.price;
             }
         }
 
         if (btnIdx == 0)
         {
-            Singleton<PlayerData>.Instance.ChangeMoney((float)tmp, PlayerData.MoneyTypeEarn.Other);
-            Singleton<ClicksTextController>.Instance.ShowTextPointerPos(Util.GetFormattedMoney(tmp), ClicksTextController.COLOR_MONEY, false);
+            Singleton<PlayerData>.Instance.ChangeMoney((float)total, PlayerData.MoneyTypeEarn.Other);
+            Singleton<ClicksTextController>.Instance.ShowTextPointerPos(Util.GetFormattedMoney(total), ClicksTextController.COLOR_MONEY, false);
         }
         else if (btnIdx == 1)
         {
-            Singleton<PlayerData>.Instance.ChangeCoins((int)(tmp  * 100), true);
+            Singleton<PlayerData>.Instance.ChangeCoins((int)(total  * 100), true);
         }
 
 
@@ -544,11 +544,11 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
         else
         {
             
-            foreach (Item i in weapons)
+            foreach (Item item in weapons)
             {
-                if (!selectedItems.Contains(i))
+                if (!selectedItems.Contains(item))
                 {
-                    selectedItems.Add(i);
+                    selectedItems.Add(item);
                 }
             }
 

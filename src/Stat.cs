@@ -55,9 +55,9 @@ public class Stat
         this.value = value;
     }
 
-    public void ChangeValue(float val)
+    public void ChangeValue(float amount)
     {
-        value += val;
+        value += amount;
     }
 
 }

@@ -14,10 +14,10 @@ public class StringSave
     private string key;
     private EVENT eventType;
 
-    public StringSave(string key, string defaultValue, EVENT e = EVENT.NONE)
+    public StringSave(string key, string defaultValue, EVENT eventType = EVENT.NONE)
     {
         this.key = key;
-        eventType = e;
+        this.eventType = eventType;
         value = ObscuredPrefs.GetString(key, defaultValue);
         isDirty = false;
     }
@@ -47,9 +47,9 @@ public class StringSave
     /// <summary>
     /// Broadcasts on every Set, even when the new string equals the old one.
     /// </summary>
-    public void Set(string val)
+    public void Set(string newValue)
     {
-        value = val;
+        value = newValue;
         isDirty = true;
         if (eventType != EVENT.NONE)
         {

@@ -28,12 +28,12 @@ public class TradeUpContract
 
     public void AddItem(WeaponItem item)
     {
-        WeaponTemplate weapTemp = Singleton<DatabaseManager>.Instance.GetWeapon(item.id);
-        if(weapTemp.collections.Length >= 1)
+        WeaponTemplate template = Singleton<DatabaseManager>.Instance.GetWeapon(item.id);
+        if(template.collections.Length >= 1)
         {
             // Records the first collection of each input; the reward case is drawn from these, so
             // items with more inputs from one collection weigh that case more.
-            cases[items.Count] = weapTemp.collections[0];
+            cases[items.Count] = template.collections[0];
         }
         else
         {
@@ -56,17 +56,17 @@ public class TradeUpContract
         isStatrak = items[0].statrak;
 
         // Picks one of the ten input slots at random; retries while the case lookup returns null.
-        CaseTemplate temp = Singleton<DatabaseManager>.Instance.GetCase(cases[Random.Range(0, 10)]);
-        while (temp == null)
+        CaseTemplate rewardCase = Singleton<DatabaseManager>.Instance.GetCase(cases[Random.Range(0, 10)]);
+        while (rewardCase == null)
         {
-            temp = Singleton<DatabaseManager>.Instance.GetCase(cases[Random.Range(0, 10)]);
+            rewardCase = Singleton<DatabaseManager>.Instance.GetCase(cases[Random.Range(0, 10)]);
         }
 
         List<WeaponTemplate> caseWeaponsRarity = new List<WeaponTemplate>();
         WeaponTemplate wt;
-        for (int i = 0; i < temp.items.Length; i++)
+        for (int i = 0; i < rewardCase.items.Length; i++)
         {
-            wt = Singleton<DatabaseManager>.Instance.GetWeapon(temp.items[i]);
+            wt = Singleton<DatabaseManager>.Instance.GetWeapon(rewardCase.items[i]);
             if (wt.rarity == targetRarity)
             {
                 caseWeaponsRarity.Add(wt);
@@ -98,7 +98,7 @@ public class TradeUpContract
 
         // Grade 5 is the top target reached from grade 4 inputs, which counts toward its own
         // quest.
-        if (targetRarity == 5)
+        if (targetRarity == (int)WeaponRarity.Covert)
         {                                                                   
             Singleton<PlayerData>.Instance.Quests.CheckProgress(QuestTemplate.Type.PurpleToRedTradeUp, 1);
         }
@@ -116,8 +116,8 @@ public class TradeUpContract
 
         // Average wear of the ten inputs, mapped into the reward's wear range. Example: average
         // 0.2 in range 0.06..0.8 gives 0.74*0.2+0.06 = 0.208.
-        float floatInTheMiddle = sumFloat / 10;
-        float targetWear = (targetMaxWear - targetMinWear) * floatInTheMiddle + targetMinWear;
+        float averageFloat = sumFloat / 10;
+        float targetWear = (targetMaxWear - targetMinWear) * averageFloat + targetMinWear;
         return targetWear;
     }
 }

@@ -94,7 +94,7 @@ public class TradeupSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
     private void SetTradeableItems()
     {
         weapons.Clear();
-        int RarityFilter = GetRarityFilter();
+        int rarityFilter = GetRarityFilter();
         for (int i = 0; i < Singleton<PlayerData>.Instance.Inventory.Weapons.Count; i++)
         {
             if (Singleton<PlayerData>.Instance.Inventory.Weapons[i] is WeaponItem)
@@ -103,7 +103,7 @@ public class TradeupSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
                 WeaponTemplate template = Singleton<DatabaseManager>.Instance.GetWeapon(current.id);
                 // Only trade-up templates, non-souvenir items and the grade of the selected toggle
                 // are offered.
-                if (template.isTradeup && !current.souvenier && current.rarity == RarityFilter)
+                if (template.isTradeup && !current.souvenier && current.rarity == rarityFilter)
                 {
                     weapons.Add(current);
                 }
@@ -197,7 +197,7 @@ public class TradeupSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
             {
                 selectedItems.Add(item);
             }
-            else if ((((WeaponItem) selectedItems[0]).statrak && ((WeaponItem) item).statrak) || (!((WeaponItem)selectedItems[0]).statrak && !((WeaponItem)item).statrak))
+            else if ((((WeaponItem) selectedItems[0]).statrak && weaponItem.statrak) || (!((WeaponItem)selectedItems[0]).statrak && !weaponItem.statrak))
             {
                 selectedItems.Add(item);
             }

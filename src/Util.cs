@@ -8,9 +8,9 @@ public static class ItemTypeString
     /// Named ToString, so a plain call on an enum value picks the built-in Enum.ToString instead;
     /// callers invoke it statically as ItemTypeString.ToString(value) to get these display names.
     /// </summary>
-    public static string ToString(this ItemType me)
+    public static string ToString(this ItemType itemType)
     {
-        switch (me)
+        switch (itemType)
         {
 			case ItemType.P250:  return "P250";
 			case ItemType.MP9:  return "MP9";

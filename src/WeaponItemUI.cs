@@ -95,16 +95,16 @@ public class WeaponItemUI : MonoBehaviour
 		Util.SetWeaponNameAndIcon(weapon, template, weaponName, iconSpecial);
 	}
 
-	public void Init(StickerTemplate template, StickerItem weapon)
+	public void Init(StickerTemplate template, StickerItem sticker)
 	{
-		this.weapon = weapon;
+		this.weapon = sticker;
 		for (int i = 0; i < imgStickers.Length; i++)
 		{
 			imgStickers[i].enabled = false;
 		}
 		imgBg.sprite = Singleton<ResourcesManager>.Instance.GetRaritySprite(template.rarity);
 		imgBgBot.sprite = Singleton<ResourcesManager>.Instance.GetRaritySpriteBottom(template.rarity);
-		textPrice.text = Util.GetFormattedMoney(weapon.price);
+		textPrice.text = Util.GetFormattedMoney(sticker.price);
 		weaponName.text = "Sticker\n" + template.names[Util.currLangIdx];
 		textWear.text = string.Empty;
 		imgIcon.sprite = Singleton<DatabaseManager>.Instance.GetStickerSprite(template.image);
