@@ -14,7 +14,7 @@ public class AchievementsScreen : BaseScreen, IPinContainer
     int currIdx;
     List<PinTemplate> pinTemplates = new List<PinTemplate>();
 
-    protected override string SetTitle()
+    protected override string GetTitle()
     {
         return "Pins";
     }

@@ -26,7 +26,7 @@ public class AdsScreen : BaseScreen
     /// Static, so it is shared by every instance and also read from outside this class. It blocks
     /// new spins and the boosts dialog while the wheel is turning.
     /// </summary>
-    public static bool IsInprogress;
+    public static bool IsInProgress;
 
     bool isFirstSpin;
     float[] caseReward;
@@ -41,7 +41,7 @@ public class AdsScreen : BaseScreen
     /// </summary>
     const string KEY_FIRSTTIME = "ke_lcwhlfrc";
 
-    protected override string SetTitle()
+    protected override string GetTitle()
     {
         return "Lucky Wheel";
     }
@@ -55,7 +55,7 @@ public class AdsScreen : BaseScreen
         // The LuckyWheel is created once and then reused across later Show calls.
         if (luckyWheel == null)
             this.luckyWheel = new LuckyWheel();
-        IsInprogress = false;
+        IsInProgress = false;
 
         CheckActiveBoosts(false); 
 
@@ -147,7 +147,7 @@ public class AdsScreen : BaseScreen
 
 	public void OnSpinPressed()
     {
-        if (IsInprogress)
+        if (IsInProgress)
             return;
 
         Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
@@ -189,17 +189,17 @@ public class AdsScreen : BaseScreen
         var currState = GetRotationState();
         // This counter is increased for every spin, including free spins.
         Singleton<PlayerData>.Instance.Stats.ChangeValue((int)StatsList.VideoLucky, 1);
-        IsInprogress = true;
+        IsInProgress = true;
         luckyWheel.GenerateReward(firstSpin);
         // Three full turns plus the reward angle. FastBeyond360 lets the rotation go past 360 so
         // the wheel visibly spins rather than taking the shortest path.
         imgWheel.DORotate(new Vector3(0f, 0f, 360f * 3 + luckyWheel.GetRotation()), 6f, RotateMode.FastBeyond360)
                 .SetEase(Ease.OutQuint).OnComplete(delegate
                 {
-                    // The reward is paid only once the animation finishes; IsInprogress stays true
+                    // The reward is paid only once the animation finishes; IsInProgress stays true
                     // until that point.
                     luckyWheel.RewardItem(caseReward, skinReward, moneyReward, gameReward, xpReward, firstSpin, freeSpin);
-                    IsInprogress = false;
+                    IsInProgress = false;
                     CheckActiveBoosts(true);
                 })
 				.OnUpdate(delegate
@@ -252,7 +252,7 @@ public class AdsScreen : BaseScreen
 
     public void OnActiveBoostsPressed()
     {
-        if (!IsInprogress)
+        if (!IsInProgress)
         {
             Singleton<AudioManager>.Instance.PlaySound(Singleton<AudioManager>.Instance.soundMenuPositive);
             Singleton<SceneManager>.Instance.GetActiveSceneDialogManager().ShowInfo(LocalizationManager.GetTranslation("Button.ActiveBoosts"), Singleton<PlayerData>.Instance.Boosts.GetDescriptionTextXP(), TextAnchor.MiddleLeft);

@@ -123,7 +123,7 @@ public class AssetBundleLoader : MonoBehaviour
 	}
 
 	//Get from firebase
-	private void OnlineAsssetBundles()
+	private void OnlineAssetBundles()
 	{
 		CheckDeleteCachedBundles();
 
@@ -137,9 +137,9 @@ public class AssetBundleLoader : MonoBehaviour
 			storageRoot = string.Format("gs://{0}/", bucket);
 		}
 
-		StartCoroutine(DowloadAssetBundle(storageRoot + root + casesLocation, 0, casesLocation));
-		StartCoroutine(DowloadAssetBundle(storageRoot + root + weaponsLocation, 1, weaponsLocation));
-		StartCoroutine(DowloadAssetBundle(storageRoot + root + stickersLocation, 2, stickersLocation));
+		StartCoroutine(DownloadAssetBundle(storageRoot + root + casesLocation, 0, casesLocation));
+		StartCoroutine(DownloadAssetBundle(storageRoot + root + weaponsLocation, 1, weaponsLocation));
+		StartCoroutine(DownloadAssetBundle(storageRoot + root + stickersLocation, 2, stickersLocation));
 	}
 
 	//Check if Version is changed and download assetbundles or load from stored bundles
@@ -152,7 +152,7 @@ public class AssetBundleLoader : MonoBehaviour
 			//-1  mean that error occured during version file download, so we try to load bundles if there are any
 			if (localVersion < MIN_COMPATIBLE_VERSION)
 			{
-				OnlineAsssetBundles();
+				OnlineAssetBundles();
 			}
 			else
 			{
@@ -162,7 +162,7 @@ public class AssetBundleLoader : MonoBehaviour
 				}
 				else
 				{
-					OnlineAsssetBundles();
+					OnlineAssetBundles();
 				}
 			}
 		}
@@ -179,13 +179,13 @@ public class AssetBundleLoader : MonoBehaviour
 				}
 				else
 				{
-					OnlineAsssetBundles();
+					OnlineAssetBundles();
 				}
 			}
 			else
 			{
 				//online bundles
-				OnlineAsssetBundles();
+				OnlineAssetBundles();
 			}
 		}
 	}
@@ -204,7 +204,7 @@ public class AssetBundleLoader : MonoBehaviour
 		}
 	}
 
-	private IEnumerator DowloadAssetBundle(string path, int type, string filename)
+	private IEnumerator DownloadAssetBundle(string path, int type, string filename)
 	{
 		Debug.Log("download " + path);
 		yield return null;

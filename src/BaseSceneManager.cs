@@ -137,7 +137,7 @@ public abstract class BaseSceneManager<T> : MonoBehaviour where T : MonoBehaviou
 
     private void OnApplicationPause(bool pauseStatus)
     {
-        // Quit also goes through OnAppPause, with quitSatus set to true, so subclasses can save in
+        // Quit also goes through OnAppPause, with quitStatus set to true, so subclasses can save in
         // one place.
         ScreenManager.onAppPause(pauseStatus, false);
         OnAppPause(pauseStatus, false);
@@ -149,7 +149,7 @@ public abstract class BaseSceneManager<T> : MonoBehaviour where T : MonoBehaviou
         OnAppPause(false, true);
     }
 
-   protected virtual void OnAppPause(bool pause, bool quitSatus)
+   protected virtual void OnAppPause(bool pause, bool quitStatus)
     {
 
     }
@@ -306,7 +306,7 @@ public abstract class BaseSceneManager<T> : MonoBehaviour where T : MonoBehaviou
         {
             return false;
         }
-        if (mainMenu.ActiveButton.Type == ScreenManager.ScreenType.Ads && AdsScreen.IsInprogress)
+        if (mainMenu.ActiveButton.Type == ScreenManager.ScreenType.Ads && AdsScreen.IsInProgress)
         {
             return false;
         }

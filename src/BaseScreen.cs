@@ -107,7 +107,7 @@ public abstract class BaseScreen : MonoBehaviour
         currState = State.Active;
     }
 
-    protected virtual string SetTitle()
+    protected virtual string GetTitle()
     {
         return string.Empty;
     }

@@ -42,7 +42,7 @@ public class CaseBattleScreen : BaseScreen
     /// <summary>
     /// The state is set before the views are switched and initialized.
     /// </summary>
-    public void SetRollSceen(CaseBattleCase data)
+    public void SetRollScreen(CaseBattleCase data)
     {
         currState = BattleState.Play;
         stateSelect.gameObject.SetActive(false);

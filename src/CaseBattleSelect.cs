@@ -143,7 +143,7 @@ public class CaseBattleSelect : MonoBehaviour
             PlayerData.Instance.Stats.ChangeValue((int)StatsList.BattlesPlayed, 1f);
             AudioManager.Instance.PlaySound(AudioManager.Instance.soundMenuPositive);
             PlayerData.Instance.ChangeMoney(-selectedItem.Data.price, PlayerData.MoneyTypeEarn.Other);
-            parentScreen.SetRollSceen(selectedItem.Data);
+            parentScreen.SetRollScreen(selectedItem.Data);
         }
         else
         {

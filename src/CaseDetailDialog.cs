@@ -195,7 +195,7 @@ public class CaseDetailDialog : Dialog, ITemplateContainer
         if (idx >= items.Count)
         {
             ItemUISimple item = Instantiate(itemPrefab, contentParent, false);
-            item.SetCalllerObj(this);
+            item.SetCallerObj(this);
             items.Add(item);
         }
         items[idx].gameObject.SetActive(true);

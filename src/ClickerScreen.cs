@@ -26,7 +26,7 @@ public class ClickerScreen : BaseScreen
 	[SerializeField] private ParticleSystem particlesMoney;
 
 	private float perTap;
-	private float criticalChange;
+	private float criticalChance;
 
 	private float comboClicks;
 	private float maxClickerCombo;
@@ -55,7 +55,7 @@ public class ClickerScreen : BaseScreen
 	
 	private const string KEY_CASEPROG = "clccasepr";
 
-	protected override string SetTitle()
+	protected override string GetTitle()
 	{
 		return "Clicker";
 	}
@@ -65,7 +65,7 @@ public class ClickerScreen : BaseScreen
 		isPremiumMember = Singleton<PlayerData>.Instance.PremiumMember.Value;
 		
 		perTap = Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_perclick").GetCurrentValue();
-		criticalChange = Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_critical").GetCurrentValue();
+		criticalChance = Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_critical").GetCurrentValue();
 
 		comboClicks = Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_comboclic").GetCurrentValue();
 		maxClickerCombo = Singleton<PlayerData>.Instance.Upgrades.GetUpgrade("pu_comboccap").GetCurrentValue();
@@ -233,7 +233,7 @@ public class ClickerScreen : BaseScreen
 			clickTime = Time.realtimeSinceStartup;
 		}
 
-		if (Random.Range(0f, 1f) <= criticalChange)
+		if (Random.Range(0f, 1f) <= criticalChance)
 		{
 			// A critical tap pays five times the combo reward, e.g. 2 per tap × 1.3 combo × 5 =
 			// 13.
@@ -297,7 +297,7 @@ public class ClickerScreen : BaseScreen
 		
 		particlesCase.Emit(1);
 		
-		if (Random.Range(0f, 1f) <= criticalChange)
+		if (Random.Range(0f, 1f) <= criticalChance)
 		{
 			// A critical case tap adds five steps at once, e.g. 0.02 becomes 0.10, which can
 			// overshoot past 1 before the clamp below.
@@ -370,13 +370,13 @@ public class ClickerScreen : BaseScreen
 			if (isPremiumMember)
 			{
 				textClicker.text = Util.GetFormattedMoney(perTap * comboMult, "N4") + "x2\n" +
-				                   criticalChange.ToString("P2") + "\n" +
+				                   criticalChance.ToString("P2") + "\n" +
 				                   comboMult.ToString("F2") + "x (UNLIMITED)";
 			}
 			else
 			{
 				textClicker.text = Util.GetFormattedMoney(perTap * comboMult, "N4") + "x2\n" +
-				                   criticalChange.ToString("P2") + "\n" +
+				                   criticalChance.ToString("P2") + "\n" +
 				                   comboMult.ToString("F2")  + "x (" + maxClickerCombo.ToString("F2") +")";
 			}
 		}
@@ -385,13 +385,13 @@ public class ClickerScreen : BaseScreen
 			if (isPremiumMember)
 			{
 				textClicker.text = Util.GetFormattedMoney(perTap * comboMult, "N4") + "\n" +
-				                   criticalChange.ToString("P2") + "\n" +
+				                   criticalChance.ToString("P2") + "\n" +
 				                   comboMult.ToString("F2") + "x (UNLIMITED)";
 			}
 			else
 			{
 				textClicker.text = Util.GetFormattedMoney(perTap * comboMult, "N4") + "\n" +
-				                   criticalChange.ToString("P2") + "\n" +
+				                   criticalChance.ToString("P2") + "\n" +
 				                   comboMult.ToString("F2") + "x (" + maxClickerCombo.ToString("F2") + ")";
 			}
 		}

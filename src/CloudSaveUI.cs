@@ -21,10 +21,10 @@ public class CloudSaveUI : MonoBehaviour
 	bool isLoggedIn;
 	public bool isWorking;
 
-	const string KEY_SAVETIME = "cldsve";
-	const string KEY_SAVESAVE = "cldloud";
+	const string KEY_LOADTIME = "cldsve";
+	const string KEY_SAVETIME = "cldloud";
+	long nextLoadTime;
 	long nextSaveTime;
-	long nextSaveSave;
 
 	public void Init()
 	{
@@ -34,8 +34,8 @@ public class CloudSaveUI : MonoBehaviour
 
 		// A stored value of -1 means no cooldown has been set yet, so the deadline checks are
 		// skipped.
-		nextSaveSave = ObscuredPrefs.GetLong(KEY_SAVESAVE, -1);
 		nextSaveTime = ObscuredPrefs.GetLong(KEY_SAVETIME, -1);
+		nextLoadTime = ObscuredPrefs.GetLong(KEY_LOADTIME, -1);
 	}
 
 	void SetUI()
@@ -90,11 +90,11 @@ public class CloudSaveUI : MonoBehaviour
 	{
 		// Cooldown is checked before isWorking, so a cooldown message can replace the wait text
 		// while a request is still running.
-		if (nextSaveSave > 0)
+		if (nextSaveTime > 0)
 		{
 			// TimeSpan.Hours ignores whole days, which stays correct because deadlines are at most
 			// six hours ahead.
-			TimeSpan timeLeft = new TimeSpan(nextSaveSave - DateTime.UtcNow.Ticks);
+			TimeSpan timeLeft = new TimeSpan(nextSaveTime - DateTime.UtcNow.Ticks);
 
 			Debug.Log(timeLeft.Hours + ": " + timeLeft.Minutes + ":" + timeLeft.Seconds);
 			if (timeLeft.Ticks > 0)
@@ -113,18 +113,18 @@ public class CloudSaveUI : MonoBehaviour
 		isWorking = true;
 
 		textDesc.text = LocalizationManager.GetTranslation("Cloud.SaveWait");
-		PlayerData.Instance.SaveToClound((result) =>
+		PlayerData.Instance.SaveToCloud((result) =>
 		{
 			isWorking = false;
 			if (result)
 			{
 				// A successful save sets two different cooldowns: loading waits 6 hours and saving
 				// again waits 3.
-				ObscuredPrefs.SetLong(KEY_SAVETIME, DateTime.UtcNow.AddHours(6).Ticks);
-				nextSaveTime = ObscuredPrefs.GetLong(KEY_SAVETIME, -1);
+				ObscuredPrefs.SetLong(KEY_LOADTIME, DateTime.UtcNow.AddHours(6).Ticks);
+				nextLoadTime = ObscuredPrefs.GetLong(KEY_LOADTIME, -1);
 
-				ObscuredPrefs.SetLong(KEY_SAVESAVE, DateTime.UtcNow.AddHours(3).Ticks);
-				nextSaveSave = ObscuredPrefs.GetLong(KEY_SAVESAVE, -1);
+				ObscuredPrefs.SetLong(KEY_SAVETIME, DateTime.UtcNow.AddHours(3).Ticks);
+				nextSaveTime = ObscuredPrefs.GetLong(KEY_SAVETIME, -1);
 
 				textDesc.text = LocalizationManager.GetTranslation("Cloud.SaveSucc");
 			}
@@ -137,9 +137,9 @@ public class CloudSaveUI : MonoBehaviour
 	{
 		// Uses the load deadline written by the last successful save; loading itself never sets a
 		// cooldown.
-		if (nextSaveTime > 0)
+		if (nextLoadTime > 0)
 		{
-			TimeSpan timeLeft = new TimeSpan(nextSaveTime - DateTime.UtcNow.Ticks);
+			TimeSpan timeLeft = new TimeSpan(nextLoadTime - DateTime.UtcNow.Ticks);
 
 			Debug.Log(timeLeft.Hours + ": " + timeLeft.Minutes + ":" + timeLeft.Seconds);
 			if (timeLeft.Ticks > 0)
@@ -154,7 +154,7 @@ public class CloudSaveUI : MonoBehaviour
 		if (isWorking) return;
 		isWorking = true;
 		textDesc.text = LocalizationManager.GetTranslation("Cloud.LoadWait");
-		PlayerData.Instance.LoadFromClound((data) =>
+		PlayerData.Instance.LoadFromCloud((data) =>
 		{
 			isWorking = false;
 			// A null result is treated as a failed load, and player data is left unchanged.

@@ -55,9 +55,9 @@ public class FacebookManager : Singleton<FacebookManager>
         }
     }
 
-    protected override void OnAppPause(bool pause, bool quitSatus)
+    protected override void OnAppPause(bool pause, bool quitStatus)
     {
-        base.OnAppPause(pause, quitSatus);
+        base.OnAppPause(pause, quitStatus);
     }
 
     private void OnHideUnity(bool isGameShown)

@@ -7,7 +7,7 @@ public class GamblingScreen : BaseScreen
 {
 	[SerializeField] private CasinoItemUI[] items;
 
-	protected override string SetTitle()
+	protected override string GetTitle()
 	{
 		return "Gambling / Casino";
 	}

@@ -4,7 +4,7 @@ public class GamesScreen : BaseScreen
 {
     [SerializeField] private GamesItem[] items;
     
-    protected override string SetTitle()
+    protected override string GetTitle()
     {
         return "Earn Money";
     }

@@ -75,7 +75,7 @@ public class InventoryFilterDialog : Dialog
         }
     }
     /// <summary>
-    /// An empty RarityFiter means every rarity is shown, so ticking all boxes is stored as an empty
+    /// An empty RarityFilter means every rarity is shown, so ticking all boxes is stored as an empty
     /// list. The same holds with every box unticked. rarity must be a valid checkbox index.
     /// </summary>
     public void OnRarityFilterBtnPressed(int rarity)
@@ -83,14 +83,14 @@ public class InventoryFilterDialog : Dialog
         isDirty = true;
         rarityFilterCheckboxes[rarity].SetActive(!rarityFilterCheckboxes[rarity].activeSelf);
 
-        Singleton<PlayerData>.Instance.Inventory.RarityFiter.Clear();
+        Singleton<PlayerData>.Instance.Inventory.RarityFilter.Clear();
         bool allRaritiesSelected = true;
 
         for (int i = 0; i < rarityFilterCheckboxes.Length; i++)
         {
             if (rarityFilterCheckboxes[i].activeSelf)
             {
-                Singleton<PlayerData>.Instance.Inventory.RarityFiter.Add(i);
+                Singleton<PlayerData>.Instance.Inventory.RarityFilter.Add(i);
             }
             else
             {
@@ -101,7 +101,7 @@ public class InventoryFilterDialog : Dialog
 
         if (allRaritiesSelected)
         {
-            Singleton<PlayerData>.Instance.Inventory.RarityFiter.Clear();
+            Singleton<PlayerData>.Instance.Inventory.RarityFilter.Clear();
         }
 
     }
@@ -112,7 +112,7 @@ public class InventoryFilterDialog : Dialog
     /// </summary>
     private void SetCheckRarityFilter()
     {
-        if (Singleton<PlayerData>.Instance.Inventory.RarityFiter.Count == 0)
+        if (Singleton<PlayerData>.Instance.Inventory.RarityFilter.Count == 0)
         {
             for (int i = 0; i < rarityFilterCheckboxes.Length; i++)
             {
@@ -125,9 +125,9 @@ public class InventoryFilterDialog : Dialog
             {
                 rarityFilterCheckboxes[i].SetActive(false);
             }
-            for (int i = 0; i < Singleton<PlayerData>.Instance.Inventory.RarityFiter.Count; i++)
+            for (int i = 0; i < Singleton<PlayerData>.Instance.Inventory.RarityFilter.Count; i++)
             {
-                int rarity = Singleton<PlayerData>.Instance.Inventory.RarityFiter[i];
+                int rarity = Singleton<PlayerData>.Instance.Inventory.RarityFilter[i];
                 rarityFilterCheckboxes[rarity].SetActive(true);
             }
         }
@@ -206,7 +206,7 @@ public class InventoryFilterDialog : Dialog
     public void OnDefaultsPressed()
     {
         Singleton<PlayerData>.Instance.Inventory.ShowOnly = 0;
-        Singleton<PlayerData>.Instance.Inventory.RarityFiter.Clear();
+        Singleton<PlayerData>.Instance.Inventory.RarityFilter.Clear();
         SetCheckPositionShowOnly();
         SetCheckRarityFilter();
         isDirty = true;

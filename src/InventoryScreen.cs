@@ -14,7 +14,7 @@ public class InventoryScreen : BaseScreen
     private SubScreen currSubScr;
     private int currIdx;
 
-    protected override string SetTitle()
+    protected override string GetTitle()
     {
         return "Inventory";
     }

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using I2.Loc;
 
 /// <summary>
-/// Card for one weapon skin or sticker. The owner set through SetCalllerObj receives clicks.
+/// Card for one weapon skin or sticker. The owner set through SetCallerObj receives clicks.
 /// </summary>
 public class ItemUISimple : MonoBehaviour
 {
@@ -105,7 +105,7 @@ public class ItemUISimple : MonoBehaviour
         imgIcon.SetNativeSize();
     }
 
-    public void SetCalllerObj(ITemplateContainer parentObj)
+    public void SetCallerObj(ITemplateContainer parentObj)
     {
         parentObject = parentObj;
     }

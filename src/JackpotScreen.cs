@@ -47,7 +47,7 @@ public class JackpotScreen : BaseScreen {
     #endregion Fields
 
     #region Methods
-    protected override string SetTitle() {
+    protected override string GetTitle() {
         return "Jackpot";
     }
 

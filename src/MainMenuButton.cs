@@ -72,7 +72,7 @@ public class MainMenuButton : MonoBehaviour
                 rectNotfication.enabled = isNotification;
                 if(isNotification)
                 {
-                    NotAnimation();
+                    NotificationAnimation();
                 }
             }
 
@@ -94,12 +94,12 @@ public class MainMenuButton : MonoBehaviour
             if (rectNotfication != null)
             {
                 rectNotfication.enabled = true;
-                NotAnimation();
+                NotificationAnimation();
             }
         }
     }
 
-    private void NotAnimation()
+    private void NotificationAnimation()
     {
         rectNotfication.color = Util.SetAlpha(rectNotfication, 1f);
         // Fades 1 to 0 over one second and back forever; it only stops when the button is

@@ -76,7 +76,7 @@ public class MainMenuController : MonoBehaviour
 
         // Each of these checks keeps the player on a screen whose round, roll or battle is still
         // running.
-        if(activeButton.Type == ScreenManager.ScreenType.Ads && AdsScreen.IsInprogress)
+        if(activeButton.Type == ScreenManager.ScreenType.Ads && AdsScreen.IsInProgress)
         {
             return;
         }

@@ -20,7 +20,7 @@ public class MarketScreen : BaseScreen
 
     private int currIdx;
 
-    protected override string SetTitle()
+    protected override string GetTitle()
     {
         return "Market";
     }

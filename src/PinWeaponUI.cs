@@ -28,7 +28,7 @@ public class PinWeaponUI : MonoBehaviour
     [SerializeField]
     private Image imgButton;
 
-    private Item itm;
+    private Item ownedItem;
 
     private PinItem pinItem;
 
@@ -79,7 +79,7 @@ public class PinWeaponUI : MonoBehaviour
                     wtemplate.skinNames[Util.currLangIdx];
             }
 
-            // A finished slot skips the inventory lookup, leaving itm unset so the button cannot
+            // A finished slot skips the inventory lookup, leaving ownedItem unset so the button cannot
             // spend another item.
             if(PlayerData.Instance.Pins.HasPinItem(pinId, item.pinItemID))
             {
@@ -91,8 +91,8 @@ public class PinWeaponUI : MonoBehaviour
                 goCheck.SetActive(false);
                 // The matched inventory item is cached here; OnButtonPressed removes exactly this
                 // item.
-                itm = PlayerData.Instance.Inventory.HasWeapon(item.isWeapon, item.id, item.wear, item.statrak, item.souvenir);
-                if(itm != null)
+                ownedItem = PlayerData.Instance.Inventory.HasWeapon(item.isWeapon, item.id, item.wear, item.statrak, item.souvenir);
+                if(ownedItem != null)
                 {
                     textButton.text = LocalizationManager.GetTranslation("Button.UseItem");
                 }
@@ -125,8 +125,8 @@ public class PinWeaponUI : MonoBehaviour
             else
             {
                 goCheck.SetActive(false);
-                itm = PlayerData.Instance.Inventory.HasWeapon(item.isWeapon, item.id, item.wear, item.statrak, item.souvenir);
-                if(itm != null)
+                ownedItem = PlayerData.Instance.Inventory.HasWeapon(item.isWeapon, item.id, item.wear, item.statrak, item.souvenir);
+                if(ownedItem != null)
                 {
                     textButton.text = LocalizationManager.GetTranslation("Button.UseItem");
                 }
@@ -140,13 +140,13 @@ public class PinWeaponUI : MonoBehaviour
 
     public void OnButtonPressed()
     {
-        // The pin check is repeated because itm is not cleared after use, so a second press must
+        // The pin check is repeated because ownedItem is not cleared after use, so a second press must
         // not consume another item.
-        if(itm != null && !PlayerData.Instance.Pins.HasPinItem(pinId, pinItem.pinItemID))
+        if(ownedItem != null && !PlayerData.Instance.Pins.HasPinItem(pinId, pinItem.pinItemID))
         {
             // Removing the item before recording the slot means the item is given up before the
             // slot is marked done.
-            PlayerData.Instance.Inventory.RemoveWeapon(itm);
+            PlayerData.Instance.Inventory.RemoveWeapon(ownedItem);
             PlayerData.Instance.Pins.AddItemToPin(pinId, pinItem.pinItemID);
             goCheck.SetActive(true);
             textButton.text = LocalizationManager.GetTranslation("Common.Done");

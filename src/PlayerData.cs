@@ -351,7 +351,7 @@ public class PlayerData : Singleton<PlayerData> {
     /// Cloud payload holds the scalar values plus the same nested sections as the local file, with
     /// stats and their version under flat keys.
     /// </summary>
-    public void SaveToClound(Action<bool> callback)
+    public void SaveToCloud(Action<bool> callback)
     {
         JSONObject json = new JSONObject();
         json.Add("xp", xp.Value);
@@ -389,7 +389,7 @@ public class PlayerData : Singleton<PlayerData> {
     /// <summary>
     /// On failure the callback gets null, so callers must check for it before reading fields.
     /// </summary>
-    public void LoadFromClound(Action<JSONNode> callback)
+    public void LoadFromCloud(Action<JSONNode> callback)
     {
         Singleton<FirebaseController>.Instance.LoadData((bool success, string data) =>
         {

@@ -36,13 +36,13 @@ public class PlayerInventory
     /// <summary>
     /// Rarities to show; an empty list shows every rarity.
     /// </summary>
-    private List<int> rarityFiter;
+    private List<int> rarityFilter;
 
     public PlayerInventory(JSONNode data)
     {
         addedItems = new List<Item>();
         cases = new Dictionary<int, int>();
-        rarityFiter = new List<int>();
+        rarityFilter = new List<int>();
         categoryNames = new string[CATEGORY_COUNT];
         for (int i = 0; i < CATEGORY_COUNT; i++)
         {
@@ -73,7 +73,7 @@ public class PlayerInventory
             JSONArray rarities = data["rar"].AsArray;
             for (int i = 0; i < rarities.Count; i++)
             {
-                rarityFiter.Add(rarities[i].AsInt);
+                rarityFilter.Add(rarities[i].AsInt);
             }
         }
 
@@ -110,9 +110,9 @@ public class PlayerInventory
         json.Add("show", showOnly);
 
         JSONArray rarities = new JSONArray();
-        for (int i = 0; i < rarityFiter.Count; i++)
+        for (int i = 0; i < rarityFilter.Count; i++)
         {
-            rarities.Add(rarityFiter[i]);
+            rarities.Add(rarityFilter[i]);
         }
         json.Add("rar", rarities);
         return json;
@@ -156,11 +156,11 @@ public class PlayerInventory
         }
     }
 
-    public List<int> RarityFiter
+    public List<int> RarityFilter
     {
         get
         {
-            return rarityFiter;
+            return rarityFilter;
         }
     }
 
@@ -304,7 +304,7 @@ public class PlayerInventory
     }
 
     /// <summary>
-    /// The items of the list that pass ShowOnly and RarityFiter, in the same order.
+    /// The items of the list that pass ShowOnly and RarityFilter, in the same order.
     /// </summary>
     public List<Item> ApplyFilter(List<Item> items)
     {
@@ -325,7 +325,7 @@ public class PlayerInventory
             {
                 continue;
             }
-            if (rarityFiter.Count > 0 && !rarityFiter.Contains(item.rarity))
+            if (rarityFilter.Count > 0 && !rarityFilter.Contains(item.rarity))
             {
                 continue;
             }

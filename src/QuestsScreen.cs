@@ -4,7 +4,7 @@ public class QuestsScreen : BaseScreen
 {
     [SerializeField] private QuestItemUI[] items;
 
-    protected override string SetTitle()
+    protected override string GetTitle()
     {
         return "Quests";
     }

@@ -16,7 +16,7 @@ public class RankController : MonoBehaviour
     public static float[] XP_VALUES;
     private float currentXp;
     private int currentLevel;
-    private int tmpLevel;
+    private int savedLevel;
     
     public void Init()
     {        
@@ -54,8 +54,8 @@ public class RankController : MonoBehaviour
         }
         EventManager.AddHandler(EVENT.XP, ChangeUI);        
         currentXp = Singleton<PlayerData>.Instance.Xp.Value;
-        tmpLevel = Singleton<PlayerData>.Instance.Rank.Value;
-        GetCurrentLevel();
+        savedLevel = Singleton<PlayerData>.Instance.Rank.Value;
+        UpdateCurrentLevel();
         SetTexts(false);
         imgProgressBar.rectTransform.sizeDelta = new Vector2(GetFinalProgress(), imgProgressBar.rectTransform.sizeDelta.y);        
     }
@@ -68,7 +68,7 @@ public class RankController : MonoBehaviour
     /// The level is the index of the first threshold above currentXp, or MAX_RANK once the last
     /// threshold is reached. It writes Rank back and returns true only when the level changed.
     /// </summary>
-    private bool GetCurrentLevel()
+    private bool UpdateCurrentLevel()
     {
         if (currentXp >= XP_VALUES[XP_VALUES.Length - 1])
         {
@@ -85,11 +85,11 @@ public class RankController : MonoBehaviour
                 }
             }
         }
-        // tmpLevel starts from the stored Rank, so Init only writes it back if the stored value
+        // savedLevel starts from the stored Rank, so Init only writes it back if the stored value
         // disagrees with the XP.
-        if (currentLevel != tmpLevel)
+        if (currentLevel != savedLevel)
         {
-            tmpLevel = currentLevel;
+            savedLevel = currentLevel;
             Singleton<PlayerData>.Instance.Rank.Set(currentLevel);
             return true;
         }
@@ -99,13 +99,13 @@ public class RankController : MonoBehaviour
     {
         if (currentLevel < MAX_RANK)
         {
-            textXP.text = currentXp.ToString("N0", Util.NUMBERIC_RU) + " / " + XP_VALUES[currentLevel].ToString("N0", Util.NUMBERIC_RU);
+            textXP.text = currentXp.ToString("N0", Util.NUMERIC_RU) + " / " + XP_VALUES[currentLevel].ToString("N0", Util.NUMERIC_RU);
         }
         else
         {
             // At the maximum rank there is no next threshold, so both sides show the last
             // threshold.
-            textXP.text = XP_VALUES[currentLevel - 1].ToString("N0", Util.NUMBERIC_RU) + " / " + XP_VALUES[currentLevel - 1].ToString("N0", Util.NUMBERIC_RU);
+            textXP.text = XP_VALUES[currentLevel - 1].ToString("N0", Util.NUMERIC_RU) + " / " + XP_VALUES[currentLevel - 1].ToString("N0", Util.NUMERIC_RU);
         }
         if (xpOnly)
         {
@@ -118,7 +118,7 @@ public class RankController : MonoBehaviour
     void ChangeUI()
     {        
         currentXp = Singleton<PlayerData>.Instance.Xp.Value;
-        if (GetCurrentLevel())
+        if (UpdateCurrentLevel())
         {                                    
             // On a level change the bar fills to full, jumps to empty and then grows to the new
             // progress. The texts update only after the fill finishes.

@@ -38,7 +38,7 @@ public class RankDialog : Dialog
     {
         isNewUnlocked = newUnlocked;
 
-        // SetContnet disables textDesc when nothing unlocks, so every open turns it back on.
+        // SetContent disables textDesc when nothing unlocks, so every open turns it back on.
         if (!textDesc.enabled)
             textDesc.enabled = true;
 
@@ -62,7 +62,7 @@ public class RankDialog : Dialog
             InitRankData(Singleton<PlayerData>.Instance.Rank.Value);
         }
 
-        SetContnet();
+        SetContent();
     }
 
     private void InitRankData(int rank)
@@ -109,7 +109,7 @@ public class RankDialog : Dialog
 
         InitRankData(currentRankData);
 
-        SetContnet();
+        SetContent();
     }
 
     private void SetTitleData()
@@ -171,7 +171,7 @@ public class RankDialog : Dialog
     /// Rows are pooled: features, cases and upgrades share one running index. New rows are created
     /// only when the pool runs out, and leftovers are hidden.
     /// </summary>
-    private void SetContnet()
+    private void SetContent()
     {
         SetTitleData();
 

@@ -37,7 +37,7 @@ public class RouletteScreen : BaseScreen {
     #endregion Fields
 
     #region Methods
-    protected override string SetTitle() {
+    protected override string GetTitle() {
         return "Roulette";
     }
 

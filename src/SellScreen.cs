@@ -28,7 +28,7 @@ public class SellScreen : BaseScreen, IWeaponContainer {
     private List<WeaponTemplate> items = new List<WeaponTemplate>();
     private Types currType = Types.Cheap;
 
-    protected override string SetTitle() {
+    protected override string GetTitle() {
         return "Sell Chips";
     }
 

@@ -36,7 +36,7 @@ public class SettingsScreen : BaseScreen
 
 	private int currIdx;
 
-	protected override string SetTitle()
+	protected override string GetTitle()
 	{
 		return "Game Settings";
 	}

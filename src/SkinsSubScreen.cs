@@ -214,7 +214,7 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
                     textEmpty.text = LocalizationManager.GetTranslation("Category.empty");
                     goMarketButton.SetActive(true);
 
-                    if (Singleton<PlayerData>.Instance.Inventory.ShowOnly !=  0 || Singleton<PlayerData>.Instance.Inventory.RarityFiter.Count > 0)
+                    if (Singleton<PlayerData>.Instance.Inventory.ShowOnly !=  0 || Singleton<PlayerData>.Instance.Inventory.RarityFilter.Count > 0)
                     {
                         toggleButtons.InitFilter(string.Format(LocalizationManager.GetTranslation("Inventory.Filtered"), weapons.Count, categoryWeapons.Count));
                     }
@@ -227,7 +227,7 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
                 {
                     goMarketButton.SetActive(false);
 
-                    if (Singleton<PlayerData>.Instance.Inventory.ShowOnly != 0 || Singleton<PlayerData>.Instance.Inventory.RarityFiter.Count > 0)
+                    if (Singleton<PlayerData>.Instance.Inventory.ShowOnly != 0 || Singleton<PlayerData>.Instance.Inventory.RarityFilter.Count > 0)
                     {
                         toggleButtons.InitFilter(string.Format(LocalizationManager.GetTranslation("Inventory.Filtered"), weapons.Count, categoryWeapons.Count));
                     }
@@ -267,7 +267,7 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
                 textEmpty.text = LocalizationManager.GetTranslation("Inventory.Empty");
                 goMarketButton.SetActive(true);
 
-                if (Singleton<PlayerData>.Instance.Inventory.ShowOnly != 0 || Singleton<PlayerData>.Instance.Inventory.RarityFiter.Count > 0)
+                if (Singleton<PlayerData>.Instance.Inventory.ShowOnly != 0 || Singleton<PlayerData>.Instance.Inventory.RarityFilter.Count > 0)
                 {
                     toggleButtons.InitFilter(string.Format(LocalizationManager.GetTranslation("Inventory.Filtered"), weapons.Count, Singleton<PlayerData>.Instance.Inventory.Weapons.Count));
                 }
@@ -280,7 +280,7 @@ public class SkinsSubScreen : SubScreen, IWeaponContainer, IButtonGroupHandler
             {
                 goMarketButton.SetActive(false);
 
-                if (Singleton<PlayerData>.Instance.Inventory.ShowOnly != 0 || Singleton<PlayerData>.Instance.Inventory.RarityFiter.Count > 0)
+                if (Singleton<PlayerData>.Instance.Inventory.ShowOnly != 0 || Singleton<PlayerData>.Instance.Inventory.RarityFilter.Count > 0)
                 {
                     toggleButtons.InitFilter(string.Format(LocalizationManager.GetTranslation("Inventory.Filtered"), weapons.Count, Singleton<PlayerData>.Instance.Inventory.Weapons.Count));
                 }

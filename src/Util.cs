@@ -84,7 +84,7 @@ public static class RarityTypeColor
 	private static Color COLOR_INDUSTRIAL = new Color32(94, 152, 217, 255);
 	private static Color COLOR_MILSPEC = new Color32(75, 105, 255, 255);
 	private static Color COLOR_RESTRICTED = new Color32(136, 71, 255, 255);
-	private static Color COLOR_CLASIFFIED = new Color32(211, 46, 230, 255);
+	private static Color COLOR_CLASSIFIED = new Color32(211, 46, 230, 255);
 	private static Color COLOR_COVERT = new Color32(235, 75, 75, 255);
 	private static Color COLOR_EXTRAORDINARY = new Color32(210, 177, 5, 255);
 	private static Color COLOR_CONTRABAND = new Color32(136, 108, 8, 255);
@@ -106,7 +106,7 @@ public static class RarityTypeColor
 			case (int)WeaponRarity.Restricted:
 				return COLOR_RESTRICTED;
 			case (int)WeaponRarity.Classified:
-				return COLOR_CLASIFFIED;
+				return COLOR_CLASSIFIED;
 			case (int)WeaponRarity.Covert:
 				return COLOR_COVERT;
 			case (int)WeaponRarity.Extraordinary:
@@ -141,7 +141,7 @@ public static class Util
 	/// <summary>
 	/// Groups thousands with a space, e.g. 1 589 000.
 	/// </summary>
-	public static NumberFormatInfo NUMBERIC_RU = new NumberFormatInfo { NumberGroupSeparator = " ", NumberDecimalSeparator = "." };
+	public static NumberFormatInfo NUMERIC_RU = new NumberFormatInfo { NumberGroupSeparator = " ", NumberDecimalSeparator = "." };
 
 	/// <summary>
 	/// Upper float bound of each wear: Factory New, Minimal Wear, Field-Tested, Well-Worn,
@@ -159,12 +159,12 @@ public static class Util
 	/// </summary>
 	public static string GetFormattedMoney(double value, string format = "N2")
 	{
-		return "$" + value.ToString(format, NUMBERIC_RU);
+		return "$" + value.ToString(format, NUMERIC_RU);
 	}
 
 	public static string GetFormattedCoins(int value)
 	{
-		return value.ToString("N0", NUMBERIC_RU);
+		return value.ToString("N0", NUMERIC_RU);
 	}
 
 	/// <summary>

@@ -138,7 +138,7 @@ public class WeaponItemUI : MonoBehaviour
 		imgCheck.enabled = isSelected;
 	}
 
-	public void SetCalllerObj(IWeaponContainer parentObj)
+	public void SetCallerObj(IWeaponContainer parentObj)
 	{
 		parentObject = parentObj;
 	}
