@@ -37,7 +37,7 @@ public class AdsManager : Singleton<AdsManager>, IRewardedVideoAdListener
         }
         else
         {
-			Singleton<SceneManager>.Instance.GetActiveSceneDialogManager().ShowGRPDDialog();
+			Singleton<SceneManager>.Instance.GetActiveSceneDialogManager().ShowGDPRDialog();
 		}
 	}
 

@@ -157,15 +157,15 @@ public class DialogManager : MonoBehaviour {
     }
     #endregion
 
-    #region GDRP
-    public void ShowGRPDDialog() {
+    #region GDPR
+    public void ShowGDPRDialog() {
         queue.Add(() => {
-            TriggerGRPDDialog();
+            TriggerGDPRDialog();
         });
         Enable();
     }
 
-    private void TriggerGRPDDialog() {
+    private void TriggerGDPRDialog() {
         activeDialog = GetDialogByType(Dialog.Type.GRPD);
         ((GDPRDialog)activeDialog).Init();
         activeDialog.Show();

@@ -6,7 +6,7 @@ public class FlappyPlayer : MonoBehaviour
     [SerializeField] private ParticleSystem particles;
 
     private Rigidbody2D body;
-    private bool isColision;
+    private bool isCollision;
     public bool isCoin;
     private float Xpos;
 
@@ -21,7 +21,7 @@ public class FlappyPlayer : MonoBehaviour
         Xpos = position.x;
         transform.position = position;
         transform.rotation = Quaternion.identity;
-        isColision = false;
+        isCollision = false;
         particles.Stop();
         isCoin = false;
         animator.enabled = true;
@@ -62,11 +62,11 @@ public class FlappyPlayer : MonoBehaviour
     {
         if (coll.gameObject.tag == "box")
         {
-            if (!isColision)
+            if (!isCollision)
             {
                 particles.Play();
             }
-            isColision = true;
+            isCollision = true;
             animator.enabled = false;
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, 0, -180), Time.time * 0.3f);
         }
@@ -78,7 +78,7 @@ public class FlappyPlayer : MonoBehaviour
     /// </summary>
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (!isColision)
+        if (!isCollision)
         {
             isCoin = true;
             other.gameObject.SetActive(false);
@@ -87,7 +87,7 @@ public class FlappyPlayer : MonoBehaviour
 
     public bool IsCollision()
     {
-        return isColision;
+        return isCollision;
     }
 
 
